@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BtnHelpClose : MonoBehaviour {
+	
+	public GameObject HelpWindow;
+	
+	void OnClick () 
+	{
+		HelpWindow.SetActive(false);
+	}
+}

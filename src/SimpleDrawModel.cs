@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SimpleDrawModel : CSingleton<SimpleDrawModel> {
+    public GameObject m_objCur = null;
+}

@@ -1,0 +1,4 @@
+public class Statue {
+    public static bool IsSpeedSimpleDraw = false;
+    public static bool isOpenGuide = false;
+}

@@ -1,0 +1,10 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// Empty concrete subclass; all behaviour comes from BackgroundPlaneAbstractBehaviour.
+    /// </summary>
+    public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+    {
+        public BackgroundPlaneBehaviour() {}
+    }
+}
