@@ -26,7 +26,7 @@ public class BtnEyeAnim : MonoBehaviour
     public void OpenAndCloseAnim() 
     {
 
-        if (DrawGameUI.freeDrawKind == DrawGameUI.FreeDrawKind.Free)
+        if (DrawGameUI.freeDrawKind == DrawGameUI.FreeDrawKind.Normal)
         {
             if (eyeAnim.position.y > -6.4f && eyeAnim.position.y < 8.5f)
             {

@@ -1106,7 +1106,7 @@ public class DdDrawing : MonoBehaviour
             DrawCourse[DrawCourse.Count - 1] = DrawCourse[DrawCourse.Count - 1] + "\n";
         }
 
-        if (PlayerInputController.instance.playerDrawState == PlayerDrawState.Draw)
+        if (PlayerInputController.instance.playerDrawState == PlayerDrawState.Paint)
         {
             if (eraserOpen)
             {

@@ -136,7 +136,7 @@ public class DrawGameUI : MonoBehaviour
     void Start()
     {
         // The default pen is applied only outside the art game.
-        if (DdDrawing.instance.scenceType == SceneType.NotArtGame)
+        if (DdDrawing.instance.scenceType == ScenceType.NotArtGame)
         {
             ChangePen("pencil");
         }
@@ -678,7 +678,7 @@ public class DrawGameUI : MonoBehaviour
         RPGPoolManager.Instance.ChangeScene("1_main",false);
         // Restores the drawing mode for the device type so that the next drawing screen picks the
         // right UI variant.
-        if (GameManager.screenKind == ScreenKind.Phone)
+        if (GameManager.screenKind == ScreenKind.Normal)
         {
             freeDrawKind = FreeDrawKind.Normal;
         }

@@ -109,7 +109,7 @@ public class GamePlay : MonoBehaviour {
 		McInput_Sc = GameObject.Find("Microphone").GetComponent("MicrophoneInput") as MicrophoneInput;
 
 		HudInit_Sc = Camera.main.GetComponent("HudInit") as HudInit;
-		BuildSettings_Sc = Camera.main.GetComponent("BuildSettings") as XiaohongmaoBuildSettings;
+		BuildSettings_Sc = Camera.main.GetComponent("XiaohongmaoBuildSettings") as XiaohongmaoBuildSettings;
 
 		InitScreen();
 

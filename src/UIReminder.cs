@@ -64,5 +64,7 @@ public enum ReminderKind {
     WatchAttention,
     Seince,
     Level,
-    ReturnAttention
+    ReturnAttention,
+    NoWifi,
+    Unopen
 }

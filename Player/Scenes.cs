@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace GamePlayer
+{
+    /// <summary>
+    /// The build settings and the root objects of the scenes whose files are not here, made as the scene files would.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string Logo = "0_logo";
+        /// <summary>Scenes of the build, in order; MEADOW#NOSOURCE comes from a downloaded bundle.</summary>
+        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu" };
+
+        public static void Declare()
+        {
+            SceneManager.Declare(Logo, BuildLogo);
+            SceneManager.Declare(SceneName.Main, BuildMain);
+            foreach (string name in others) SceneManager.Declare(name);
+        }
+
+        /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices and the play-time limit.</summary>
+        public static void BuildLogo()
+        {
+            var keep = new GameObject("DontDestroyObj");
+            var logo = new GameObject("LogoFade");
+            logo.SetActive(false);
+            logo.transform.SetParent(keep.transform, false);
+            var anim = logo.AddComponent<Animation>();
+            anim.playAutomatically = false;
+            anim.AddClip(new AnimationClip { name = "LogoFadeOut", length = 0.5f }, "LogoFadeOut");
+            anim.AddClip(new AnimationClip { name = "LogoFadeIn", length = 0.5f }, "LogoFadeIn");
+            var camera = new GameObject("Camera", typeof(Camera), typeof(AudioListener));
+            camera.transform.SetParent(logo.transform, false);
+            var image = new GameObject("ImgLogo", typeof(Image));
+            image.transform.SetParent(logo.transform, false);
+            logo.AddComponent<LogoFade>();
+            keep.AddComponent<DontDestroyObj>();
+            logo.SetActive(true);
+
+            var voices = new GameObject("YindaoAudio");
+            voices.SetActive(false);
+            var source = voices.AddComponent<AudioSource>();
+            source.playOnAwake = false;
+            var yindao = voices.AddComponent<YoyoYindao>();
+            yindao.yingdaoAudio = new AudioClip[19];
+            for (int i = 0; i < yindao.yingdaoAudio.Length; i++)
+            {
+                yindao.yingdaoAudio[i] = Resources.Load<AudioClip>("Audio/Voice");
+            }
+            voices.SetActive(true);
+
+            new GameObject("TimeCal", typeof(TimeCal));
+        }
+
+        /// <summary>1_main: the GameManager with its exit hint, and the music.</summary>
+        public static void BuildMain()
+        {
+            var manager = new GameObject("GameManager");
+            manager.SetActive(false);
+            var show = new GameObject("Show", typeof(Text));
+            show.transform.SetParent(manager.transform, false);
+            manager.AddComponent<GameManager>().Show = show.GetComponent<Text>();
+            manager.SetActive(true);
+
+            var music = new GameObject("Audio");
+            music.SetActive(false);
+            music.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/Music");
+            music.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How Highlight walks through its buttons.
+/// </summary>
+public enum HighlightState
+{
+    successively
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a stroke is in progress on the pixel-drawing canvas.
+/// </summary>
+public enum PlayerInputStatePixel
+{
+    Normal,
+    Drawing
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// A listener of EventCore's events.
+/// </summary>
+public delegate void RMetaEventHandler(RMetaEvent e);
