@@ -54,7 +54,7 @@ namespace GamePlayer
             new GameObject("TimeCal", typeof(TimeCal));
         }
 
-        /// <summary>1_main: the GameManager with its exit hint, and the music.</summary>
+        /// <summary>1_main: the GameManager with its exit hint and the PayingControl the phone answers, and the music.</summary>
         public static void BuildMain()
         {
             var manager = new GameObject("GameManager");
@@ -62,6 +62,7 @@ namespace GamePlayer
             var show = new GameObject("Show", typeof(Text));
             show.transform.SetParent(manager.transform, false);
             manager.AddComponent<GameManager>().Show = show.GetComponent<Text>();
+            manager.AddComponent<PayingControl>();
             manager.SetActive(true);
 
             var music = new GameObject("Audio");

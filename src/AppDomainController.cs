@@ -35,7 +35,7 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
     {
         // The first full refresh is delayed 7 seconds after Start; the checks in DoAwake already
         // cover startup.
-        MgCoroutineHelper.WaitThenCallback(7, () => { RefreshAppLinks(); });
+        StartCoroutine(MgCoroutineHelper.WaitThenCallback(7, () => { RefreshAppLinks(); }));
     }
 
     void OnApplicationPause(bool pauseStatus)
@@ -44,7 +44,7 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
         // since an app may have been installed or removed while paused.
         if (pauseStatus || !_refreshStatus)
             return;
-        MgCoroutineHelper.WaitThenCallback(3, () => { RefreshAppLinks(); });
+        StartCoroutine(MgCoroutineHelper.WaitThenCallback(3, () => { RefreshAppLinks(); }));
     }
 
     public bool AppIsInstalled(String appKey, bool forceCheck = false)

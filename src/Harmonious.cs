@@ -18,6 +18,7 @@ public class Harmonious : MonoBehaviour
             if (instance == null)
             {
                 instance = new Harmonious();
+                instance.GetLibrary();
             }
             return instance;
         }

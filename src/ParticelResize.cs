@@ -50,7 +50,7 @@ public class ParticelResize : FullInspector.BaseBehavior {
 		// If no emitter is found, _doResize stays false and a later OnEnable tries again.
 		if(_pe) {
 		
-			var aspect	= GlobalSingletonBehaviour<AppState>.Instance.Aspect ;
+			var aspect	= GlobalSingletonBehaviour<AppState>.Instance.aspect ;
 			
 			if(resizeParam.ContainsKey(aspect)) {
 				

@@ -128,6 +128,8 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
         public float frameRate { get; set; } = 30;
+        /// <summary>Plain: no curves are kept.</summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
     }
 
     public sealed class AnimationState
@@ -215,6 +217,8 @@ namespace UnityEngine
         float stateTime;
         public float speed { get; set; } = 1f;
         public void Play(string stateName) { Play(stateName, 0, 0f); }
+        /// <summary>By hash: restarts the current state (hashes are not kept).</summary>
+        public void Play(int stateNameHash) { stateTime = 0; }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateTime = normalizedTime * Length(stateName); }
         public void SetTrigger(string name) { parameters[name] = true; }

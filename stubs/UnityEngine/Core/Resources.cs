@@ -133,6 +133,7 @@ namespace UnityEngine
         public bool isStreamedSceneAssetBundle { get { return scenes.Length > 0; } }
         public T LoadAsset<T>(string name) where T : Object { return null; }
         public Object LoadAsset(string name) { return null; }
+        public Object[] LoadAllAssets() { return new Object[0]; }
         public Object LoadAsset(string name, Type type) { return null; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }

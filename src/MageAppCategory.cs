@@ -1,0 +1,7 @@
+/// <summary>
+/// The product category of an app.
+/// </summary>
+public enum MageAppCategory
+{
+    Education,
+}

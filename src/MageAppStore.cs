@@ -1,0 +1,7 @@
+/// <summary>
+/// The store a build is made for; part of the settings asset names.
+/// </summary>
+public enum MageAppStore
+{
+    Default,
+}
