@@ -54,7 +54,10 @@ namespace GamePlayer
             new GameObject("TimeCal", typeof(TimeCal));
         }
 
-        /// <summary>1_main: the GameManager with its exit hint and the PayingControl the phone answers, and the music.</summary>
+        /// <summary>
+        /// 1_main: the GameManager with its exit hint, the PayingControl the phone answers, the back key and the
+        /// download of the simple-drawing scene bundle; and the music.
+        /// </summary>
         public static void BuildMain()
         {
             var manager = new GameObject("GameManager");
@@ -63,6 +66,8 @@ namespace GamePlayer
             show.transform.SetParent(manager.transform, false);
             manager.AddComponent<GameManager>().Show = show.GetComponent<Text>();
             manager.AddComponent<PayingControl>();
+            manager.AddComponent<MultistageReturnControl>();
+            manager.AddComponent<DownLoad>();
             manager.SetActive(true);
 
             var music = new GameObject("Audio");

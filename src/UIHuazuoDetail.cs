@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The painting detail window: the picture, its author and title; Back closes it, and Appreciate
-/// replays a free drawing in the FreeDraw scene once its record has arrived.
+/// replays a free drawing in the FreeDraw scene once its record has arrived, keeping the UI cameras
+/// (with this window) under DontDestroyObj for the way back (GameManager.StartIE, DrawGameUI).
 /// </summary>
 public class UIHuazuoDetail : UIBase
 {
@@ -50,6 +51,10 @@ public class UIHuazuoDetail : UIBase
         else
         {
             DrawGameUI.freeDrawKind = DrawGameUI.FreeDrawKind.Appreciate;
+        }
+        foreach (string camera in new[] { "Camera0", "Camera1" })
+        {
+            GameObject.Find(camera).transform.SetParent(DontDestroyObj.instance.transform);
         }
         RPGPoolManager.Instance.ChangeScene(SceneName.Ziyouhua, true);
     }

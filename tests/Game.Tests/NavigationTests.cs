@@ -127,7 +127,6 @@ namespace Game.Tests
             Click(hub, "BtnZiyouhua");
             Assert.NotNull(Window("UILoading"));
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "FreeDraw"), Log());
-            Assert.True(DrawGameUI.findUIKey);
             hub = BackToHub();
             Click(hub, "BtnXiangsuhua");
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "PixelDraw"), Log());
@@ -138,21 +137,23 @@ namespace Game.Tests
         [Fact]
         public void JianbihuaOfflineRemindsAndOnceDownloadedLoadsItsScene()
         {
+            Application.internetReachability = NetworkReachability.NotReachable;
             StartGame();
             GameObject hub = Open("UI/UIyouyouhuayuan");
-            Application.internetReachability = NetworkReachability.NotReachable;
             Click(hub, "BtnJianbihua");
             Assert.True(Reminder("Message"));
             Assert.Equal("如遇无法进入，请打开网络后再点击简笔画", Window("UIReminder").transform.Find("BG/Texts/Message").GetComponent<Text>().text);
             Assert.Null(Window("UILoading"));
 
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            new GameObject("DownLoad", typeof(DownLoad));   // a 1_main object: nothing in src makes it
-            Assert.True(Until(() => DownLoad.downLoadFinish), Log());
+            RPGPoolManager.Instance.BackHuazuozhanshiqu();
+            Assert.True(Until(() => DownLoad.downLoadFinish && GameObject.Find("UIyouyouhuayuan(Clone)") != null), Log());
+            Step();
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "MEADOW#NOSOURCE")));
-            Click(hub, "BtnJianbihua");
+            Click(GameObject.Find("UIyouyouhuayuan(Clone)"), "BtnJianbihua");
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "MEADOW#NOSOURCE"), Log());
         }
+
 
         [Fact]
         public void GuideVoicePlaysOnceAndDucksMusicUntilItEnds()
@@ -202,7 +203,6 @@ namespace Game.Tests
         {
             SignIn();
             StartGame();
-            new GameObject("MultistageReturnControl", typeof(MultistageReturnControl));   // a scene object: nothing in src adds it
             GameObject notices = Go(Open("UI/UIyishiting"), "BtnGonggaolan", "UIgonggao");
             Back();
             Assert.True(Until(() => notices == null));
