@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The loading window popped by RPGPoolManager.ChangeScene(name, true): it loads the scene named in
-/// RPGPoolManager.m_strCurSceneName and stays up until that scene is active.
+/// RPGPoolManager.m_strCurSceneName and stays up until that scene is active (it goes with the old scene,
+/// or closes itself where its camera is kept).
 /// </summary>
 public class UILoading : UIBase
 {
@@ -22,5 +23,6 @@ public class UILoading : UIBase
         {
             yield return null;
         }
+        Destroy(gameObject);
     }
 }

@@ -7,10 +7,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The parent area UILogin: login, register, password reset, baby info, sound, logout and the protect time.</summary>
+    /// <summary>The account: UILogin (login, register, reset, baby info, sound, logout, protect time), the profile, the avatar and request failures.</summary>
     public class AccountTests : World
     {
         const string L = "Scroll/bg/bgLogin/", S = "Scroll/bg/bgSign/", Z = "Scroll/bg/bgZhaohuimima/", B = "Scroll/bg/bgBabyinfo/", P = "Scroll/bg/bgParentpanel/";
+        const string G = "Background/";
 
         [Fact]
         public void LoginStoresTokenAndProfileAndTheNextStartRestoresTheToken()
@@ -18,9 +19,7 @@ namespace Game.Tests
             Account account = Server.AddAccount("13800000001", "secret1");
             StartGame();
             GameObject w = OpenLogin();
-            Assert.True(Shown(w, "Scroll/bg/bgLogin"));
-            Type(w, L + "InputPhone/Text", "13800000001");
-            Type(w, L + "InputPwd", "secret1");
+            Fill(w, L, "13800000001", "secret1");
             Press(w, L + "BtnLogin");
             Assert.True(Until(() => Sent("/api/package") != null), Log());
 
@@ -28,8 +27,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "13800000001", "secret1", "2" }, new[] { login.Form["mobile"], login.Form["password"], login.Form["platform"] });
             string token = CSingleton<HttpNetWorkMgr>.Instance.m_strToken;
             Assert.False(string.IsNullOrEmpty(token));
-            Assert.Equal(token, Sent("/api/package").Query["api_token"]);
-            Assert.Equal(token, PlayerPrefs.GetString("Token"));
+            Assert.Equal(new[] { token, token }, new[] { Sent("/api/package").Query["api_token"], PlayerPrefs.GetString("Token") });
             Assert.Equal(account.UserId.ToString(), PlayerPrefs.GetString("UserID"));
             Assert.Equal(account.UserId.ToString(), gerenxinxiModel.Instance.m_curInfo.uid);
             Assert.True(Shown(w, "Scroll/bg/bgParentpanel") && Shown(w, P + "BtnParentLogout"));
@@ -40,22 +38,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoginChecksPhoneAndPasswordLengthsBeforeSendingAndShowsTheServersWrongPasswordText()
+        public void LoginChecksLengthsBeforeSendingAndShowsTheWrongPasswordText()
         {
             Server.AddAccount("13800000001", "secret1");
             StartGame();
             GameObject w = OpenLogin();
-            Type(w, L + "InputPhone/Text", "1380000000");
-            Type(w, L + "InputPwd", "secret1");
+            Fill(w, L, "1380000000", "secret1");
             Press(w, L + "BtnLogin");
             Assert.Equal("请输入11位手机号码", Reminder());
-            Type(w, L + "InputPhone/Text", "13800000001");
-            Type(w, L + "InputPwd", "12345");
+            Fill(w, L, "13800000001", "12345");
             Press(w, L + "BtnLogin");
             Assert.Equal("请输入6~10位密码", Reminder());
             Assert.Null(Sent("/api/account/login"));
 
-            Type(w, L + "InputPwd", "secret2");
+            Fill(w, L, "13800000001", "secret2");
             Press(w, L + "BtnLogin");
             Assert.Equal("密码错误！", Reminder());
             Assert.Equal("", CSingleton<HttpNetWorkMgr>.Instance.m_strToken);
@@ -68,11 +64,10 @@ namespace Game.Tests
             StartGame();
             GameObject w = OpenLogin();
             Press(w, L + "BtnZhucetishi");
-            Type(w, S + "InputPhone/Text", phone);
+            Fill(w, S, phone, "secret1");
             Press(w, S + "BtnYanzheng");
             Assert.True(Until(() => Server.LastCode(phone) != null), Log());
-            Type(w, S + "InputPwd", "secret1");
-            Type(w, S + "InputCode/Text", Server.LastCode(phone));
+            Fill(w, S, phone, "secret1", Server.LastCode(phone));
             Press(w, S + "BtnYingsi");
             Press(w, S + "BtnZhuce");
             Assert.Equal("注册成功！", Reminder());
@@ -80,11 +75,10 @@ namespace Game.Tests
             Assert.True(Shown(w, "Scroll/bg/bgLogin") && !Shown(w, "Scroll/bg/bgSign"));
 
             Press(w, L + "BtnWangjimima");
-            Type(w, Z + "InputPhone/Text", phone);
+            Fill(w, Z, phone, "secret9");
             Press(w, Z + "BtnYanzhengma");
             Assert.True(Until(() => Sent("/api/sms/getVerifyCode").Query["business"] == "2"), Log());
-            Type(w, Z + "InputPwd", "secret9");
-            Type(w, Z + "InputCode/Text", Server.LastCode(phone));
+            Fill(w, Z, phone, "secret9", Server.LastCode(phone));
             Press(w, Z + "BtnTijiaoyanzheng");
             Assert.Equal("修改成功！", Reminder());
             Assert.Equal("secret9", Sent("/api/account/resetPwd").Form["password"]);
@@ -98,9 +92,7 @@ namespace Game.Tests
             StartGame();
             GameObject w = OpenLogin();
             Press(w, L + "BtnZhucetishi");
-            Type(w, S + "InputPhone/Text", "13900000002");
-            Type(w, S + "InputPwd", "secret1");
-            Type(w, S + "InputCode/Text", "1234");
+            Fill(w, S, "13900000002", "secret1", "1234");
             Press(w, S + "BtnZhuce");
             Assert.Equal("确认已阅读隐私政策并勾选", Reminder());
             Assert.Null(Sent("/api/account/register"));
@@ -111,9 +103,7 @@ namespace Game.Tests
 
             Press(w, "Scroll/BtnBack");
             Press(w, L + "BtnWangjimima");
-            Type(w, Z + "InputPhone/Text", "13800000001");
-            Type(w, Z + "InputPwd", "secret9");
-            Type(w, Z + "InputCode/Text", "1234");
+            Fill(w, Z, "13800000001", "secret9", "1234");
             Press(w, Z + "BtnTijiaoyanzheng");
             Assert.Equal("验证码不正确！", Reminder());
         }
@@ -125,11 +115,11 @@ namespace Game.Tests
             StartGame();
             GameObject w = OpenLogin();
             Press(w, P + "BtnBabyinfo");
-            Type(w, B + "InputName/Text", "小笨蛋");
+            w.transform.Find(B + "InputName/Text").GetComponent<Text>().text = "小笨蛋";
             Press(w, B + "BtnBirth");
             Assert.True(Shown(w, "Scroll/Calendar"));
             w.transform.Find("Scroll/Calendar").GetComponent<SpringGUI.Calendar>().onDayClick.Invoke(new DateTime(2015, 6, 1));
-            Assert.Equal("2015年6月1日", w.transform.Find(B + "BtnBirth/Text").GetComponent<Text>().text);
+            Assert.Equal("2015年6月1日", Txt(w, B + "BtnBirth/Text"));
             Assert.False(Shown(w, "Scroll/Calendar"));
             Pick(w, "BtnYear", "2015");
             Pick(w, "BtnMouth", "6");
@@ -141,11 +131,10 @@ namespace Game.Tests
 
             ServerRequest baby = Sent("/api/account/babyInfo");
             Assert.Equal(new[] { "小**", "2015-6-1", "1", "1" },
-                new[] { baby.Form["kid_nickname"], baby.Form["kid_birthday"], baby.Form["kid_gender"], baby.Form["my_identity"] });
+                new[] { "kid_nickname", "kid_birthday", "kid_gender", "my_identity" }.Select(k => baby.Form[k]));
             Assert.Equal(new[] { "小笨蛋", "2015", "6", "1" },
                 new[] { "babyname", "babyYear", "babyMouth", "babyDay" }.Select(k => PlayerPrefs.GetString(k)));
-            Assert.Equal(1, PlayerPrefs.GetInt("babysex"));
-            Assert.Equal(1, PlayerPrefs.GetInt("babyParent"));
+            Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("babysex"), PlayerPrefs.GetInt("babyParent") });
         }
 
         [Fact]
@@ -170,10 +159,9 @@ namespace Game.Tests
 
             w.transform.Find(P + "Slider").GetComponent<Slider>().value = 0.75f;
             Step();
-            Assert.Equal("45", w.transform.Find(P + "TxtTime").GetComponent<Text>().text);
+            Assert.Equal("45", Txt(w, P + "TxtTime"));
             Press(w, "Scroll/BtnBack");
-            Assert.Equal(45, PlayerPrefs.GetInt("ProtectTime"));
-            Assert.Equal(22, PlayerPrefs.GetInt("NoTime"));
+            Assert.Equal(new[] { 45, 22 }, new[] { PlayerPrefs.GetInt("ProtectTime"), PlayerPrefs.GetInt("NoTime") });
             Assert.Equal(2700f, TimeCal.timer);
             Step();
             Assert.Null(Window("UILogin"));
@@ -189,7 +177,6 @@ namespace Game.Tests
             StartGame();
             GameObject w = OpenLogin();
             Assert.Equal(11, PlayerPrefs.GetInt("ParentType"));
-            Assert.Null(Window("UIPatriarchControl"));
             Press(w, "Scroll/BtnBack");
             Step();
             Assert.Null(Window("UILogin"));
@@ -197,9 +184,8 @@ namespace Game.Tests
             foreach (string button in new[] { "BtnLog", "BtnSign" })
             {
                 Press(Window("UIMainScene"), "BtnGonggao");
-                GameObject prompt = Window("UItishidenglu");
-                Assert.True(prompt != null && Window("UIgonggao") == null, Log());
-                Click(prompt, button);
+                Assert.True(Window("UItishidenglu") != null && Window("UIgonggao") == null, Log());
+                Click(Window("UItishidenglu"), button);
                 Step();
                 w = Window("UILogin");
                 Assert.Null(Window("UItishidenglu"));
@@ -215,11 +201,97 @@ namespace Game.Tests
             }
         }
 
-        void SignedIn()
+        [Fact]
+        public void UserButtonShowsNameIdHeadSexAndTheVipDaysLeft()
         {
-            Server.AddAccount("13800000001", "secret1");
-            PlayerPrefs.SetString("Token", Server.TokenFor("13800000001"));
+            Account a = SignedIn();
+            a.KidNickname = "豆豆";
+            a.KidGender = 1;
+            long expire = Server.Now + 3 * 86400 + 36000;
+            Server.GrantPackage(a.Mobile, "VIP_YEAR", "VIP", expire);
+            StartGame();
+            GameObject g = OpenProfile();
+            Assert.True(Until(() => Shown(g, G + "VIP")), Log());
+            Assert.Equal(new[] { "豆豆", "ID: " + a.UserId, "剩余3天" }, new[] { Txt(g, G + "TxtName"), Txt(g, G + "TxtID"), Txt(g, G + "VIP/TxtTime") });
+            Assert.Equal("1", Art(g, G + "BtnHead"));
+            Assert.Equal("1", g.transform.Find(G + "ImgSex").GetComponent<Image>().sprite.name);
+            Assert.Equal(expire, PlayerPrefs.GetInt("PayingPoint_VIP"));
+        }
+
+        [Fact]
+        public void VipIsRefusedWhenTheDeviceClockIsOffTheServersByMoreThanADay()
+        {
+            Account a = SignedIn();
+            Server.GrantPackage(a.Mobile, "VIP_YEAR", "VIP", Server.Now + 30 * 86400);
+            Server.ClockOffsetSeconds = 2 * 86400;
+            StartGame();
+            Assert.Equal("系统时间异常！", Reminder());
+            GameObject g = OpenProfile();
+            Assert.Equal("系统时间异常！", Reminder());
+            Assert.False(Shown(g, G + "VIP"));
+            Assert.Equal(0, PlayerPrefs.GetInt("PayingPoint_VIP"));
+            Assert.Equal("没有名字的宝宝", Txt(g, G + "TxtName"));
+        }
+
+        [Fact]
+        public void ChoosingAHeadSendsItSavesItAndChangesTheMainWindowHead()
+        {
+            SignedIn();
+            StartGame();
+            GameObject g = OpenProfile();
+            Click(g, G + "BtnHead");
+            Step();
+            Assert.True(Shown(g, "HeadIconSelect"));
+            Click(g, "HeadIconSelect/Heads/2");
+            Assert.Equal("2", Art(g, "HeadIconSelect/Xianshi"));
+            Click(g, "HeadIconSelect/BtnSure");
+            Assert.True(Until(() => Sent("/api/account/setAvatar") != null), Log());
+            Assert.Equal("2", Sent("/api/account/setAvatar").Form["avatar"]);
+            Assert.Equal("2", PlayerPrefs.GetString("SetHeadId"));
+            Assert.Equal(new[] { "2", "2" }, new[] { Art(Window("UIMainScene"), "BtnUser/HeadIcon"), Art(g, G + "BtnHead") });
+            Assert.False(Shown(g, "HeadIconSelect"));
+        }
+
+        [Fact]
+        public void AnExpiredTokenOpensTheLoginPromptAndATransportFailureFiresNetWorkError()
+        {
+            int errors = 0;
+            RMetaEventHandler count = e => errors++;
+            EventCore.addRMetaEventListener("NetWorkError", count);
+            try
+            {
+                PlayerPrefs.SetString("Token", "expired");
+                StartGame();
+                Assert.True(Until(() => Window("UItishidenglu") != null) && Window("UIReminder") == null, Log());
+                Assert.Equal(1, errors);
+
+                Server.Dispose();
+                Press(Window("UIMainScene"), "BtnUser");
+                Assert.Equal("网络错误！", Reminder());
+                Assert.Equal(2, errors);
+                Assert.Null(Window("UIgerenxinxi"));
+            }
+            finally
+            {
+                EventCore.removeRMetaEventListener("NetWorkError", count);
+            }
+        }
+
+        /// <summary>A token kept from an earlier login, and the parent panel as a later opening of UILogin shows it.</summary>
+        Account SignedIn()
+        {
+            Account a = Server.AddAccount("13800000001", "secret1");
+            PlayerPrefs.SetString("Token", Server.TokenFor(a.Mobile));
             PlayerPrefs.SetInt("isFirst", 11);
+            return a;
+        }
+
+        static GameObject OpenProfile()
+        {
+            Press(Window("UIMainScene"), "BtnUser");
+            Assert.True(Until(() => Window("UIgerenxinxi") != null), Log());
+            Step();
+            return Window("UIgerenxinxi");
         }
 
         /// <summary>Main window Setting, then the parental gate solved as a parent would read it.</summary>
@@ -231,7 +303,7 @@ namespace Game.Tests
             foreach (char c in gate.transform.Find("TxtNumShow").GetComponent<Text>().text)
                 if ("一二三四五六七八九".IndexOf(c) >= 0) Click(gate, "BtnAllNum/Btn" + ("一二三四五六七八九".IndexOf(c) + 1));
             Step();
-            Assert.True(Window("UILogin") != null, Log());
+            Assert.True(Window("UILogin") != null && Window("UIPatriarchControl") == null, Log());
             return Window("UILogin");
         }
 
@@ -255,11 +327,22 @@ namespace Game.Tests
             Assert.Equal(value, w.transform.Find(B + list).GetComponentInChildren<Text>().text);
         }
 
-        static void Type(GameObject w, string path, string s)
+        /// <summary>Types into a panel's phone Text, password InputField and code Text.</summary>
+        static void Fill(GameObject w, string panel, string phone, string password, string code = null)
         {
-            Transform t = w.transform.Find(path);
-            if (t.GetComponent<InputField>() != null) t.GetComponent<InputField>().text = s;
-            else t.GetComponent<Text>().text = s;
+            w.transform.Find(panel + "InputPhone/Text").GetComponent<Text>().text = phone;
+            w.transform.Find(panel + "InputPwd").GetComponent<InputField>().text = password;
+            if (code != null) w.transform.Find(panel + "InputCode/Text").GetComponent<Text>().text = code;
+        }
+
+        static string Txt(GameObject w, string path)
+        {
+            return w.transform.Find(path).GetComponent<Text>().text;
+        }
+
+        static string Art(GameObject w, string path)
+        {
+            return w.transform.Find(path).GetComponent<RawImage>().texture.name;
         }
 
         static bool Shown(GameObject w, string path)
@@ -273,7 +356,7 @@ namespace Game.Tests
             Assert.True(Until(() => Window("UIReminder") != null), Log());
             Step();
             GameObject r = Window("UIReminder");
-            string s = r.transform.Find("BG/Texts/Message").GetComponent<Text>().text;
+            string s = Txt(r, "BG/Texts/Message");
             Click(r, "BG/BtnReturn");
             Step();
             return s;
