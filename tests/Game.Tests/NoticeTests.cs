@@ -53,9 +53,7 @@ namespace Game.Tests
             a.KidNickname = "Mimi";
             for (int i = 1; i <= 12; i++) Server.AddFeedback(a.Mobile, "msg " + i);
             GameObject w = OpenNotices();
-            Click(w, "BtnLiuyanban");
-            Transform list = w.transform.Find("Liuyanban/Scroll/Content");
-            Assert.True(Until(() => Rows(list).Count == 10), Log());
+            Transform list = Tab(w, "Liuyanban", 10);
             Transform first = Rows(list)[0];
             Assert.Equal("Mimi", Txt(first, "TxtName").text);
             Assert.Equal("msg 12", Txt(first, "TxtContent").text);
@@ -103,10 +101,7 @@ namespace Game.Tests
         {
             SignIn();
             GameObject w = OpenNotices();
-            Click(w, "BtnGameActivity");
-            Transform list = w.transform.Find("GameActivity/Scroll/Content");
-            Assert.True(Until(() => Rows(list).Count == 1), Log());
-            Transform item = Rows(list)[0];
+            Transform item = Rows(Tab(w, "GameActivity", 1))[0];
             Assert.StartsWith("本次活动为期", Txt(item, "TxtIntroduce").text);
             Assert.Same(w.GetComponentInChildren<UIGameActivity>(true).huodongHead, item.Find("ImgHead").GetComponent<RawImage>().texture);
             Assert.NotNull(item.Find("ImgTextbg").GetComponent<RawImage>().texture);
@@ -176,6 +171,15 @@ namespace Game.Tests
         static string Shown(GameObject w, params string[] paths)
         {
             return string.Concat(paths.Select(p => w.transform.Find(p).gameObject.activeSelf ? "1" : "0"));
+        }
+
+        /// <summary>Opens a tab and waits until its list shows the rows; returns the list.</summary>
+        static Transform Tab(GameObject w, string tab, int rows)
+        {
+            Click(w, "Btn" + tab);
+            Transform list = w.transform.Find(tab + "/Scroll/Content");
+            Assert.True(Until(() => Rows(list).Count == rows), Log());
+            return list;
         }
 
         /// <summary>The rows a list shows, in order (the hidden template left out).</summary>
