@@ -115,7 +115,7 @@ namespace Game.Tests
             StartGame();
             GameObject w = OpenLogin();
             Press(w, P + "BtnBabyinfo");
-            w.transform.Find(B + "InputName/Text").GetComponent<Text>().text = "小笨蛋";
+            Type(w, B + "InputName", "小笨蛋");
             Press(w, B + "BtnBirth");
             Assert.True(Shown(w, "Scroll/Calendar"));
             w.transform.Find("Scroll/Calendar").GetComponent<SpringGUI.Calendar>().onDayClick.Invoke(new DateTime(2015, 6, 1));
@@ -327,12 +327,17 @@ namespace Game.Tests
             Assert.Equal(value, w.transform.Find(B + list).GetComponentInChildren<Text>().text);
         }
 
-        /// <summary>Types into a panel's phone Text, password InputField and code Text.</summary>
+        /// <summary>Types into a panel's phone, password and code fields.</summary>
         static void Fill(GameObject w, string panel, string phone, string password, string code = null)
         {
-            w.transform.Find(panel + "InputPhone/Text").GetComponent<Text>().text = phone;
-            w.transform.Find(panel + "InputPwd").GetComponent<InputField>().text = password;
-            if (code != null) w.transform.Find(panel + "InputCode/Text").GetComponent<Text>().text = code;
+            Type(w, panel + "InputPhone", phone);
+            Type(w, panel + "InputPwd", password);
+            if (code != null) Type(w, panel + "InputCode", code);
+        }
+
+        static void Type(GameObject w, string field, string text)
+        {
+            w.transform.Find(field).GetComponent<InputField>().text = text;
         }
 
         static string Txt(GameObject w, string path)

@@ -164,10 +164,14 @@ namespace UnityEngine.UI
 
         string m_Text = "";
         int m_CharacterLimit;
+        Text m_TextComponent;
         SubmitEvent m_OnEndEdit = new SubmitEvent();
         OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        // Cut to characterLimit (0: no limit); onValueChanged fires when the text changes.
+        // The label that shows the text, as Unity's InputField shows what is typed.
+        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; if (value != null) value.text = m_Text; } }
+
+        // Cut to characterLimit (0: no limit); the label shows it and onValueChanged fires when the text changes.
         public string text
         {
             get { return m_Text; }
@@ -177,6 +181,7 @@ namespace UnityEngine.UI
                 if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (m_Text == v) return;
                 m_Text = v;
+                if (m_TextComponent != null) m_TextComponent.text = v;
                 m_OnValueChanged.Invoke(v);
             }
         }
