@@ -10,8 +10,11 @@ namespace GamePlayer
     public static class Scenes
     {
         public const string Logo = "0_logo";
-        /// <summary>Scenes of the build, in order; MEADOW#NOSOURCE comes from a downloaded bundle.</summary>
-        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu" };
+        /// <summary>
+        /// Scenes of the build, in order: the drawing games, then the products of the picture-book hall (kami1, kami2) and
+        /// of UIYizhitiandi (Xiaohongmao); MEADOW#NOSOURCE comes from a downloaded bundle.
+        /// </summary>
+        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu", "kami1", "kami2", "Xiaohongmao" };
 
         public static void Declare()
         {

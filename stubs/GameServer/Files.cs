@@ -1,24 +1,18 @@
 // Stand-in for the game's other hosts: the video table, downloads, CDN, media files and the story portal.
+// Their files are the small data files in Data/<host>/<path> (copied next to the binaries), read at start.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 
 namespace GameServer
 {
-    // One row of http://www.videos.example/kidsVideo/VideoTable1.csv.
-    public sealed class Video
-    {
-        public string Id, Name, VideoUrl, ImgUrl, Kind, NeedPay = "";
-    }
-
     public sealed partial class Server
     {
-        // A 2x2 PNG: the default for thumbnails, banners and topic pictures.
+        // A 2x2 PNG: the default for banners and topic pictures.
         public static readonly byte[] TinyPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAYAAABytg0kAAAAEUlEQVR4nGP4f4LhPwgzwBgAZXoLGcjWvcwAAAAASUVORK5CYII=");
-        public const string VideoHost = "www.videos.example";
+        public static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "GameServer", "Data");
 
-        // Rows of the video table, read at each request; a test may replace them.
-        public List<Video> Videos = new List<Video>();
         readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 
         // A file served for GET http://<host><path> (host as the game names it; "127.0.0.1" for this server's own URLs).
@@ -32,16 +26,12 @@ namespace GameServer
 
         void SeedDefaults()
         {
-            string[] kinds = { "Origami", "Draw", "Speak" };
-            for (int i = 0; i < kinds.Length; i++)
+            foreach (string file in Directory.GetFiles(DataFolder, "*", SearchOption.AllDirectories))
             {
-                string dir = "/kidsVideo/" + kinds[i] + "/" + (i + 1);
-                Videos.Add(new Video { Id = (i + 1).ToString(), Name = kinds[i] + " " + (i + 1), Kind = kinds[i], NeedPay = i == 2 ? "1" : "",
-                    VideoUrl = "http://" + VideoHost + dir + ".mp4", ImgUrl = "http://" + VideoHost + dir + ".png" });
-                PutFile(VideoHost, dir + ".mp4", Encoding.ASCII.GetBytes("video " + kinds[i]));
-                PutFile(VideoHost, dir + ".png", TinyPng);
+                string rel = Path.GetRelativePath(DataFolder, file).Replace('\\', '/');
+                int slash = rel.IndexOf('/');
+                PutFile(rel.Substring(0, slash), rel.Substring(slash), File.ReadAllBytes(file));
             }
-            PutFile("downloads.example", "/Scenes/Android/jianbihua/mn3.c", Encoding.ASCII.GetBytes("bundle jianbihua/mn3"));
             PutFile("www.melrovik.net", "/Activity/act_3.png", TinyPng);
             AddTopic("Topic 1", "");
         }
@@ -54,15 +44,6 @@ namespace GameServer
         Reply ServeFile(ServerRequest req)
         {
             string[] seg = req.Path.Split('/');
-            if (req.Host == VideoHost && req.Path == "/kidsVideo/VideoTable1.csv")
-            {
-                StringBuilder sb = new StringBuilder("id,videoName,videoUrl,imgUrl,kind,needPay\n");
-                foreach (Video v in Videos)
-                {
-                    sb.Append(v.Id + "," + v.Name + "," + v.VideoUrl + "," + v.ImgUrl + "," + v.Kind + (string.IsNullOrEmpty(v.NeedPay) ? "" : "," + v.NeedPay) + "\n");
-                }
-                return Bytes(Encoding.UTF8.GetBytes(sb.ToString()), "text/csv; charset=utf-8");
-            }
             // /app/<code>/<token>/<lang>/<page>
             if (req.Host == "portal.example" && seg.Length == 6 && seg[1] == "app")
             {
@@ -81,11 +62,6 @@ namespace GameServer
             {
                 return Bytes(bytes, Type(req.Path));
             }
-            // Scene bundles the store buttons name: https://cdn.example/Scenes/Android/<productPath>.c
-            if ((req.Host == "cdn.example" || req.Host == "downloads.example") && req.Path.StartsWith("/Scenes/Android/") && req.Path.EndsWith(".c"))
-            {
-                return Bytes(Encoding.ASCII.GetBytes("bundle " + req.Path.Substring(16)), "application/octet-stream");
-            }
             return null;
         }
 
@@ -98,6 +74,7 @@ namespace GameServer
                 case "jpg": return "image/jpeg";
                 case "mp4": return "video/mp4";
                 case "txt": return "text/plain; charset=utf-8";
+                case "csv": return "text/csv; charset=utf-8";
                 case "json": return "application/json";
                 case "html": return "text/html; charset=utf-8";
                 default: return "application/octet-stream";

@@ -19,7 +19,7 @@ namespace Game.Tests
         }
 
         /// <summary>Taps the three digits shown, as a parent would.</summary>
-        static void PassGate()
+        internal static void PassGate()
         {
             GameObject gate = Window("UIPatriarchControl");
             foreach (int n in Shown(gate)) Click(gate, "BtnAllNum/Btn" + n);

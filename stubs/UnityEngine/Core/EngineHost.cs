@@ -221,6 +221,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); co.Finish(); return; }
+                if (co.done) return;   // it stopped itself (StopCoroutine/StopAllCoroutines inside its own step)
                 if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.Finish(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }

@@ -116,18 +116,28 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plain: a bundle file is only opened; a scene bundle (named after its scene) makes that scene loadable.</summary>
+    /// <summary>
+    /// Plain: a stand-in bundle is text, the line "UnityFS" then a line "scene <name>" for each scene it holds; opening
+    /// it adds those scenes to the scene list. Anything else is refused (null), as Unity refuses a file that is not a bundle.
+    /// </summary>
     public sealed class AssetBundle : Object
     {
         string[] scenes = new string[0];
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            string scene = Path.GetFileName(path);
-            SceneManager.Declare(scene);
-            return new AssetBundle { name = scene, scenes = new[] { scene } };
+            return Open(File.ReadAllBytes(path), path);
         }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(); }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return Open(binary ?? new byte[0], "Memory"); }
+
+        static AssetBundle Open(byte[] bytes, string name)
+        {
+            string[] lines = Encoding.UTF8.GetString(bytes).Replace("\r", "").Split('\n');
+            if (lines[0] != "UnityFS") { Debug.LogError("Unable to read header from archive file: " + name); return null; }
+            string[] scenes = lines.Where(l => l.StartsWith("scene ")).Select(l => l.Substring(6)).ToArray();
+            foreach (string scene in scenes) SceneManager.Declare(scene);
+            return new AssetBundle { name = Path.GetFileName(name), scenes = scenes };
+        }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.SetDone(true, 1); return r; }
         public string[] GetAllScenePaths() { return scenes; }
         public bool isStreamedSceneAssetBundle { get { return scenes.Length > 0; } }

@@ -1,0 +1,2 @@
+UnityFS
+scene kami1
