@@ -11,4 +11,5 @@ public enum MageAppUIViewMode
     ParentalGateView = 2,
     InAppView = 4,
     BuyFullVersionView = 8,
+    AboutView = 16,
 }

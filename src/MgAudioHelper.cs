@@ -55,7 +55,7 @@ public static class MgAudioHelper {
   /// <param name="volume">Громкость воспроизведения [0..1]</param>
   /// /// <param name="audioObject">Объект, имеющий AudioSource, например Camera.main</param>
   public static void Click(float volume = 1.0f, GameObject audioObject = null) {
-    bool failure = true;
+    bool failure = false;
     // Unity's null check also catches a source whose object was destroyed, so it is rebuilt on the
     // next click.
     if (!_audioSourceClick) {

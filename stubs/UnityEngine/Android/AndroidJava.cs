@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass/AndroidJavaObject): a device that records each call.
 // Where the phone answers through a message to an object (the billing call YouYouPay), it answers as an unpaid
-// device would; only a test's own call to AndroidDevice.Answer may change that.
+// device would; only a test's own call to AndroidDevice.Answer may change that. A call that returns a value (an
+// installed-app query) gets the type's default (false, null) unless a test's own call to AndroidDevice.Returns says else.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,16 @@ namespace UnityEngine
     {
         public static readonly List<AndroidCall> Calls = new List<AndroidCall>();
         static readonly Dictionary<string, string[]> answers = new Dictionary<string, string[]>();
+        static readonly Dictionary<string, Func<object[], object>> returns = new Dictionary<string, Func<object[], object>>();
+
+        /// <summary>What the phone returns to a call of the method, from its arguments.</summary>
+        public static void Returns(string method, Func<object[], object> answer) { returns[method] = answer; }
+
+        internal static T Result<T>(string className, string method, object[] args)
+        {
+            Record(className, method, args);
+            return returns.TryGetValue(method, out Func<object[], object> f) ? (T)f(args ?? new object[0]) : default(T);
+        }
 
         /// <summary>The phone's answer to a call: a message to the objects holding a component of the given type.</summary>
         public static void Answer(string method, string componentType, string message, string argument)
@@ -29,6 +40,7 @@ namespace UnityEngine
         {
             Calls.Clear();
             answers.Clear();
+            returns.Clear();
             Answer("YouYouPay", "PayingControl", "ResponePayInfo", "failed");
         }
 
@@ -47,9 +59,9 @@ namespace UnityEngine
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public void Call(string methodName, params object[] args) { AndroidDevice.Record(className, methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { AndroidDevice.Record(className, methodName, args); return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return AndroidDevice.Result<T>(className, methodName, args); }
         public void CallStatic(string methodName, params object[] args) { AndroidDevice.Record(className, methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { AndroidDevice.Record(className, methodName, args); return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return AndroidDevice.Result<T>(className, methodName, args); }
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);

@@ -33,6 +33,7 @@ namespace UnityEngine
             endOfFrame = null;
             Time.Reset();
             Input.Reset();
+            MouseEvents.Reset();
             AndroidDevice.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
@@ -69,6 +70,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             ForEachBehaviour("FixedUpdate");
+            MouseEvents.Send();
             ForEachBehaviour("Update");
             RunInvokes();
             RunCoroutines(false);

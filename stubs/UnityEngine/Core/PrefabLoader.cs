@@ -180,6 +180,15 @@ namespace UnityEngine
                 foreach (JsonElement x in v.EnumerateArray()) list.Add(Convert(x, type.GetGenericArguments()[0], root));
                 return list;
             }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                // A serialized dictionary (FullInspector's): a JSON object, keys as names or numbers.
+                Type[] kv = type.GetGenericArguments();
+                var dict = (IDictionary)Activator.CreateInstance(type);
+                foreach (JsonProperty p in v.EnumerateObject())
+                    dict[kv[0].IsEnum ? Enum.Parse(kv[0], p.Name) : System.Convert.ChangeType(p.Name, kv[0], CultureInfo.InvariantCulture)] = Convert(p.Value, kv[1], root);
+                return dict;
+            }
             if (typeof(Object).IsAssignableFrom(type))
             {
                 string path = v.GetString();

@@ -65,7 +65,8 @@ namespace UnityEngine.Networking
             // Starts at once (body null: GET, else POST); with no network an http(s) request fails without traffic.
             public void Start(string url, HttpContent body)
             {
-                bool file = url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase);
+                // A bare local path is read as a file too, as the phone reads its streaming-assets folder (a jar:file URL there).
+                bool file = url != null && (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(url));
                 if (!file && Application.internetReachability == NetworkReachability.NotReachable)
                 {
                     error = "Cannot resolve destination host";
@@ -91,7 +92,7 @@ namespace UnityEngine.Networking
                     if (file)
                     {
                         // "file:///" + an absolute path leaves "//path", which the file system takes; backslashes as Windows would.
-                        string path = url.Substring(7).Replace('\\', '/');
+                        string path = (Path.IsPathRooted(url) ? url : url.Substring(7)).Replace('\\', '/');
                         if (!File.Exists(path))
                         {
                             error = "Couldn't open file " + path;
