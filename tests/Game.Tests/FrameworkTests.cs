@@ -430,6 +430,7 @@ namespace Game.Tests
             Assert.True(SharpZipLibUse.SaveZip(dir, "http://downloads.example/p.zip", ms.ToArray(), null));
             Assert.Equal("data pics/a.txt", File.ReadAllText(Path.Combine(dir, "pics", "a.txt")));
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "out.txt")));
+            Assert.Equal(new[] { "a.txt" }, Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(Path.GetFileName));
             Assert.Equal(1f, SharpZipLibUse.progress);
             Assert.False(SharpZipLibUse.SaveZip(dir, "", new byte[] { 1, 2, 3 }, null));
         }
