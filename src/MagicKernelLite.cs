@@ -588,8 +588,8 @@ public static class MagicKernelLite
 						b += wt * x.b;
 						a += wt * x.a;
 					}
-					// The byte casts truncate toward zero and do not clamp.
-					dest_pixels[i + (j*dest_w)] = new UnityEngine.Color32((byte)r, (byte)g, (byte)b, (byte)a);
+					// Rounded to the nearest byte; the weights are not negative, so no clamping.
+					dest_pixels[i + (j*dest_w)] = new UnityEngine.Color32((byte)(r + 0.5f), (byte)(g + 0.5f), (byte)(b + 0.5f), (byte)(a + 0.5f));
 				}
 			}
 		} else
@@ -640,7 +640,7 @@ public static class MagicKernelLite
 						b += wt * x.b;
 						a += wt * x.a;
 					}
-					dest_pixels[i + (j*dest_w)] = new UnityEngine.Color32((byte)r, (byte)g, (byte)b, (byte)a);
+					dest_pixels[i + (j*dest_w)] = new UnityEngine.Color32((byte)(r + 0.5f), (byte)(g + 0.5f), (byte)(b + 0.5f), (byte)(a + 0.5f));
 				}
 			}
 		} else if (xf == 1) {

@@ -166,9 +166,8 @@ public static class PixmapColorMagicResampler
 				sum_a += w * c.a;
 				iw++;
 			}
-			// The byte casts truncate toward zero rather than round, so a sum of 254.9 becomes
-			// 254; no clamping is done here.
-			o[i] = new Color32((byte)sum_r, (byte)sum_g, (byte)sum_b, (byte)sum_a);
+			// Rounded to the nearest byte; the weights are not negative and sum to 1, so no clamping.
+			o[i] = new Color32((byte)(sum_r + 0.5f), (byte)(sum_g + 0.5f), (byte)(sum_b + 0.5f), (byte)(sum_a + 0.5f));
 		}
 	}
 
