@@ -440,11 +440,10 @@ namespace Game.Tests
         {
             string bundles = PoolManager.GetBundlePath();
             Directory.CreateDirectory(bundles);
-            File.WriteAllBytes(bundles + "testbundle2", new byte[] { 7, 8, 9 });
-            SceneManager.Declare("TestBundle2");
+            File.WriteAllText(bundles + "testbundle2", "UnityFS\nscene TestBundle2\n");
             new GameObject("Bundles").AddComponent<UseBundle>();
             Assert.True(Until(() => SceneManager.Loaded.Contains("TestBundle2"), 30));
-            Assert.Equal(new byte[] { 7, 8, 9 }, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "testbundle2")));
+            Assert.Equal("UnityFS\nscene TestBundle2\n", File.ReadAllText(Path.Combine(Application.persistentDataPath, "testbundle2")));
 
             PoolManager.Instance.LoadType = 1;
             Assert.Equal("AboutMelrovik", PoolManager.Instance.LoadAsset("UI/AboutMelrovik").name);
