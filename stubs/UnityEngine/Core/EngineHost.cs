@@ -34,6 +34,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             AndroidDevice.Reset();
+            Microphone.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
             Resources.ClearCache();

@@ -100,26 +100,48 @@ namespace UnityEngine
         public static bool pause { get; set; }
     }
 
-    /// <summary>A device: the recording is whatever a test puts in Recording before Start.</summary>
+    /// <summary>
+    /// A device: it records into the clip Start returns as unscaled game time passes, one sample per 1/frequency s,
+    /// taking them from Recording (what a test gives it to hear; silence after its end). The first sample is in as
+    /// soon as Start returns. A looping recording wraps around the clip; another one stops when the clip is full.
+    /// </summary>
     public static class Microphone
     {
         public static string[] devices { get; set; } = { "Stand-in microphone" };
         public static float[] Recording { get; set; } = new float[0];
         static AudioClip current;
+        static bool looping;
         static float startedAt;
+        static long written;
+
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             current = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
-            current.SetData(Recording.Take(lengthSec * frequency).ToArray(), 0);
-            startedAt = Time.time;
+            looping = loop;
+            startedAt = Time.unscaledTime;
+            written = 0;
+            Capture();
             return current;
         }
-        public static bool IsRecording(string deviceName) { return current != null; }
+        public static bool IsRecording(string deviceName) { Capture(); return current != null && (looping || written < current.samples); }
         public static int GetPosition(string deviceName)
         {
-            return current == null ? 0 : Math.Min(current.samples, (int)((Time.time - startedAt) * current.frequency));
+            if (!IsRecording(deviceName)) return 0;
+            return (int)(written % current.samples);
         }
-        public static void End(string deviceName) { current = null; }
+        public static void End(string deviceName) { Capture(); current = null; }
+
+        // Writes the samples heard since the last call into the clip.
+        static void Capture()
+        {
+            if (current == null) return;
+            long heard = 1 + (long)((Time.unscaledTime - startedAt) * current.frequency);
+            if (!looping) heard = Math.Min(heard, current.samples);
+            for (; written < heard; written++)
+                current.SetData(new[] { written < Recording.Length ? Recording[written] : 0f }, (int)(written % current.samples));
+        }
+
+        internal static void Reset() { current = null; Recording = new float[0]; devices = new[] { "Stand-in microphone" }; }
     }
 
     public sealed class AnimationClip : Object
