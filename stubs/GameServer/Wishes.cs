@@ -1,4 +1,5 @@
-// Stand-in for the game's wish service: create (recorded audio as text), my wishes / my help, the pool and the wall, reserve, fill, comment.
+// Stand-in for the game's wish service: create (recorded audio as text), my wishes / my help, the pool (open wishes of
+// others) and the wall (answered ones), reserve, fill, comment.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -28,6 +29,42 @@ namespace GameServer
         public List<Wish> Wishes
         {
             get { lock (sync) { return new List<Wish>(wishes); } }
+        }
+
+        // A wish as create makes it; with a helper it is reserved, and with a painting (JPG/PNG bytes) also filled.
+        public Wish AddWish(string ownerIdOrMobile, string audio, string helperIdOrMobile = null, byte[] paint = null)
+        {
+            lock (sync)
+            {
+                Account owner = FindAccount(ownerIdOrMobile), helper = helperIdOrMobile == null ? null : FindAccount(helperIdOrMobile);
+                if (owner == null || helperIdOrMobile != null && helper == null)
+                {
+                    throw new ArgumentException("no account " + ownerIdOrMobile + " / " + helperIdOrMobile);
+                }
+                Wish w = NewWish(owner, audio);
+                w.Helper = helper;
+                if (paint != null)
+                {
+                    Fill(w, paint, "");
+                }
+                return w;
+            }
+        }
+
+        Wish NewWish(Account owner, string audio)
+        {
+            Wish n = new Wish { Id = wishes.Count + 1, User = owner, Audio = audio, CreatedAt = Now };
+            PutFile(SelfHost, "/uploads/wishes/" + n.Id + ".txt", Encoding.UTF8.GetBytes(audio));
+            n.AudioUrl = BaseUrl + "/uploads/wishes/" + n.Id + ".txt";
+            wishes.Add(n);
+            return n;
+        }
+
+        void Fill(Wish w, byte[] thumb, string orbit)
+        {
+            PutFile(SelfHost, "/uploads/wishes/" + w.Id + ".jpg", thumb);
+            w.PaintUrl = BaseUrl + "/uploads/wishes/" + w.Id + ".jpg";
+            w.Orbit = orbit;
         }
 
         static Dictionary<string, object> WishUser(Account a)
@@ -78,18 +115,14 @@ namespace GameServer
                     {
                         return Err("1301002", "愿望录音不能为空！");
                     }
-                    Wish n = new Wish { Id = wishes.Count + 1, User = me, Audio = audio, CreatedAt = Now };
-                    PutFile(SelfHost, "/uploads/wishes/" + n.Id + ".txt", Encoding.UTF8.GetBytes(audio));
-                    n.AudioUrl = BaseUrl + "/uploads/wishes/" + n.Id + ".txt";
-                    wishes.Add(n);
-                    return Ok(O("id", n.Id), "许愿成功");
+                    return Ok(O("id", NewWish(me, audio).Id), "许愿成功");
                 }
                 case "/api/wish/myWish":
                     return Page(req, NewestWishes(x => x.User == me), WishEntry, true);
                 case "/api/wish/myHelp":
                     return Page(req, NewestWishes(x => x.Helper == me), WishEntry, true);
                 case "/api/wish/wishList/1":
-                    return Page(req, NewestWishes(x => x.Helper == null), WishEntry, true);
+                    return Page(req, NewestWishes(x => x.Helper == null && x.User != me), WishEntry, true);
                 case "/api/wish/wishList/2":
                     return Page(req, NewestWishes(x => x.Complete == 2), WishEntry, true);
             }
@@ -116,9 +149,7 @@ namespace GameServer
                     {
                         return Err("1201004", "程序异常作品图片必须上传，请联系客服！");
                     }
-                    PutFile(SelfHost, "/uploads/wishes/" + w.Id + ".jpg", thumb);
-                    w.PaintUrl = BaseUrl + "/uploads/wishes/" + w.Id + ".jpg";
-                    w.Orbit = req.Get("orbit") ?? "";
+                    Fill(w, thumb, req.Get("orbit") ?? "");
                     return Ok(O("id", w.Id, "paint_path", w.PaintUrl), "发表成功");
                 }
                 case "/api/wish/comment":
