@@ -22,6 +22,12 @@ namespace Spine
             return entry;
         }
 
+        // What the track plays now (null when nothing).
+        public TrackEntry GetCurrent(int trackIndex)
+        {
+            return tracks.TryGetValue(trackIndex, out List<TrackEntry> list) && list.Count > 0 ? list[0] : null;
+        }
+
         // Queues an animation after the track's current one.
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
