@@ -33,6 +33,7 @@ namespace UnityEngine
             endOfFrame = null;
             Time.Reset();
             Input.Reset();
+            MouseEvents.Reset();
             AndroidDevice.Reset();
             Microphone.Reset();
             Application.Reset(persistentDataPath);
@@ -70,6 +71,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             ForEachBehaviour("FixedUpdate");
+            MouseEvents.Send();
             ForEachBehaviour("Update");
             RunInvokes();
             RunCoroutines(false);
