@@ -100,9 +100,8 @@ namespace Game.Tests
         public void PoolPlaysAnotherChildsWishAndDoItReservesItAndOpensFreeDrawForIt()
         {
             float[] voice = Enumerable.Range(0, 4000).Select(i => (i % 50) / 100f - 0.25f).ToArray();
-            Server.AddAccount(Other, "123456").KidNickname = "Lily";
+            Accounts().KidNickname = "Lily";
             Wish theirs = Server.AddWish(Other, string.Join(",", voice.Select(v => v.ToString(CultureInfo.InvariantCulture))) + ",1,8000");
-            Server.AddAccount(Me, "123456");
             Server.AddWish(Me, "0,1,8000");
             GameObject pool = Go(Tree(), "CameraScences/WishPool", "UImmzWishPool");
             List<GameObject> bubbles = Rows(pool, "Scroll/Content", 1);
@@ -131,17 +130,14 @@ namespace Game.Tests
         [Fact]
         public void ExhibitionShowsAnsweredWishesWithTheirPaintingsAndStarsAddUp()
         {
-            Server.AddAccount(Other, "123456");
-            Server.AddAccount(Me, "123456");
+            Accounts();
             Server.AddWish(Other, "0,1,8000");
             Wish answered = Server.AddWish(Other, "0.5,-0.5,1,8000", Me, Painting(Color.red));
             GameObject wall = Go(Tree(), "CameraScences/ExhibitionArea", "UImmzExhibitionArea");
             GameObject row = Rows(wall, "Scroll/Content", 1)[0];
-            RawImage painting = row.transform.Find("MoveSc/tu").GetComponent<RawImage>();
-            Assert.True(Until(() => painting.texture != null));
-            Assert.Equal(Color.red, ((Texture2D)painting.texture).GetPixel(0, 0));
+            Assert.Equal(Color.red, Shown(row, "MoveSc/tu"));
             Click(row, "MoveSc/tu");
-            Assert.Equal(Color.red, ((Texture2D)wall.transform.Find("Particulars/ImgHuazuo").GetComponent<RawImage>().texture).GetPixel(0, 0));
+            Assert.Equal(Color.red, Shown(wall, "Particulars/ImgHuazuo"));
             Click(wall, "Particulars/BtnClose");
             Click(row, "MoveSc/BtnAudio");
             Assert.True(Until(() => wall.GetComponent<AudioSource>().isPlaying));
@@ -160,8 +156,7 @@ namespace Game.Tests
         [Fact]
         public void MyWishesAndDeedsListFromServerAndAnAnsweredWishShowsItsPaintingAndTakesStars()
         {
-            Server.AddAccount(Other, "123456");
-            Server.AddAccount(Me, "123456");
+            Accounts();
             Server.AddWish(Me, "0,1,8000");
             Wish answered = Server.AddWish(Me, "0,1,8000", Other, Painting(Color.blue));
             Server.AddWish(Other, "0,1,8000", Me, Painting(Color.green));
@@ -171,13 +166,11 @@ namespace Game.Tests
             List<GameObject> mine = Rows(hole, "ScMyWish/Scroll/Content", 2);
             Assert.True(mine[0].transform.Find("audioPlay/Off").gameObject.activeSelf);
             Assert.True(mine[1].transform.Find("audioPlay/On").gameObject.activeSelf);
-            RawImage painting = mine[0].GetComponent<RawImage>();
-            Assert.True(Until(() => painting.texture != null));
-            Assert.Equal(Color.blue, ((Texture2D)painting.texture).GetPixel(0, 0));
+            Assert.Equal(Color.blue, Shown(mine[0], ""));
 
             Click(mine[0], "");
             const string D = "ScMyWish/Particulars/";
-            Assert.Equal(Color.blue, ((Texture2D)hole.transform.Find(D + "ImgHuazuo").GetComponent<RawImage>().texture).GetPixel(0, 0));
+            Assert.Equal(Color.blue, Shown(hole, D + "ImgHuazuo"));
             Click(hole, D + "BtnEvaluate");
             Click(hole, D + "Evaluate/Stars/5");
             Click(hole, D + "Evaluate/BtnSure");
@@ -187,9 +180,7 @@ namespace Game.Tests
             Click(hole, D + "BtnClose");
             Click(hole, "ScMyWish/BtnBack");
             Click(hole, "background/BtnHumenWish");
-            RawImage deed = Rows(hole, "ScHumenWish/Scroll/Content", 1)[0].GetComponent<RawImage>();
-            Assert.True(Until(() => deed.texture != null), Log());
-            Assert.Equal(Color.green, ((Texture2D)deed.texture).GetPixel(0, 0));
+            Assert.Equal(Color.green, Shown(Rows(hole, "ScHumenWish/Scroll/Content", 1)[0], ""));
             NoExceptions();
         }
 
@@ -213,6 +204,13 @@ namespace Game.Tests
             Assert.Equal("DAIJI", spine.GetCurrent(0).animationName);
             Assert.Equal(1f, Music().volume);
             NoExceptions();
+        }
+
+        /// <summary>The user and another child; the other's account.</summary>
+        Account Accounts()
+        {
+            Server.AddAccount(Me, "123456");
+            return Server.AddAccount(Other, "123456");
         }
 
         /// <summary>Signs in, starts the game with its music looping as the scene's does, and opens the tree from the main window.</summary>
@@ -243,6 +241,14 @@ namespace Game.Tests
             Func<List<GameObject>> rows = () => parent.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf && g.name.EndsWith("(Clone)")).ToList();
             Assert.True(Until(() => rows().Count == count), Log());
             return rows();
+        }
+
+        /// <summary>The colour of the painting an image shows once it is downloaded.</summary>
+        static Color Shown(GameObject window, string path)
+        {
+            RawImage image = (path.Length == 0 ? window.transform : window.transform.Find(path)).GetComponent<RawImage>();
+            Assert.True(Until(() => image.texture != null), Log());
+            return ((Texture2D)image.texture).GetPixel(0, 0);
         }
 
         static void Pointer<T>(GameObject target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
