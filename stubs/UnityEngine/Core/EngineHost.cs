@@ -35,6 +35,7 @@ namespace UnityEngine
             Input.Reset();
             MouseEvents.Reset();
             AndroidDevice.Reset();
+            Microphone.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
             Resources.ClearCache();
