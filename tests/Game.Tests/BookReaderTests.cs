@@ -46,7 +46,7 @@ namespace Game.Tests
         [Fact]
         public void ManualReadingTurnsBySwipeAndArrowsAndTheLastPageEndsTheBook()
         {
-            Enter();
+            EnterFromHall();
             Tap("Canvas/Cover/PlayBoutton");
             Assert.True(Until(() => Page(1) && Narration(1).isPlaying));
             Assert.Equal(new Vector3(30, 0, -10), Camera.main.transform.position);
@@ -205,6 +205,24 @@ namespace Game.Tests
         {
             SceneManager.Declare(Product, BuildReader);
             SceneManager.LoadScene(Product);
+            Step(2);
+            Assert.True(Page(0), Log());
+        }
+
+        /// <summary>The way a child comes in: the main window's hall button, the book downloaded with a tap, entered with another.</summary>
+        void EnterFromHall()
+        {
+            SceneManager.Declare(Product, BuildReader);
+            StartGame();
+            Click(Window("UIMainScene"), "BtnHuibenguan");
+            Assert.True(Until(() => Window("UIHuibenguan") != null && Window("UIInterim") == null), Log());
+            Step();
+            GameObject hall = Window("UIHuibenguan");
+            const string book = "BookList/ScrollRect/Panel/Book";
+            Click(hall, book);
+            Assert.True(Until(() => !hall.transform.Find(book + "/Loading").gameObject.activeSelf), Log());
+            Click(hall, book);
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == Product), Log());
             Step(2);
             Assert.True(Page(0), Log());
         }
