@@ -245,23 +245,17 @@ namespace Game.Tests
             Step();
         }
 
-        static void Key(KeyCode key)
+        /// <summary>A key pressed for a frame; with whileDown, as the TV build hands a remote key on to the reader's CloseGame.</summary>
+        static void Key(KeyCode key, Action whileDown = null)
         {
             Input.Press(key);
             Step();
+            whileDown?.Invoke();
             Input.Release(key);
             Step();
         }
 
-        /// <summary>A remote key as the TV build hands it on: the reader's CloseGame reads it in the frame it is down.</summary>
-        static void Remote(KeyCode key)
-        {
-            Input.Press(key);
-            Step();
-            GameManage.instance.CloseGame();
-            Input.Release(key);
-            Step();
-        }
+        static void Remote(KeyCode key) { Key(key, () => GameManage.instance.CloseGame()); }
 
         /// <summary>One finger dragged sideways until the page turns (negative: to the left, the next page).</summary>
         static void Swipe(float mouseX)
