@@ -1,4 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUILayer) as called from OnGUI: nothing is drawn and no button is ever pressed.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUILayer) as called from OnGUI: nothing is drawn; a
+// button is pressed in the frame the left mouse button comes up over it.
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -14,7 +15,11 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        // GUI space runs from the top left of the screen.
+        public static bool Button(Rect position, string text)
+        {
+            return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+        }
         public static string TextArea(Rect position, string text) { return text; }
     }
 
