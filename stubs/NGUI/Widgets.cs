@@ -36,12 +36,49 @@ public class UIPanel : MonoBehaviour
     public Vector4 baseClipRegion;
 }
 
-// A tween player; tweens are cosmetic here, so playing one changes nothing.
+namespace AnimationOrTween
+{
+    public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
+    public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
+}
+
+// A tween player; the tweens are cosmetic and end at once here, so playing only shows or hides the target as set.
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
+    public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.DoNothing;
+    public AnimationOrTween.DisableCondition disableWhenFinished = AnimationOrTween.DisableCondition.DoNotDisable;
 
-    public void Play(bool forward) { }
+    public void Play(bool forward)
+    {
+        GameObject target = tweenTarget != null ? tweenTarget : gameObject;
+        if (!target.activeInHierarchy && forward && ifDisabledOnPlay == AnimationOrTween.EnableCondition.EnableThenPlay) target.SetActive(true);
+        if ((int)disableWhenFinished == (forward ? 1 : -1)) target.SetActive(false);
+    }
+}
+
+// NGUI's event camera: a tap (press and release over the same object) on a collider in this camera's layers sends OnClick to that object.
+public class UICamera : MonoBehaviour
+{
+    GameObject pressed;
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0)) pressed = Hovered();
+        else if (Input.GetMouseButtonUp(0))
+        {
+            GameObject released = Hovered();
+            if (released != null && released == pressed) released.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            pressed = null;
+        }
+    }
+
+    GameObject Hovered()
+    {
+        Camera cam = GetComponent<Camera>();
+        RaycastHit hit;
+        return Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, cam.farClipPlane, cam.cullingMask) ? hit.collider.gameObject : null;
+    }
 }
 
 // NGUI plays the clip as a one-shot on the object holding the AudioListener (or the main camera).

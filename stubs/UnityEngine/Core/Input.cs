@@ -57,10 +57,11 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            foreach (KeyCode k in up) held.Remove(k);
             down = nextDown; up = nextUp;
             nextDown = new HashSet<KeyCode>(); nextUp = new HashSet<KeyCode>();
             foreach (KeyCode k in down) held.Add(k);
+            // As in Unity, a key is no longer held in the frame it comes up.
+            foreach (KeyCode k in up) held.Remove(k);
             if (nextTouches != null) { touchList = nextTouches; nextTouches = null; }
         }
 

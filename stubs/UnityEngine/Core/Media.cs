@@ -115,9 +115,10 @@ namespace UnityEngine
             return current;
         }
         public static bool IsRecording(string deviceName) { return current != null; }
+        // The device hands over its first sample as it starts, so a caller waiting for it within the frame goes on.
         public static int GetPosition(string deviceName)
         {
-            return current == null ? 0 : Math.Min(current.samples, (int)((Time.time - startedAt) * current.frequency));
+            return current == null ? 0 : Math.Min(current.samples, 1 + (int)((Time.time - startedAt) * current.frequency));
         }
         public static void End(string deviceName) { current = null; }
     }

@@ -104,7 +104,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        // The phone runs a release build.
+        public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(CultureInfo.InvariantCulture, format, args)); }
