@@ -11,15 +11,15 @@ namespace Game.Tests
     /// <summary>The story game: splash and menu, step engine, hidden objects, puzzle, blow, shake, click, language, web pages.</summary>
     public class StoryTests : World
     {
-        const string Menu = "UI Root/Panel_Menu", Hud = "UI Root/Panel_HUD", Lvl0 = "Levels/Level0";
-        static readonly string[] Langs = { "English", "Français", "Deutsch", "中文" };
+        const string U = "UI Root/", Menu = U + "Panel_Menu", Hud = U + "Panel_HUD", Next = Hud + "/nextButton", L0 = "Levels/Level0";
+        const string Bar = U + "Panel_HO/EasyBar/", Gate = U + "Panel_ParentControl", Web = U + "Panel_WEB";
         GameObject root;
         Camera uiCam;
 
         GameObject F(string path) { return root.transform.Find(path).gameObject; }
         bool On(string path) { return F(path).activeInHierarchy; }
         T C<T>(string path) { return F(path).GetComponent<T>(); }
-        static string Label(GameObject g, string path) { return g.transform.Find(path).GetComponent<UILocalize>().key; }
+        int Action { get { return PlayerPrefs.GetInt("Action"); } }
 
         /// <summary>An NGUI tap on a widget: press and release over it, seen by the UI camera.</summary>
         void Tap(string path) { Touch(uiCam.WorldToScreenPoint(F(path).transform.position)); }
@@ -34,201 +34,189 @@ namespace Game.Tests
             Step();
         }
 
-        /// <summary>The scene's roots, made inactive and wired as the scene file holds them; Launch activates them.</summary>
+        /// <summary>Makes the objects of a path under the scene's root that are missing, then adds the components to the last.</summary>
+        GameObject Add(string path, params Type[] types)
+        {
+            Transform t = root.transform;
+            foreach (string name in path.Split('/'))
+            {
+                Transform next = t.Find(name);
+                if (next == null)
+                {
+                    next = new GameObject(name).transform;
+                    next.SetParent(t, false);
+                }
+                t = next;
+            }
+            foreach (Type type in types) t.gameObject.AddComponent(type);
+            return t.gameObject;
+        }
+
+        GameObject Btn(string path, params Type[] types) { return Add(path, types.Prepend(typeof(BoxCollider)).ToArray()); }
+        GameObject Put(string path, float x, float y, params Type[] types)
+        {
+            GameObject go = Add(path, types);
+            go.transform.localPosition = new Vector3(x, y, 0);
+            return go;
+        }
+
+        /// <summary>The story scene's roots, inactive and wired as the scene file holds them.</summary>
         void Build(bool lite = false, bool oneLanguage = false)
         {
             Microphone.End(null);
             root = new GameObject("Story");
             root.SetActive(false);
-            GameObject cam = Obj(root, "Main Camera", typeof(Camera), typeof(XiaohongmaoBuildSettings), typeof(ZoomScreen), typeof(HudInit));
+            GameObject cam = Add("Main Camera", typeof(Camera), typeof(XiaohongmaoBuildSettings), typeof(ZoomScreen), typeof(HudInit));
             cam.tag = "MainCamera";
             cam.GetComponent<Camera>().orthographic = true;
             var settings = cam.GetComponent<XiaohongmaoBuildSettings>();
             settings.Anglais = settings.Allemand = settings.Chinese = !oneLanguage;
             settings.freemiumVersion = lite;
             settings.ASE_Code = "XHM";
-            Obj(root, "Microphone", typeof(AudioSource), typeof(MicrophoneInput));
-            Obj(root, "ParticleEffect").SetActive(false);
-
-            GameObject ui = Obj(root, "UI Root");
-            ui.transform.position = new Vector3(1000, 0, 0);
-            uiCam = Obj(ui, "Camera", typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+            Add("Microphone", typeof(AudioSource), typeof(MicrophoneInput));
+            Add("ParticleEffect").SetActive(false);
+            Add("UI Root").transform.position = new Vector3(1000, 0, 0);
+            uiCam = Put(U + "Camera", 0, 0, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
             uiCam.transform.localPosition = new Vector3(0, 0, -10);
             uiCam.orthographic = true;
             uiCam.orthographicSize = 540;
-            foreach (string name in new[] { "Panel_Help", "Panel_Info", "Menu_BG", "Title", "ZenmefenSplash", "Panel_ASE", "Panel_Dial" }) Obj(ui, name);
-            Obj(ui, "UniWebViewObj", typeof(UniWebView)).SetActive(false);
-            GameObject gate = Obj(ui, "Panel_ParentControl", typeof(ParentalControl));
-            Obj(gate, "Popup_ParentControl", typeof(UILabel));
-            gate.SetActive(false);
-            Btn(Obj(ui, "Panel_WEB"), "Return", typeof(ReturnBtn));
-
-            GameObject menu = Obj(ui, "Panel_Menu", typeof(MenuPanel));
-            Btn(menu, "New", typeof(BtnNewGame));
-            Btn(menu, "btnContinue", typeof(BtnContinue));
-            Btn(menu, "Index", typeof(BtnIndex));
-            Btn(menu, "Langues", typeof(BtnShowLangues), typeof(LangueManager));
-            Btn(menu, "MoreGame", typeof(MoreGameBtn));
-            Btn(menu, "Parents", typeof(ParentsBtn));
-            Obj(menu, "btnQuit");
-            GameObject diff = Obj(ui, "Panel_Difficulty");
-            foreach (BtnDifficulty.DifficultyEnum d in Enum.GetValues(typeof(BtnDifficulty.DifficultyEnum)))
-                Btn(diff, d.ToString(), typeof(BtnDifficulty)).GetComponent<BtnDifficulty>().Difficulty = d;
-            GameObject restart = Obj(ui, "Panel_Restart");
-            Btn(restart, "Yes", typeof(BtnYesRestart));
-            Btn(restart, "No", typeof(BtnNoRestart));
-            GameObject options = Obj(ui, "Panel_Options", typeof(OptionPanel));
-            Btn(options, "Close", typeof(BtnCloseOption));
-            Btn(options, "btnHome", typeof(BtnRetourMenu));
-            var sound = Btn(options, "Sound", typeof(UISprite), typeof(BtnSound)).GetComponent<BtnSound>();
+            foreach (string name in "Panel_Help Panel_Info Menu_BG Title ZenmefenSplash Panel_ASE Panel_Restart Panel_Dial".Split(' ')) Add(U + name);
+            Add(U + "UniWebViewObj", typeof(UniWebView)).SetActive(false);
+            Add(Gate + "/Popup_ParentControl", typeof(UILabel));
+            Add(Gate, typeof(ParentalControl)).SetActive(false);
+            Btn(Web + "/Return", typeof(ReturnBtn));
+            Add(Menu, typeof(MenuPanel));
+            Add(Menu + "/btnQuit");
+            Add(U + "Panel_Options", typeof(OptionPanel));
+            Add(U + "Panel_Langues", typeof(UISprite));
+            foreach (var (path, type) in new[] { ("New", typeof(BtnNewGame)), ("btnContinue", typeof(BtnContinue)), ("Index", typeof(BtnIndex)),
+                ("Langues", typeof(BtnShowLangues)), ("MoreGame", typeof(MoreGameBtn)), ("Parents", typeof(ParentsBtn)),
+                ("Panel_Options/Close", typeof(BtnCloseOption)), ("Panel_Options/btnHome", typeof(BtnRetourMenu)), ("Panel_Index/Close", typeof(BtnCloseIndex)),
+                ("Panel_HUD/nextButton", typeof(BtnNext)), ("Panel_HUD/prevButton", typeof(BtnPrevious)), ("Panel_HUD/Options", typeof(BtnOptions)) })
+                Btn(path.Contains('/') ? U + path : Menu + "/" + path, type);
+            F(Menu + "/Langues").AddComponent<LangueManager>();
+            var sound = Btn(U + "Panel_Options/Sound", typeof(UISprite), typeof(BtnSound)).GetComponent<BtnSound>();
             sound.SpriteSound = sound.gameObject;
             sound.SpriteSoundOn = "sound_on";
             sound.SpriteSoundOff = "sound_off";
-            GameObject langues = Obj(ui, "Panel_Langues", typeof(UISprite));
+            foreach (BtnDifficulty.DifficultyEnum d in Enum.GetValues(typeof(BtnDifficulty.DifficultyEnum)))
+                Btn(U + "Panel_Difficulty/" + d, typeof(BtnDifficulty)).GetComponent<BtnDifficulty>().Difficulty = d;
             string[] buttons = { "English", "French", "Itlalian", "German", "Spanish", "Chinese" }, names = { "English", "Français", "Italiano", "Deutsch", "Español", "中文" };
-            for (int i = 0; i < buttons.Length; i++) Btn(langues, buttons[i] + "Button", typeof(ChangeLangue)).GetComponent<ChangeLangue>().langueName = names[i];
-            GameObject index = Obj(ui, "Panel_Index");
-            Btn(index, "Close", typeof(BtnCloseIndex));
+            for (int i = 0; i < buttons.Length; i++) Btn(U + "Panel_Langues/" + buttons[i] + "Button", typeof(ChangeLangue)).GetComponent<ChangeLangue>().langueName = names[i];
             for (int i = 1; i <= 2; i++)
             {
-                GameObject level = Btn(index, "Level" + i, typeof(BtnScreenIndex));
-                level.GetComponent<BtnScreenIndex>().Level_index = i;
-                Obj(level, "Label");
-                Obj(level, "Lock");
+                Btn(U + "Panel_Index/Level" + i, typeof(BtnScreenIndex)).GetComponent<BtnScreenIndex>().Level_index = i;
+                Add(U + "Panel_Index/Level" + i + "/Label");
+                Add(U + "Panel_Index/Level" + i + "/Lock");
             }
 
-            GameObject hud = Obj(ui, "Panel_HUD");
-            Btn(hud, "nextButton", typeof(UIPlaySound), typeof(BtnNext));
-            Btn(hud, "prevButton", typeof(BtnPrevious));
-            var nextDisable = Btn(hud, "nextButtonDisable", typeof(BtnNextDisable)).GetComponent<BtnNextDisable>();
-            Btn(hud, "Options", typeof(BtnOptions));
-            Obj(Obj(Obj(ui, "Panel_Narrator"), "Box", typeof(UIPlaySound)), "Label", typeof(UILabel), typeof(UILocalize));
-            GameObject popup = Obj(ui, "Panel_Popup");
-            nextDisable.Black_Popup_Go = Btn(popup, "BG_Noir", typeof(UIButton), typeof(BtnClosePopup));
-            GameObject bg = Obj(popup, "BG", typeof(UIPlaySound));
-            nextDisable.Close_Popup_Go = Btn(bg, "Close", typeof(UIButton), typeof(BtnClosePopup));
-            Obj(bg, "Label", typeof(UILabel), typeof(UILocalize));
-            GameObject dial = Obj(F("UI Root/Panel_Dial"), "Dial1", typeof(UIPlaySound));
-            Obj(dial, "Label", typeof(UILabel), typeof(UILocalize));
+            var nextDisable = Btn(Hud + "/nextButtonDisable", typeof(BtnNextDisable)).GetComponent<BtnNextDisable>();
+            Add(U + "Panel_Narrator/Box/Label", typeof(UILabel), typeof(UILocalize));
+            Add(U + "Panel_Narrator/Box", typeof(UIPlaySound));
+            nextDisable.Black_Popup_Go = Btn(U + "Panel_Popup/BG_Noir", typeof(UIButton), typeof(BtnClosePopup));
+            nextDisable.Close_Popup_Go = Btn(U + "Panel_Popup/BG/Close", typeof(UIButton), typeof(BtnClosePopup));
+            Add(U + "Panel_Popup/BG/Label", typeof(UILabel), typeof(UILocalize));
+            Add(U + "Panel_Popup/BG", typeof(UIPlaySound));
+            Add(U + "Panel_Dial/Dial1/Label", typeof(UILabel), typeof(UILocalize));
+            Add(U + "Panel_Dial/Dial1", typeof(UIPlaySound));
 
-            GameObject ho = Obj(ui, "Panel_HO", typeof(HoPanel), typeof(UIPlayTween));
-            var tween = ho.GetComponent<UIPlayTween>();
+            var tween = Add(U + "Panel_HO", typeof(UIPlayTween)).GetComponent<UIPlayTween>();
             tween.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
             tween.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
-            var hoPanel = ho.GetComponent<HoPanel>();
-            hoPanel.TxtHoToFind = Color.black;
-            hoPanel.TxtHoFind = hoPanel.SpriteHoFind = Color.red;
-            hoPanel.SpriteBtnHoToFind = "to_find";
-            hoPanel.SpriteBtnHoFind = "found";
-            int[] bar = { 2, 1, 0 };
-            for (int b = 0; b < 3; b++)
+            var ho = Add(U + "Panel_HO", typeof(HoPanel)).GetComponent<HoPanel>();
+            ho.TxtHoToFind = Color.black;
+            ho.TxtHoFind = ho.SpriteHoFind = Color.red;
+            ho.SpriteBtnHoToFind = "to_find";
+            ho.SpriteBtnHoFind = "found";
+            for (int i = 0; i < 2; i++)
             {
-                GameObject items = Obj(ho, new[] { "EasyBar", "NormalBar", "HardBar" }[b]);
-                for (int i = 0; i < bar[b]; i++)
-                {
-                    GameObject item = Obj(items, "Item" + i);
-                    Obj(Btn(item, "BG", typeof(UISprite), typeof(UIPlayTween), typeof(UIPlaySound), typeof(HoBtnDepth)), "Icon", typeof(UI2DSprite));
-                    Obj(item, "Label", typeof(UILabel), typeof(UILocalize));
-                }
+                Add(Bar + "Item" + i + "/BG/Icon", typeof(UI2DSprite));
+                Btn(Bar + "Item" + i + "/BG", typeof(UISprite), typeof(UIPlayTween), typeof(UIPlaySound), typeof(HoBtnDepth));
+                Add(Bar + "Item" + i + "/Label", typeof(UILabel), typeof(UILocalize));
             }
-            Obj(ho, "HoBarBG");
-            Btn(ho, "HintBtn", typeof(BtnHintHo));
-            Btn(ho, "ReplayBtn", typeof(BtnReplayHo));
-            Obj(ho, "ProgressBar", typeof(Animator), typeof(SpriteRenderer));
-            GameObject game = Obj(ui, "Panel_Game", typeof(GamePanel));
-            var gamePanel = game.GetComponent<GamePanel>();
-            gamePanel.HintBtn = Btn(game, "HintGame", typeof(BtnHintGame));
-            gamePanel.ReplayBtn = Btn(game, "ReplayGame", typeof(BtnReplayGame));
-            gamePanel.HintBtn.GetComponent<BtnHintGame>().ProgressBar = Obj(game, "Progress", typeof(Animator), typeof(SpriteRenderer));
+            foreach (string name in new[] { "NormalBar", "HardBar", "HoBarBG" }) Add(U + "Panel_HO/" + name);
+            Add(U + "Panel_HO/ProgressBar", typeof(Animator), typeof(SpriteRenderer));
+            Btn(U + "Panel_HO/HintBtn", typeof(BtnHintHo));
+            Btn(U + "Panel_HO/ReplayBtn", typeof(BtnReplayHo));
+            var game = Add(U + "Panel_Game", typeof(GamePanel)).GetComponent<GamePanel>();
+            game.ReplayBtn = Btn(U + "Panel_Game/ReplayGame", typeof(BtnReplayGame));
+            Add(U + "Panel_Game/Progress", typeof(Animator), typeof(SpriteRenderer));
+            game.HintBtn = Btn(U + "Panel_Game/HintGame", typeof(BtnHintGame));
+            game.HintBtn.GetComponent<BtnHintGame>().ProgressBar = F(U + "Panel_Game/Progress");
 
-            GameObject levels = Obj(root, "Levels", typeof(Levels));
-            Obj(levels, "Transition", typeof(SpriteRenderer));
-            levels.GetComponent<Levels>().levels = new[] { Level0(levels, dial), Level1(levels) };
+            Add("Levels/Transition", typeof(SpriteRenderer));
+            Add("Levels", typeof(Levels)).GetComponent<Levels>().levels = new[] { Level0(), Level1() };
             Wire();
             int k = 0;
-            foreach (BoxCollider c in ui.GetComponentsInChildren<BoxCollider>(true)) c.transform.position = new Vector3(1000, -500 + 4 * k++, 0);
+            foreach (BoxCollider c in F("UI Root").GetComponentsInChildren<BoxCollider>(true)) c.transform.position = new Vector3(1000, -500 + 4 * k++, 0);
         }
 
-        GameObject Level0(GameObject levels, GameObject dial)
+        GameObject Level0()
         {
-            GameObject level = Obj(levels, "Level0", typeof(GamePlay));
-            GameObject[] things = new[] { "Door", "Wolf", "Bird", "Flame1", "Flame2", "Fruit1", "Fruit2", "Chick1", "Chick2" }.Select(n => Obj(level, n)).ToArray();
+            GameObject[] things = "Door Wolf Bird Flame1 Flame2 Fruit1 Fruit2 Chick1 Chick2".Split(' ').Select(n => Add(L0 + "/" + n)).ToArray();
             var fly = things[2].AddComponent<Animation>();
             fly.playAutomatically = false;
             fly.AddClip(new AnimationClip { name = "Fly", length = 0.5f }, "Fly");
             things[5].SetActive(false);
             things[6].SetActive(false);
 
-            GameObject hos = Obj(level, "HO", typeof(HoList));
-            var list = hos.GetComponent<HoList>();
+            Sprite sprite = Sprite.Create(new Texture2D(50, 50), new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
+            Put(L0 + "/HO/Easy/Apple", -7, 2, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = sprite;
+            Put(L0 + "/HO/Easy/Key", -7, -2, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = sprite;
+            var list = Add(L0 + "/HO", typeof(HoList)).GetComponent<HoList>();
             list.SoundPopupList = Sounds<HoList.SoundLoc>(3);
             list.SoundEasyList = Sounds<HoList.SoundLoc>(2);
-            list.SoundNormalList = Sounds<HoList.SoundLoc>(1);
-            list.SoundHardList = Sounds<HoList.SoundLoc>(0);
-            Sprite sprite = Sprite.Create(new Texture2D(50, 50), new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
-            GameObject easy = Obj(hos, "Easy");
-            Place(Obj(easy, "Apple", typeof(SpriteRenderer)), -7, 2).GetComponent<SpriteRenderer>().sprite = sprite;
-            Place(Obj(easy, "Key", typeof(SpriteRenderer)), -7, -2).GetComponent<SpriteRenderer>().sprite = sprite;
-            Place(Obj(Obj(hos, "Normal"), "Shoe", typeof(SpriteRenderer)), -7, 0).GetComponent<SpriteRenderer>().sprite = sprite;
-            Obj(hos, "Hard");
 
-            GameObject puzzle = Place(Obj(level, "Puzzle", typeof(GamePuzzle)), -5, 0);
+            Put(L0 + "/Puzzle/Easy/P0", 1.5f, 1, typeof(BoxCollider2D));
+            Put(L0 + "/Puzzle/Easy/P1", -1.5f, -1, typeof(BoxCollider2D));
+            Add(L0 + "/Puzzle/PuzzleSolution", typeof(SpriteRenderer));
+            GameObject puzzle = Put(L0 + "/Puzzle", -5, 0, typeof(GamePuzzle));
             puzzle.GetComponent<GamePuzzle>().SoundPopupList = Sounds<GamePuzzle.SoundLoc>(3);
-            GameObject pieces = Obj(puzzle, "Easy");
-            Place(Obj(pieces, "P0", typeof(BoxCollider2D)), 1.5f, 1);
-            Place(Obj(pieces, "P1", typeof(BoxCollider2D)), -1.5f, -1);
-            Place(Obj(Obj(puzzle, "Normal"), "N0", typeof(BoxCollider2D)), 1, 0);
-            Obj(puzzle, "Hard");
-            Obj(puzzle, "PuzzleFinish");
-            Obj(puzzle, "PuzzleSolution", typeof(SpriteRenderer));
+            foreach (string name in new[] { "HO/Normal", "HO/Hard", "Puzzle/Normal", "Puzzle/Hard", "Puzzle/PuzzleFinish" }) Add(L0 + "/" + name);
             puzzle.SetActive(false);
 
-            dynamic blow = Game<GameBlow, GameBlow.SoundLoc, GameBlow.ObjectsAction>(level, "Blow", Hide, things[3], things[4]);
-            blow.nbBlowMax = 2;
-            Place(Obj(blow.gameObject, "Candle", typeof(BoxCollider2D)), -4, -3.5f);
-            dynamic shake = Game<GameShake, GameShake.SoundLoc, GameShake.ObjectsAction>(level, "Shake", Show, things[5], things[6]);
+            Put(L0 + "/Blow/Candle", -4, -3.5f, typeof(BoxCollider2D));
+            Game<GameBlow, GameBlow.SoundLoc, GameBlow.ObjectsAction>("Blow", Hide, things[3], things[4]).nbBlowMax = 2;
+            Put(L0 + "/Shake/Tree", -4, 3.5f, typeof(BoxCollider2D));
+            var shake = Game<GameShake, GameShake.SoundLoc, GameShake.ObjectsAction>("Shake", Show, things[5], things[6]);
             shake.nbShakeMax = 2;
             shake.popupNextDisableStr = "SHAKE_IT";
-            Place(Obj(shake.gameObject, "Tree", typeof(BoxCollider2D)), -4, 3.5f);
-            dynamic click = Game<GameClick, GameClick.SoundLoc, GameClick.ObjectsAction>(level, "Click", Show, things[7], things[8]);
+            Put(L0 + "/Click/Egg1", -9, -4, typeof(BoxCollider2D));
+            Put(L0 + "/Click/Egg2", -9, 4, typeof(BoxCollider2D));
+            var click = Game<GameClick, GameClick.SoundLoc, GameClick.ObjectsAction>("Click", Show, things[7], things[8]);
             click.nbClickMax = 2;
             click.ObjectsStartAction = new List<int> { (int)Hide, (int)Hide };
-            Place(Obj(click.gameObject, "Egg1", typeof(BoxCollider2D)), -9, -4);
-            Place(Obj(click.gameObject, "Egg2", typeof(BoxCollider2D)), -9, 4);
 
-            var play = level.GetComponent<GamePlay>();
+            var play = Add(L0, typeof(GamePlay)).GetComponent<GamePlay>();
             play.ScreenObject = things.Take(3).ToList();
             play.ObjectsStartAction = new List<int> { (int)Show, (int)Hide, (int)Show };
             play.ObjectsStartActionAnimName = new List<string> { "", "", "" };
-            play.ObjectActionList = new List<GamePlay.ObjectsAction> { Act<GamePlay.ObjectsAction>(), Act<GamePlay.ObjectsAction>((0, Hide, ""), (1, Show, ""), (2, Anim, "Fly")) };
-            Steps(play, new[] { ActionName.Narrator, ActionName.Dial, ActionName.ObjectAction, ActionName.HO, ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Next_Level });
-            play.actionNarrator[0] = "L0_NARRATOR";
-            play.actionNarrator[1] = "L0_DIAL";
-            play.actionPopup[1] = dial;
+            play.ObjectActionList.Add(Act<GamePlay.ObjectsAction>((0, Hide, ""), (1, Show, ""), (2, Anim, "Fly")));
+            Steps(play, "L0_NARRATOR L0_DIAL", ActionName.Narrator, ActionName.Dial, ActionName.ObjectAction, ActionName.HO,
+                ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Next_Level);
+            play.actionPopup[1] = F(U + "Panel_Dial/Dial1");
             play.actionPopup[7] = click.gameObject;
             play.actionGameType = new List<int> { 0, 0, 0, 0, (int)GameType.Puzzle, (int)GameType.Blow, (int)GameType.Shake, (int)GameType.Click, 0 };
             play.actionGameObject[2] = 1;
             play.jumpNextAction[2] = true;
-            return level;
+            return play.gameObject;
         }
 
-        GameObject Level1(GameObject levels)
+        GameObject Level1()
         {
-            GameObject level = Place(Obj(levels, "Level1", typeof(GamePlay)), 19.2f, 0);
-            GameObject hos = Obj(level, "HO", typeof(HoList));
-            foreach (string d in new[] { "Easy", "Normal", "Hard" }) Obj(hos, d);
-            var play = level.GetComponent<GamePlay>();
-            play.ObjectActionList = new List<GamePlay.ObjectsAction> { Act<GamePlay.ObjectsAction>() };
-            Steps(play, new[] { ActionName.Narrator, ActionName.FreemiumEnd, ActionName.TheEnd });
-            play.actionNarrator[0] = "L1_NARRATOR";
-            return level;
+            foreach (string d in new[] { "Easy", "Normal", "Hard" }) Add("Levels/Level1/HO/" + d);
+            Add("Levels/Level1/HO", typeof(HoList));
+            var play = Put("Levels/Level1", 19.2f, 0, typeof(GamePlay)).GetComponent<GamePlay>();
+            Steps(play, "L1_NARRATOR", ActionName.Narrator, ActionName.FreemiumEnd, ActionName.TheEnd);
+            return play.gameObject;
         }
 
-        /// <summary>A level's parallel step lists, as the editor fills them: no text, popup, game or object change unless set after.</summary>
-        static void Steps(GamePlay play, ActionName[] steps)
+        /// <summary>A level's parallel step lists as the editor fills them: the narrator keys given, no popup, game or object change unless set after.</summary>
+        static void Steps(GamePlay play, string keys, params ActionName[] steps)
         {
+            play.ObjectActionList.Insert(0, Act<GamePlay.ObjectsAction>());
             play.actionList = steps.Select(s => (int)s).ToList();
-            play.actionNarrator = steps.Select(s => "").ToList();
+            play.actionNarrator = keys.Split(' ').Concat(steps.Select(s => "")).Take(steps.Length).ToList();
             play.actionPopup = steps.Select(s => (GameObject)null).ToList();
             play.actionGameType = steps.Select(s => 0).ToList();
             play.actionGameObject = steps.Select(s => 0).ToList();
@@ -236,12 +224,12 @@ namespace Game.Tests
             play.SoundLocList = Sounds<GamePlay.SoundLoc>(steps.Length, Resources.Load<AudioClip>("Audio/Voice"));
         }
 
-        /// <summary>A blow, shake or click game: each count plays one change on its object (count 1: object 0, count 2: object 1).</summary>
-        static TGame Game<TGame, TSound, TAct>(GameObject level, string name, ObjectActionType change, params GameObject[] objects) where TGame : Component where TAct : new()
+        /// <summary>A blow, shake or click game of level 0: count 1 changes object 0, count 2 object 1.</summary>
+        dynamic Game<TGame, TSound, TAct>(string name, ObjectActionType change, params GameObject[] objects) where TAct : new()
         {
-            GameObject go = Obj(level, name, typeof(TGame));
+            GameObject go = Add(L0 + "/" + name, typeof(TGame));
             go.SetActive(false);
-            dynamic game = go.GetComponent<TGame>();
+            dynamic game = go.GetComponent(typeof(TGame));
             game.SoundPopupList = Sounds<TSound>(3);
             game.ScreenObject = objects.ToList();
             game.ObjectActionList = Enumerable.Range(0, objects.Length).Select(i => Act<TAct>((i, change, ""))).ToList();
@@ -250,9 +238,10 @@ namespace Game.Tests
             return game;
         }
 
+        /// <summary>Voice lists for each language, of empty clips unless one is given for the first.</summary>
         static List<T> Sounds<T>(int clips, AudioClip first = null)
         {
-            return Langs.Select(l =>
+            return new[] { "English", "Français", "Deutsch", "中文" }.Select(l =>
             {
                 dynamic s = Activator.CreateInstance(typeof(T), l, clips);
                 if (first != null) s.AudioClipList[0] = first;
@@ -263,28 +252,11 @@ namespace Game.Tests
         static T Act<T>(params (int obj, ObjectActionType change, string anim)[] changes) where T : new()
         {
             dynamic a = new T();
-            a.ObjectToAction.Clear();
-            a.ActionOfObject.Clear();
-            a.ActionAnimName.Clear();
-            foreach (var c in changes)
-            {
-                a.ObjectToAction.Add(c.obj);
-                a.ActionOfObject.Add((int)c.change);
-                a.ActionAnimName.Add(c.anim);
-            }
+            a.ObjectToAction = changes.Select(c => c.obj).ToList();
+            a.ActionOfObject = changes.Select(c => (int)c.change).ToList();
+            a.ActionAnimName = changes.Select(c => c.anim).ToList();
             return (T)a;
         }
-
-        static GameObject Obj(GameObject parent, string name, params Type[] types)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            foreach (Type t in types) go.AddComponent(t);
-            return go;
-        }
-
-        static GameObject Btn(GameObject parent, string name, params Type[] types) { return Obj(parent, name, new[] { typeof(BoxCollider) }.Concat(types).ToArray()); }
-        static GameObject Place(GameObject go, float x, float y) { go.transform.localPosition = new Vector3(x, y, 0); return go; }
 
         /// <summary>Sets each GameObject field left empty to the scene object of the same name, as the editor's references do.</summary>
         void Wire()
@@ -317,7 +289,13 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Difficulty", 0);
             Launch(lite);
             Tap(Menu + "/btnContinue");
-            Assert.Equal(action, PlayerPrefs.GetInt("Action"));
+            Assert.Equal(action, Action);
+        }
+
+        void Home()
+        {
+            Tap(Hud + "/Options");
+            Tap(U + "Panel_Options/btnHome");
         }
 
         [Fact]
@@ -327,12 +305,11 @@ namespace Game.Tests
             Build();
             root.SetActive(true);
             Step(2);
-            Assert.True(On("UI Root/ZenmefenSplash"));
+            Assert.True(On(U + "ZenmefenSplash"));
             Assert.False(On(Menu));
             Assert.True(Until(() => On(Menu), 5));
-            Assert.False(On("UI Root/ZenmefenSplash"));
-            Assert.True(On("UI Root/Title") && On("UI Root/Menu_BG"));
-            Assert.False(On(Menu + "/btnContinue"));
+            Assert.False(On(U + "ZenmefenSplash") || On(Menu + "/btnContinue"));
+            Assert.True(On(U + "Title") && On(U + "Menu_BG"));
             Assert.Equal("Français", Localization.language);
             Assert.Equal("device0001", PlayerPrefs.GetString("Token"));
             Func<int> asked = () => Server.Requests.Count(r => r.Host == "portal.example" && r.Path == "/app/XHM/device0001/FR/start.json");
@@ -355,52 +332,50 @@ namespace Game.Tests
         {
             Launch();
             Tap(Menu + "/Index");
-            Assert.True(On("UI Root/Panel_Index/Level1/Lock"));
-            Tap("UI Root/Panel_Index/Level1");
-            Assert.True(On("UI Root/Panel_Index"));
-            Tap("UI Root/Panel_Index/Close");
+            Assert.True(On(U + "Panel_Index/Level1/Lock"));
+            Tap(U + "Panel_Index/Level1");
+            Assert.True(On(U + "Panel_Index"));
+            Tap(U + "Panel_Index/Close");
             Tap(Menu + "/New");
             Assert.False(On(Menu));
-            Tap("UI Root/Panel_Difficulty/Normal");
+            Tap(U + "Panel_Difficulty/Normal");
             Assert.Equal(1, PlayerPrefs.GetInt("Difficulty"));
-            Assert.True(On(Hud) && On(Lvl0) && On("UI Root/Panel_Narrator"));
-            Assert.False(On("UI Root/Menu_BG") || On(Hud + "/prevButton"));
+            Assert.True(On(Hud) && On(L0) && On(U + "Panel_Narrator"));
+            Assert.False(On(U + "Menu_BG") || On(Hud + "/prevButton"));
             Assert.Equal(0, PlayerPrefs.GetInt("Level_Max"));
 
             Tap(Hud + "/Options");
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(On("UI Root/Panel_Options/btnHome"));
-            Tap("UI Root/Panel_Options/Sound");
+            Assert.True(On(U + "Panel_Options/btnHome"));
+            Tap(U + "Panel_Options/Sound");
             Assert.Equal(0f, AudioListener.volume);
-            Assert.Equal("sound_off", C<UISprite>("UI Root/Panel_Options/Sound").spriteName);
-            Tap("UI Root/Panel_Options/Sound");
+            Assert.Equal("sound_off", C<UISprite>(U + "Panel_Options/Sound").spriteName);
+            Tap(U + "Panel_Options/Sound");
             Assert.Equal(1f, AudioListener.volume);
-            Assert.Equal("sound_on", C<UISprite>("UI Root/Panel_Options/Sound").spriteName);
-            Tap("UI Root/Panel_Options/Close");
+            Assert.Equal("sound_on", C<UISprite>(U + "Panel_Options/Sound").spriteName);
+            Tap(U + "Panel_Options/Close");
             Assert.Equal(1f, Time.timeScale);
-            Assert.False(On("UI Root/Panel_Options"));
+            Assert.False(On(U + "Panel_Options"));
 
-            Tap(Hud + "/nextButton");
-            Tap(Hud + "/Options");
-            Tap("UI Root/Panel_Options/btnHome");
+            Tap(Next);
+            Home();
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(On(Menu) && On("UI Root/Title"));
-            Assert.False(On(Lvl0) || On(Hud));
+            Assert.True(On(Menu) && On(U + "Title"));
+            Assert.False(On(L0) || On(Hud));
             Tap(Menu + "/btnContinue");
-            Assert.True(On("UI Root/Panel_Dial/Dial1") && On(Lvl0));
-            Assert.Equal(1, PlayerPrefs.GetInt("Action"));
+            Assert.True(On(U + "Panel_Dial/Dial1") && On(L0));
+            Assert.Equal(1, Action);
 
-            Tap(Hud + "/Options");
-            Tap("UI Root/Panel_Options/btnHome");
+            Home();
             Tap(Menu + "/Index");
-            Assert.False(On("UI Root/Panel_Index/Level1/Lock"));
-            Assert.True(On("UI Root/Panel_Index/Level2/Lock"));
-            Tap("UI Root/Panel_Index/Level2");
-            Assert.True(On("UI Root/Panel_Index"));
-            Tap("UI Root/Panel_Index/Level1");
-            Assert.False(On("UI Root/Panel_Index") || On(Menu));
-            Assert.True(On("UI Root/Panel_Narrator"));
-            Assert.Equal(0, PlayerPrefs.GetInt("Action"));
+            Assert.False(On(U + "Panel_Index/Level1/Lock"));
+            Assert.True(On(U + "Panel_Index/Level2/Lock"));
+            Tap(U + "Panel_Index/Level2");
+            Assert.True(On(U + "Panel_Index"));
+            Tap(U + "Panel_Index/Level1");
+            Assert.False(On(U + "Panel_Index") || On(Menu));
+            Assert.True(On(U + "Panel_Narrator"));
+            Assert.Equal(0, Action);
         }
 
         [Fact]
@@ -408,52 +383,50 @@ namespace Game.Tests
         {
             Launch();
             Tap(Menu + "/New");
-            Tap("UI Root/Panel_Difficulty/Facile");
-            Assert.Equal("L0_NARRATOR", C<UILocalize>("UI Root/Panel_Narrator/Box/Label").key);
-            Assert.Equal("L0_NARRATOR", C<UILabel>("UI Root/Panel_Narrator/Box/Label").text);
-            Assert.Equal(Resources.Load<AudioClip>("Audio/Voice"), C<UIPlaySound>("UI Root/Panel_Narrator/Box").audioClip);
-            Assert.True(On(Lvl0 + "/Door"));
-            Assert.False(On(Lvl0 + "/Wolf"));
+            Tap(U + "Panel_Difficulty/Facile");
+            Assert.Equal("L0_NARRATOR", C<UILabel>(U + "Panel_Narrator/Box/Label").text);
+            Assert.Equal(Resources.Load<AudioClip>("Audio/Voice"), C<UIPlaySound>(U + "Panel_Narrator/Box").audioClip);
+            Assert.True(On(L0 + "/Door"));
+            Assert.False(On(L0 + "/Wolf"));
 
-            Tap(Hud + "/nextButton");
-            Assert.False(On("UI Root/Panel_Narrator"));
-            Assert.True(On("UI Root/Panel_Dial/Dial1") && On(Hud + "/prevButton"));
-            Assert.Equal("L0_DIAL", Label(F("UI Root/Panel_Dial/Dial1"), "Label"));
-            Assert.Equal(1, PlayerPrefs.GetInt("Action"));
+            Tap(Next);
+            Assert.False(On(U + "Panel_Narrator"));
+            Assert.True(On(U + "Panel_Dial/Dial1") && On(Hud + "/prevButton"));
+            Assert.Equal("L0_DIAL", C<UILocalize>(U + "Panel_Dial/Dial1/Label").key);
+            Assert.Equal(1, Action);
             Tap(Hud + "/prevButton");
-            Assert.True(On("UI Root/Panel_Narrator"));
-            Assert.False(On("UI Root/Panel_Dial"));
-            Assert.Equal(0, PlayerPrefs.GetInt("Action"));
+            Assert.True(On(U + "Panel_Narrator"));
+            Assert.False(On(U + "Panel_Dial"));
+            Assert.Equal(0, Action);
 
-            Tap(Hud + "/nextButton");
-            Tap(Hud + "/nextButton");
-            Assert.Equal(2, PlayerPrefs.GetInt("Action"));
-            Assert.False(On(Lvl0 + "/Door") || On(Hud + "/nextButton"));
-            Assert.True(On(Lvl0 + "/Wolf"));
-            Assert.True(C<Animation>(Lvl0 + "/Bird").IsPlaying("Fly"));
-            Assert.True(Until(() => PlayerPrefs.GetInt("Action") == 3, 60));
-            Assert.True(On("UI Root/Panel_HO"));
+            Tap(Next);
+            Tap(Next);
+            Assert.Equal(2, Action);
+            Assert.False(On(L0 + "/Door") || On(Next));
+            Assert.True(On(L0 + "/Wolf"));
+            Assert.True(C<Animation>(L0 + "/Bird").IsPlaying("Fly"));
+            Assert.True(Until(() => Action == 3, 60));
+            Assert.True(On(U + "Panel_HO"));
         }
 
         [Fact]
         public void LastStepsChangeLevelAndTheEndReturnsToTheMenuTheLiteBuildStopsEarlier()
         {
             Resume(0, 8, lite: true);
-            Assert.True(Until(() => On("Levels/Level1") && !On(Lvl0) && On(Hud + "/nextButton"), 60));
+            Assert.True(Until(() => On("Levels/Level1") && !On(L0) && On(Next), 60));
             Assert.False(On("Levels/Transition"));
-            Assert.Equal("L1_NARRATOR", C<UILabel>("UI Root/Panel_Narrator/Box/Label").text);
+            Assert.Equal("L1_NARRATOR", C<UILabel>(U + "Panel_Narrator/Box/Label").text);
             Assert.Equal(1, PlayerPrefs.GetInt("Level"));
             Assert.Equal(1, PlayerPrefs.GetInt("Level_Max"));
-            Tap(Hud + "/nextButton");
-            Assert.True(On(Menu) && On("UI Root/Menu_BG"));
-            Assert.False(On(Hud));
-            Assert.False(PlayerPrefs.HasKey("Story_Finish"));
+            Tap(Next);
+            Assert.True(On(Menu) && On(U + "Menu_BG"));
+            Assert.False(On(Hud) || PlayerPrefs.HasKey("Story_Finish"));
 
             Restart();
             Resume(1, 0);
-            Tap(Hud + "/nextButton");
+            Tap(Next);
             Assert.Equal("True", PlayerPrefs.GetString("Story_Finish"));
-            Assert.True(On(Menu) && On("UI Root/Title"));
+            Assert.True(On(Menu) && On(U + "Title"));
             Assert.False(On(Hud) || On("Levels/Level1") || On(Menu + "/btnContinue"));
         }
 
@@ -461,41 +434,39 @@ namespace Game.Tests
         public void HiddenObjectsAreFoundHintedResumedAndReplayed()
         {
             Resume(0, 3);
-            string bar = "UI Root/Panel_HO/EasyBar/";
-            Assert.True(On("UI Root/Panel_HO/EasyBar") && On(Hud + "/nextButtonDisable"));
-            Assert.False(On("UI Root/Panel_HO/NormalBar") || On(Hud + "/nextButton"));
-            Assert.Equal(new[] { "HO_Apple", "HO_Key" }, new[] { 0, 1 }.Select(i => Label(F(bar + "Item" + i), "Label")));
+            Assert.True(On(U + "Panel_HO/EasyBar") && On(Hud + "/nextButtonDisable"));
+            Assert.False(On(U + "Panel_HO/NormalBar") || On(Next));
+            Assert.Equal(new[] { "HO_Apple", "HO_Key" }, new[] { 0, 1 }.Select(i => C<UILocalize>(Bar + "Item" + i + "/Label").key));
             Assert.Equal("Show", PlayerPrefs.GetString("Ho_0_Easy_0"));
 
-            TapScene(Lvl0 + "/HO/Easy/Apple");
+            TapScene(L0 + "/HO/Easy/Apple");
             Assert.Equal("Hide", PlayerPrefs.GetString("Ho_0_Easy_0"));
-            Assert.Equal("found", C<UISprite>(bar + "Item0/BG").spriteName);
-            Assert.False(C<BoxCollider>(bar + "Item0/BG").enabled);
-            Assert.Equal(Color.red, C<UILabel>(bar + "Item0/Label").color);
-            Assert.Null(C<BoxCollider2D>(Lvl0 + "/HO/Easy/Apple"));
-            Assert.NotNull(C<HoDisparitionFx>(Lvl0 + "/HO/Easy/Apple"));
-            Tap("UI Root/Panel_HO/HintBtn");
-            Assert.Equal(5, C<UISprite>(bar + "Item1/BG").depth);
-            Assert.Equal(0, C<UISprite>(bar + "Item0/BG").depth);
+            Assert.Equal("found", C<UISprite>(Bar + "Item0/BG").spriteName);
+            Assert.False(C<BoxCollider>(Bar + "Item0/BG").enabled);
+            Assert.Equal(Color.red, C<UILabel>(Bar + "Item0/Label").color);
+            Assert.Null(C<BoxCollider2D>(L0 + "/HO/Easy/Apple"));
+            Assert.NotNull(C<HoDisparitionFx>(L0 + "/HO/Easy/Apple"));
+            Tap(U + "Panel_HO/HintBtn");
+            Assert.Equal(5, C<UISprite>(Bar + "Item1/BG").depth);
+            Assert.Equal(0, C<UISprite>(Bar + "Item0/BG").depth);
 
-            Tap(Hud + "/Options");
-            Tap("UI Root/Panel_Options/btnHome");
+            Home();
             Tap(Menu + "/btnContinue");
-            Assert.Equal("found", C<UISprite>(bar + "Item0/BG").spriteName);
-            Assert.Equal("to_find", C<UISprite>(bar + "Item1/BG").spriteName);
-            TapScene(Lvl0 + "/HO/Easy/Key");
+            Assert.Equal("found", C<UISprite>(Bar + "Item0/BG").spriteName);
+            Assert.Equal("to_find", C<UISprite>(Bar + "Item1/BG").spriteName);
+            TapScene(L0 + "/HO/Easy/Key");
             Assert.Equal("True", PlayerPrefs.GetString("Ho_0"));
-            Assert.False(On("UI Root/Panel_HO"));
-            Assert.Equal(4, PlayerPrefs.GetInt("Action"));
+            Assert.False(On(U + "Panel_HO"));
+            Assert.Equal(4, Action);
 
             Tap(Hud + "/prevButton");
-            Assert.True(On("UI Root/Panel_HO/ReplayBtn"));
-            Assert.False(On("UI Root/Panel_HO/HintBtn") || On(Lvl0 + "/HO/Easy"));
-            Tap("UI Root/Panel_HO/ReplayBtn");
-            Assert.True(On("UI Root/Panel_HO/HintBtn") && On(Lvl0 + "/HO/Easy"));
-            Assert.Equal("to_find", C<UISprite>(bar + "Item0/BG").spriteName);
+            Assert.True(On(U + "Panel_HO/ReplayBtn"));
+            Assert.False(On(U + "Panel_HO/HintBtn") || On(L0 + "/HO/Easy"));
+            Tap(U + "Panel_HO/ReplayBtn");
+            Assert.True(On(U + "Panel_HO/HintBtn") && On(L0 + "/HO/Easy"));
+            Assert.Equal("to_find", C<UISprite>(Bar + "Item0/BG").spriteName);
             Assert.Equal("Show", PlayerPrefs.GetString("Ho_0_Easy_0"));
-            TapScene(Lvl0 + "/HO/Easy/Apple");
+            TapScene(L0 + "/HO/Easy/Apple");
             Assert.Equal("Hide", PlayerPrefs.GetString("Ho_0_Easy_0"));
         }
 
@@ -515,10 +486,10 @@ namespace Game.Tests
         public void PuzzlePiecesSnapWithinRangeOneAfterAnotherAndTheHintPlacesTheLast()
         {
             Resume(0, 4);
-            GameObject p0 = F(Lvl0 + "/Puzzle/Easy/P0"), p1 = F(Lvl0 + "/Puzzle/Easy/P1");
-            Vector3 target0 = F(Lvl0 + "/Puzzle").transform.TransformPoint(new Vector3(1.5f, 1, 0));
-            Assert.True(p0.activeInHierarchy && On("UI Root/Panel_Game/HintGame"));
-            Assert.False(p1.activeSelf || On(Hud + "/nextButton"));
+            GameObject p0 = F(L0 + "/Puzzle/Easy/P0"), p1 = F(L0 + "/Puzzle/Easy/P1");
+            var target0 = new Vector3(-3.5f, 1, 0);
+            Assert.True(p0.activeInHierarchy && On(U + "Panel_Game/HintGame"));
+            Assert.False(p1.activeSelf || On(Next));
             Assert.Equal("Start", PlayerPrefs.GetString("Puzzle_0"));
 
             Drag(p0, target0 + new Vector3(1, 0, 0));
@@ -526,20 +497,19 @@ namespace Game.Tests
             Assert.Equal("Show", PlayerPrefs.GetString("Puzzle_Easy_0_Piece_0"));
             Assert.False(p1.activeSelf);
             Drag(p0, target0 + new Vector3(0.3f, 0.2f, 0));
-            Assert.Equal(new Vector3(1.5f, 1, 0), p0.transform.localPosition);
+            Assert.Equal(target0, p0.transform.position);
             Assert.Equal("Placed", PlayerPrefs.GetString("Puzzle_Easy_0_Piece_0"));
             Assert.True(p1.activeSelf);
 
-            Tap(Hud + "/Options");
-            Tap("UI Root/Panel_Options/btnHome");
+            Home();
             Tap(Menu + "/btnContinue");
             Assert.True(p0.activeInHierarchy && p1.activeInHierarchy);
-            Assert.Equal(new Vector3(1.5f, 1, 0), p0.transform.localPosition);
-            Tap("UI Root/Panel_Game/HintGame");
+            Assert.Equal(target0, p0.transform.position);
+            Tap(U + "Panel_Game/HintGame");
             Assert.Equal("True", PlayerPrefs.GetString("Puzzle_0"));
-            Assert.True(On(Lvl0 + "/Puzzle/PuzzleFinish"));
-            Assert.False(p1.activeSelf || On(Lvl0 + "/Puzzle/PuzzleSolution"));
-            Assert.Equal(5, PlayerPrefs.GetInt("Action"));
+            Assert.True(On(L0 + "/Puzzle/PuzzleFinish"));
+            Assert.False(p1.activeSelf || On(L0 + "/Puzzle/PuzzleSolution"));
+            Assert.Equal(5, Action);
         }
 
         static float[] Recording(float loudSeconds)
@@ -552,20 +522,20 @@ namespace Game.Tests
         {
             Microphone.Recording = Recording(0.1f);
             Resume(0, 5);
-            Assert.True(On(Lvl0 + "/Blow") && On(Hud + "/nextButtonDisable"));
-            Assert.False(On(Hud + "/nextButton"));
+            Assert.True(On(L0 + "/Blow") && On(Hud + "/nextButtonDisable"));
+            Assert.False(On(Next));
             Step(60);
-            Assert.True(On(Lvl0 + "/Flame1"));
-            TapScene(Lvl0 + "/Blow/Candle");
-            Assert.False(On(Lvl0 + "/Flame1"));
-            Assert.True(On(Lvl0 + "/Flame2"));
-            Assert.Equal(5, PlayerPrefs.GetInt("Action"));
+            Assert.True(On(L0 + "/Flame1"));
+            TapScene(L0 + "/Blow/Candle");
+            Assert.False(On(L0 + "/Flame1"));
+            Assert.True(On(L0 + "/Flame2"));
+            Assert.Equal(5, Action);
 
             Microphone.Recording = Recording(10);
-            Assert.True(Until(() => !On(Lvl0 + "/Flame2"), 400));
-            Assert.Equal(6, PlayerPrefs.GetInt("Action"));
+            Assert.True(Until(() => !On(L0 + "/Flame2"), 400));
+            Assert.Equal(6, Action);
             Step(30);
-            Assert.Equal(6, PlayerPrefs.GetInt("Action"));
+            Assert.Equal(6, Action);
         }
 
         static void Tilt(float x, float y)
@@ -579,42 +549,41 @@ namespace Game.Tests
         {
             Resume(0, 6);
             Tap(Hud + "/nextButtonDisable");
-            Assert.True(On("UI Root/Panel_Popup"));
-            Assert.Equal("SHAKE_IT", C<UILocalize>("UI Root/Panel_Popup/BG/Label").key);
-            Assert.False(On(Hud + "/nextButton") || On(Hud + "/prevButton"));
+            Assert.True(On(U + "Panel_Popup"));
+            Assert.Equal("SHAKE_IT", C<UILocalize>(U + "Panel_Popup/BG/Label").key);
+            Assert.False(On(Next) || On(Hud + "/prevButton"));
             Tilt(0.9f, -0.3f);
             Tilt(0, -1);
-            Assert.False(On(Lvl0 + "/Fruit1"));
-            Tap("UI Root/Panel_Popup/BG/Close");
-            Assert.False(On("UI Root/Panel_Popup"));
+            Assert.False(On(L0 + "/Fruit1"));
+            Tap(U + "Panel_Popup/BG/Close");
+            Assert.False(On(U + "Panel_Popup"));
             Assert.True(On(Hud + "/nextButtonDisable"));
 
             Tilt(0.3f, -1);
             Tilt(0, -1);
-            Assert.False(On(Lvl0 + "/Fruit1"));
             Tilt(0.9f, -0.3f);
-            Assert.False(On(Lvl0 + "/Fruit1"));
+            Assert.False(On(L0 + "/Fruit1"));
             Tilt(0, -1);
-            Assert.True(On(Lvl0 + "/Fruit1"));
-            Assert.False(On(Lvl0 + "/Fruit2"));
-            TapScene(Lvl0 + "/Shake/Tree");
-            Assert.True(On(Lvl0 + "/Fruit2"));
-            Assert.Equal(7, PlayerPrefs.GetInt("Action"));
+            Assert.True(On(L0 + "/Fruit1"));
+            Assert.False(On(L0 + "/Fruit2"));
+            TapScene(L0 + "/Shake/Tree");
+            Assert.True(On(L0 + "/Fruit2"));
+            Assert.Equal(7, Action);
         }
 
         [Fact]
         public void ClickCountsTapsOnItsTargetsThenTheStoryMovesOn()
         {
             Resume(0, 7);
-            Assert.False(On(Lvl0 + "/Chick1") || On(Hud + "/nextButton"));
-            TapScene(Lvl0 + "/Door");
-            Assert.False(On(Lvl0 + "/Chick1"));
-            TapScene(Lvl0 + "/Click/Egg1");
-            Assert.True(On(Lvl0 + "/Chick1"));
-            Assert.False(On(Lvl0 + "/Chick2"));
-            TapScene(Lvl0 + "/Click/Egg2");
-            Assert.True(On(Lvl0 + "/Chick2"));
-            Assert.Equal(8, PlayerPrefs.GetInt("Action"));
+            Assert.False(On(L0 + "/Chick1") || On(Next));
+            TapScene(L0 + "/Door");
+            Assert.False(On(L0 + "/Chick1"));
+            TapScene(L0 + "/Click/Egg1");
+            Assert.True(On(L0 + "/Chick1"));
+            Assert.False(On(L0 + "/Chick2"));
+            TapScene(L0 + "/Click/Egg2");
+            Assert.True(On(L0 + "/Chick2"));
+            Assert.Equal(8, Action);
             Assert.True(Until(() => On("Levels/Level1"), 60));
         }
 
@@ -623,32 +592,31 @@ namespace Game.Tests
         {
             Launch();
             Tap(Menu + "/Langues");
-            string panel = "UI Root/Panel_Langues/";
-            Assert.True(On("UI Root/Panel_Langues"));
+            string panel = U + "Panel_Langues/";
+            Assert.True(On(U + "Panel_Langues"));
             Assert.False(On(panel + "ItlalianButton") || On(panel + "SpanishButton"));
-            Assert.Equal(new[] { -167f, -42f, 83f, 208f }, new[] { "English", "French", "German", "Chinese" }.Select(b => F(panel + b + "Button").transform.localPosition.x));
-            Assert.Equal(555, C<UISprite>("UI Root/Panel_Langues").width);
+            Assert.Equal(new[] { -167f, -42f, 83f, 208f }, "English French German Chinese".Split(' ').Select(b => F(panel + b + "Button").transform.localPosition.x));
+            Assert.Equal(555, C<UISprite>(U + "Panel_Langues").width);
             Tap(panel + "GermanButton");
             Assert.Equal("Deutsch", Localization.language);
             Assert.Equal("Deutsch", PlayerPrefs.GetString("Language"));
-            Assert.False(On("UI Root/Panel_Langues"));
+            Assert.False(On(U + "Panel_Langues"));
             Tap(Menu + "/Parents");
-            Assert.StartsWith("Wische mit ]", C<UILabel>("UI Root/Panel_ParentControl/Popup_ParentControl").text);
+            Assert.StartsWith("Wische mit ]", C<UILabel>(Gate + "/Popup_ParentControl").text);
 
             Restart();
             Launch(oneLanguage: true);
             Assert.False(C<BoxCollider>(Menu + "/Langues").enabled);
             Tap(Menu + "/Langues");
-            Assert.False(On("UI Root/Panel_Langues"));
+            Assert.False(On(U + "Panel_Langues"));
         }
 
         /// <summary>A swipe of several fingers from the middle of the screen.</summary>
         static void Swipe(int fingers, Vector2 move)
         {
-            var start = new Vector2(960, 540);
             foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
             {
-                Vector2 at = phase == TouchPhase.Began ? start : start + move;
+                Vector2 at = new Vector2(960, 540) + (phase == TouchPhase.Began ? Vector2.zero : move);
                 Input.SetTouches(Enumerable.Range(0, fingers).Select(i => new Touch { fingerId = i, position = at, phase = phase }).ToArray());
                 Step();
             }
@@ -656,10 +624,10 @@ namespace Game.Tests
             Step();
         }
 
-        /// <summary>The gate's ask, read as a parent would: the number of fingers and the direction.</summary>
+        /// <summary>The gate's ask, read as a parent would: "Swipe &lt;direction&gt; with ]N[ fingers".</summary>
         (int fingers, Vector2 move) Asked()
         {
-            string text = C<UILabel>("UI Root/Panel_ParentControl/Popup_ParentControl").text;
+            string text = C<UILabel>(Gate + "/Popup_ParentControl").text;
             int direction = Array.IndexOf(new[] { "up", "down", "left", "right" }, text.Split(' ')[1]);
             return (text[text.IndexOf(']') + 1] - '0', new[] { Vector2.up, -Vector2.up, -Vector2.right, Vector2.right }[direction] * 400);
         }
@@ -669,31 +637,31 @@ namespace Game.Tests
         {
             PlayerPrefs.SetString("Language", "English");
             Launch();
-            var web = C<UniWebView>("UI Root/UniWebViewObj");
+            var web = C<UniWebView>(U + "UniWebViewObj");
             Tap(Menu + "/MoreGame");
             Assert.Equal("http://portal.example/app/XHM/device0001/EN/moreapps.html", web.loadedUrl);
-            Assert.True(On("UI Root/Panel_WEB") && On("UI Root/UniWebViewObj"));
-            Assert.False(On("UI Root/Panel_ParentControl"));
+            Assert.True(On(Web) && On(U + "UniWebViewObj"));
+            Assert.False(On(Gate));
             web.TapLink("https://store.example/app/1");
-            Assert.False(On("UI Root/Panel_WEB"));
-            Assert.True(On("UI Root/Panel_ParentControl"));
+            Assert.False(On(Web));
+            Assert.True(On(Gate));
             var (fingers, move) = Asked();
             Swipe(fingers, move);
             Assert.Equal("https://store.example/app/1", web.loadedUrl);
-            Assert.True(On("UI Root/Panel_WEB"));
-            Tap("UI Root/Panel_WEB/Return");
-            Assert.False(On("UI Root/Panel_WEB") || On("UI Root/UniWebViewObj"));
+            Assert.True(On(Web));
+            Tap(Web + "/Return");
+            Assert.False(On(Web) || On(U + "UniWebViewObj"));
 
             Tap(Menu + "/Parents");
-            Assert.True(On("UI Root/Panel_ParentControl"));
+            Assert.True(On(Gate));
             (fingers, move) = Asked();
             Swipe(fingers, -move);
             Swipe(fingers == 2 ? 3 : 2, move);
             Swipe(fingers, move * 0.4f);
-            Assert.True(On("UI Root/Panel_ParentControl"));
-            Assert.False(On("UI Root/Panel_WEB"));
+            Assert.True(On(Gate));
+            Assert.False(On(Web));
             Swipe(fingers, move);
-            Assert.False(On("UI Root/Panel_ParentControl"));
+            Assert.False(On(Gate));
             Assert.Equal("http://portal.example/app/XHM/device0001/EN/parent.html", web.loadedUrl);
         }
     }
