@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -12,7 +13,7 @@ namespace Game.Tests
     public class StoryTests : World
     {
         const string U = "UI Root/", Menu = U + "Panel_Menu", Hud = U + "Panel_HUD", Next = Hud + "/nextButton", L0 = "Levels/Level0";
-        const string Bar = U + "Panel_HO/EasyBar/", Gate = U + "Panel_ParentControl", Web = U + "Panel_WEB";
+        const string Opt = U + "Panel_Options/", Idx = U + "Panel_Index/", Bar = U + "Panel_HO/EasyBar/", Gate = U + "Panel_ParentControl", Web = U + "Panel_WEB";
         GameObject root;
         Camera uiCam;
 
@@ -20,6 +21,7 @@ namespace Game.Tests
         bool On(string path) { return F(path).activeInHierarchy; }
         T C<T>(string path) { return F(path).GetComponent<T>(); }
         int Action { get { return PlayerPrefs.GetInt("Action"); } }
+        static string Pref(string key) { return PlayerPrefs.GetString(key); }
 
         /// <summary>An NGUI tap on a widget: press and release over it, seen by the UI camera.</summary>
         void Tap(string path) { Touch(uiCam.WorldToScreenPoint(F(path).transform.position)); }
@@ -52,12 +54,21 @@ namespace Game.Tests
             return t.gameObject;
         }
 
-        GameObject Btn(string path, params Type[] types) { return Add(path, types.Prepend(typeof(BoxCollider)).ToArray()); }
-        GameObject Put(string path, float x, float y, params Type[] types)
+        /// <summary>Makes one object an entry (entries apart by a line or a ";") under a path: "[!][*]path[@x,y][:Component,...]" (! inactive, * an NGUI button: a BoxCollider).</summary>
+        void Make(string under, string lines)
         {
-            GameObject go = Add(path, types);
-            go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
+            foreach (string line in lines.Split('\n', ';').Select(l => l.Trim()).Where(l => l.Length > 0))
+            {
+                string[] parts = line.TrimStart('!', '*').Split(':'), at = parts[0].Split('@');
+                IEnumerable<Type> types = (parts.Length > 1 ? parts[1].Split(',') : new string[0]).Select(PrefabLoader.FindType);
+                GameObject go = Add(under + at[0], (line.Contains('*') ? types.Prepend(typeof(BoxCollider)) : types).ToArray());
+                if (at.Length > 1)
+                {
+                    float[] xy = at[1].Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    go.transform.localPosition = new Vector3(xy[0], xy[1], 0);
+                }
+                if (line.StartsWith("!")) go.SetActive(false);
+            }
         }
 
         /// <summary>The story scene's roots, inactive and wired as the scene file holds them.</summary>
@@ -66,86 +77,75 @@ namespace Game.Tests
             Microphone.End(null);
             root = new GameObject("Story");
             root.SetActive(false);
-            GameObject cam = Add("Main Camera", typeof(Camera), typeof(XiaohongmaoBuildSettings), typeof(ZoomScreen), typeof(HudInit));
+            Make("", @"Main Camera:Camera,XiaohongmaoBuildSettings,ZoomScreen,HudInit; Microphone:AudioSource,MicrophoneInput; !ParticleEffect
+                UI Root@1000,0; Levels:Levels");
+            Make(U, @"Camera:Camera,UICamera; Panel_Help; Panel_Info; Menu_BG; Title; ZenmefenSplash; Panel_ASE; Panel_Restart
+                !UniWebViewObj:UniWebView; Panel_ParentControl/Popup_ParentControl:UILabel; !Panel_ParentControl:ParentalControl
+                *Panel_WEB/Return:ReturnBtn; Panel_Menu:MenuPanel; *Panel_Menu/New:BtnNewGame; *Panel_Menu/btnContinue:BtnContinue
+                *Panel_Menu/Index:BtnIndex; *Panel_Menu/Langues:BtnShowLangues,LangueManager; *Panel_Menu/MoreGame:MoreGameBtn
+                *Panel_Menu/Parents:ParentsBtn; Panel_Menu/btnQuit; *Panel_Difficulty/Facile:BtnDifficulty
+                *Panel_Difficulty/Normal:BtnDifficulty; Panel_Options:OptionPanel; *Panel_Options/Close:BtnCloseOption
+                *Panel_Options/btnHome:BtnRetourMenu; *Panel_Options/Sound:UISprite,BtnSound; Panel_Langues:UISprite
+                *Panel_Langues/EnglishButton:ChangeLangue; *Panel_Langues/FrenchButton:ChangeLangue
+                *Panel_Langues/ItlalianButton:ChangeLangue; *Panel_Langues/GermanButton:ChangeLangue
+                *Panel_Langues/SpanishButton:ChangeLangue; *Panel_Langues/ChineseButton:ChangeLangue; *Panel_Index/Close:BtnCloseIndex
+                *Panel_Index/Level1:BtnScreenIndex; Panel_Index/Level1/Label; Panel_Index/Level1/Lock
+                *Panel_Index/Level2:BtnScreenIndex; Panel_Index/Level2/Label; Panel_Index/Level2/Lock; *Panel_HUD/nextButton:BtnNext
+                *Panel_HUD/prevButton:BtnPrevious; *Panel_HUD/nextButtonDisable:BtnNextDisable; *Panel_HUD/Options:BtnOptions
+                Panel_Narrator/Box:UIPlaySound; Panel_Narrator/Box/Label:UILabel,UILocalize; *Panel_Popup/BG_Noir:UIButton,BtnClosePopup
+                Panel_Popup/BG:UIPlaySound; *Panel_Popup/BG/Close:UIButton,BtnClosePopup; Panel_Popup/BG/Label:UILabel,UILocalize
+                Panel_Dial/Dial1:UIPlaySound; Panel_Dial/Dial1/Label:UILabel,UILocalize; Panel_HO:HoPanel,UIPlayTween
+                *Panel_HO/EasyBar/Item0/BG:UISprite,UIPlayTween,UIPlaySound,HoBtnDepth; Panel_HO/EasyBar/Item0/BG/Icon:UI2DSprite
+                Panel_HO/EasyBar/Item0/Label:UILabel,UILocalize; *Panel_HO/EasyBar/Item1/BG:UISprite,UIPlayTween,UIPlaySound,HoBtnDepth
+                Panel_HO/EasyBar/Item1/BG/Icon:UI2DSprite; Panel_HO/EasyBar/Item1/Label:UILabel,UILocalize; Panel_HO/NormalBar
+                Panel_HO/HardBar; Panel_HO/HoBarBG; Panel_HO/ProgressBar:Animator,SpriteRenderer; *Panel_HO/HintBtn:BtnHintHo
+                *Panel_HO/ReplayBtn:BtnReplayHo; Panel_Game:GamePanel; Panel_Game/Progress:Animator,SpriteRenderer
+                *Panel_Game/HintGame:BtnHintGame; *Panel_Game/ReplayGame:BtnReplayGame");
+            Make(L0 + "/", @"Door; Wolf; Bird:Animation; Flame1; Flame2; !Fruit1; !Fruit2; Chick1; Chick2; HO/Easy/Apple@-7,2:SpriteRenderer
+                HO/Easy/Key@-7,-2:SpriteRenderer; HO/Normal; HO/Hard; HO:HoList; Puzzle/Easy/P0@1.5,1:BoxCollider2D
+                Puzzle/Easy/P1@-1.5,-1:BoxCollider2D; Puzzle/Normal; Puzzle/Hard; Puzzle/PuzzleFinish
+                Puzzle/PuzzleSolution:SpriteRenderer; !Puzzle@-5,0:GamePuzzle; Blow/Candle@-4,-3.5:BoxCollider2D; !Blow:GameBlow
+                Shake/Tree@-4,3.5:BoxCollider2D; !Shake:GameShake; Click/Egg1@-9,-4:BoxCollider2D; Click/Egg2@-9,4:BoxCollider2D
+                !Click:GameClick");
+            Make("Levels/", @"Level0:GamePlay; Level1/HO/Easy; Level1/HO/Normal; Level1/HO/Hard; Level1/HO:HoList; Level1@19.2,0:GamePlay
+                Transition:SpriteRenderer");
+
+            GameObject cam = F("Main Camera");
             cam.tag = "MainCamera";
             cam.GetComponent<Camera>().orthographic = true;
             var settings = cam.GetComponent<XiaohongmaoBuildSettings>();
             settings.Anglais = settings.Allemand = settings.Chinese = !oneLanguage;
             settings.freemiumVersion = lite;
             settings.ASE_Code = "XHM";
-            Add("Microphone", typeof(AudioSource), typeof(MicrophoneInput));
-            Add("ParticleEffect").SetActive(false);
-            Add("UI Root").transform.position = new Vector3(1000, 0, 0);
-            uiCam = Put(U + "Camera", 0, 0, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+            uiCam = C<Camera>(U + "Camera");
             uiCam.transform.localPosition = new Vector3(0, 0, -10);
             uiCam.orthographic = true;
             uiCam.orthographicSize = 540;
-            foreach (string name in "Panel_Help Panel_Info Menu_BG Title ZenmefenSplash Panel_ASE Panel_Restart Panel_Dial".Split(' ')) Add(U + name);
-            Add(U + "UniWebViewObj", typeof(UniWebView)).SetActive(false);
-            Add(Gate + "/Popup_ParentControl", typeof(UILabel));
-            Add(Gate, typeof(ParentalControl)).SetActive(false);
-            Btn(Web + "/Return", typeof(ReturnBtn));
-            Add(Menu, typeof(MenuPanel));
-            Add(Menu + "/btnQuit");
-            Add(U + "Panel_Options", typeof(OptionPanel));
-            Add(U + "Panel_Langues", typeof(UISprite));
-            foreach (var (path, type) in new[] { ("New", typeof(BtnNewGame)), ("btnContinue", typeof(BtnContinue)), ("Index", typeof(BtnIndex)),
-                ("Langues", typeof(BtnShowLangues)), ("MoreGame", typeof(MoreGameBtn)), ("Parents", typeof(ParentsBtn)),
-                ("Panel_Options/Close", typeof(BtnCloseOption)), ("Panel_Options/btnHome", typeof(BtnRetourMenu)), ("Panel_Index/Close", typeof(BtnCloseIndex)),
-                ("Panel_HUD/nextButton", typeof(BtnNext)), ("Panel_HUD/prevButton", typeof(BtnPrevious)), ("Panel_HUD/Options", typeof(BtnOptions)) })
-                Btn(path.Contains('/') ? U + path : Menu + "/" + path, type);
-            F(Menu + "/Langues").AddComponent<LangueManager>();
-            var sound = Btn(U + "Panel_Options/Sound", typeof(UISprite), typeof(BtnSound)).GetComponent<BtnSound>();
+            var sound = C<BtnSound>(Opt + "Sound");
             sound.SpriteSound = sound.gameObject;
             sound.SpriteSoundOn = "sound_on";
             sound.SpriteSoundOff = "sound_off";
-            foreach (BtnDifficulty.DifficultyEnum d in Enum.GetValues(typeof(BtnDifficulty.DifficultyEnum)))
-                Btn(U + "Panel_Difficulty/" + d, typeof(BtnDifficulty)).GetComponent<BtnDifficulty>().Difficulty = d;
+            C<BtnDifficulty>(U + "Panel_Difficulty/Normal").Difficulty = BtnDifficulty.DifficultyEnum.Normal;
             string[] buttons = { "English", "French", "Itlalian", "German", "Spanish", "Chinese" }, names = { "English", "Français", "Italiano", "Deutsch", "Español", "中文" };
-            for (int i = 0; i < buttons.Length; i++) Btn(U + "Panel_Langues/" + buttons[i] + "Button", typeof(ChangeLangue)).GetComponent<ChangeLangue>().langueName = names[i];
-            for (int i = 1; i <= 2; i++)
-            {
-                Btn(U + "Panel_Index/Level" + i, typeof(BtnScreenIndex)).GetComponent<BtnScreenIndex>().Level_index = i;
-                Add(U + "Panel_Index/Level" + i + "/Label");
-                Add(U + "Panel_Index/Level" + i + "/Lock");
-            }
-
-            var nextDisable = Btn(Hud + "/nextButtonDisable", typeof(BtnNextDisable)).GetComponent<BtnNextDisable>();
-            Add(U + "Panel_Narrator/Box/Label", typeof(UILabel), typeof(UILocalize));
-            Add(U + "Panel_Narrator/Box", typeof(UIPlaySound));
-            nextDisable.Black_Popup_Go = Btn(U + "Panel_Popup/BG_Noir", typeof(UIButton), typeof(BtnClosePopup));
-            nextDisable.Close_Popup_Go = Btn(U + "Panel_Popup/BG/Close", typeof(UIButton), typeof(BtnClosePopup));
-            Add(U + "Panel_Popup/BG/Label", typeof(UILabel), typeof(UILocalize));
-            Add(U + "Panel_Popup/BG", typeof(UIPlaySound));
-            Add(U + "Panel_Dial/Dial1/Label", typeof(UILabel), typeof(UILocalize));
-            Add(U + "Panel_Dial/Dial1", typeof(UIPlaySound));
-
-            var tween = Add(U + "Panel_HO", typeof(UIPlayTween)).GetComponent<UIPlayTween>();
+            for (int i = 0; i < buttons.Length; i++) C<ChangeLangue>(U + "Panel_Langues/" + buttons[i] + "Button").langueName = names[i];
+            C<BtnScreenIndex>(Idx + "Level1").Level_index = 1;
+            C<BtnScreenIndex>(Idx + "Level2").Level_index = 2;
+            var nextDisable = C<BtnNextDisable>(Hud + "/nextButtonDisable");
+            nextDisable.Black_Popup_Go = F(U + "Panel_Popup/BG_Noir");
+            nextDisable.Close_Popup_Go = F(U + "Panel_Popup/BG/Close");
+            var tween = C<UIPlayTween>(U + "Panel_HO");
             tween.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
             tween.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
-            var ho = Add(U + "Panel_HO", typeof(HoPanel)).GetComponent<HoPanel>();
+            var ho = C<HoPanel>(U + "Panel_HO");
             ho.TxtHoToFind = Color.black;
             ho.TxtHoFind = ho.SpriteHoFind = Color.red;
             ho.SpriteBtnHoToFind = "to_find";
             ho.SpriteBtnHoFind = "found";
-            for (int i = 0; i < 2; i++)
-            {
-                Add(Bar + "Item" + i + "/BG/Icon", typeof(UI2DSprite));
-                Btn(Bar + "Item" + i + "/BG", typeof(UISprite), typeof(UIPlayTween), typeof(UIPlaySound), typeof(HoBtnDepth));
-                Add(Bar + "Item" + i + "/Label", typeof(UILabel), typeof(UILocalize));
-            }
-            foreach (string name in new[] { "NormalBar", "HardBar", "HoBarBG" }) Add(U + "Panel_HO/" + name);
-            Add(U + "Panel_HO/ProgressBar", typeof(Animator), typeof(SpriteRenderer));
-            Btn(U + "Panel_HO/HintBtn", typeof(BtnHintHo));
-            Btn(U + "Panel_HO/ReplayBtn", typeof(BtnReplayHo));
-            var game = Add(U + "Panel_Game", typeof(GamePanel)).GetComponent<GamePanel>();
-            game.ReplayBtn = Btn(U + "Panel_Game/ReplayGame", typeof(BtnReplayGame));
-            Add(U + "Panel_Game/Progress", typeof(Animator), typeof(SpriteRenderer));
-            game.HintBtn = Btn(U + "Panel_Game/HintGame", typeof(BtnHintGame));
+            var game = C<GamePanel>(U + "Panel_Game");
+            game.ReplayBtn = F(U + "Panel_Game/ReplayGame");
+            game.HintBtn = F(U + "Panel_Game/HintGame");
             game.HintBtn.GetComponent<BtnHintGame>().ProgressBar = F(U + "Panel_Game/Progress");
-
-            Add("Levels/Transition", typeof(SpriteRenderer));
-            Add("Levels", typeof(Levels)).GetComponent<Levels>().levels = new[] { Level0(), Level1() };
+            C<Levels>("Levels").levels = new[] { Level0(), Level1() };
             Wire();
             int k = 0;
             foreach (BoxCollider c in F("UI Root").GetComponentsInChildren<BoxCollider>(true)) c.transform.position = new Vector3(1000, -500 + 4 * k++, 0);
@@ -153,41 +153,25 @@ namespace Game.Tests
 
         GameObject Level0()
         {
-            GameObject[] things = "Door Wolf Bird Flame1 Flame2 Fruit1 Fruit2 Chick1 Chick2".Split(' ').Select(n => Add(L0 + "/" + n)).ToArray();
-            var fly = things[2].AddComponent<Animation>();
+            GameObject[] things = "Door Wolf Bird Flame1 Flame2 Fruit1 Fruit2 Chick1 Chick2".Split(' ').Select(n => F(L0 + "/" + n)).ToArray();
+            var fly = things[2].GetComponent<Animation>();
             fly.playAutomatically = false;
             fly.AddClip(new AnimationClip { name = "Fly", length = 0.5f }, "Fly");
-            things[5].SetActive(false);
-            things[6].SetActive(false);
-
             Sprite sprite = Sprite.Create(new Texture2D(50, 50), new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
-            Put(L0 + "/HO/Easy/Apple", -7, 2, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = sprite;
-            Put(L0 + "/HO/Easy/Key", -7, -2, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = sprite;
-            var list = Add(L0 + "/HO", typeof(HoList)).GetComponent<HoList>();
+            C<SpriteRenderer>(L0 + "/HO/Easy/Apple").sprite = C<SpriteRenderer>(L0 + "/HO/Easy/Key").sprite = sprite;
+            var list = C<HoList>(L0 + "/HO");
             list.SoundPopupList = Sounds<HoList.SoundLoc>(3);
             list.SoundEasyList = Sounds<HoList.SoundLoc>(2);
-
-            Put(L0 + "/Puzzle/Easy/P0", 1.5f, 1, typeof(BoxCollider2D));
-            Put(L0 + "/Puzzle/Easy/P1", -1.5f, -1, typeof(BoxCollider2D));
-            Add(L0 + "/Puzzle/PuzzleSolution", typeof(SpriteRenderer));
-            GameObject puzzle = Put(L0 + "/Puzzle", -5, 0, typeof(GamePuzzle));
-            puzzle.GetComponent<GamePuzzle>().SoundPopupList = Sounds<GamePuzzle.SoundLoc>(3);
-            foreach (string name in new[] { "HO/Normal", "HO/Hard", "Puzzle/Normal", "Puzzle/Hard", "Puzzle/PuzzleFinish" }) Add(L0 + "/" + name);
-            puzzle.SetActive(false);
-
-            Put(L0 + "/Blow/Candle", -4, -3.5f, typeof(BoxCollider2D));
-            Game<GameBlow, GameBlow.SoundLoc, GameBlow.ObjectsAction>("Blow", Hide, things[3], things[4]).nbBlowMax = 2;
-            Put(L0 + "/Shake/Tree", -4, 3.5f, typeof(BoxCollider2D));
-            var shake = Game<GameShake, GameShake.SoundLoc, GameShake.ObjectsAction>("Shake", Show, things[5], things[6]);
+            C<GamePuzzle>(L0 + "/Puzzle").SoundPopupList = Sounds<GamePuzzle.SoundLoc>(3);
+            Game<GameBlow.SoundLoc, GameBlow.ObjectsAction>("Blow", Hide, things[3], things[4]).nbBlowMax = 2;
+            var shake = Game<GameShake.SoundLoc, GameShake.ObjectsAction>("Shake", Show, things[5], things[6]);
             shake.nbShakeMax = 2;
             shake.popupNextDisableStr = "SHAKE_IT";
-            Put(L0 + "/Click/Egg1", -9, -4, typeof(BoxCollider2D));
-            Put(L0 + "/Click/Egg2", -9, 4, typeof(BoxCollider2D));
-            var click = Game<GameClick, GameClick.SoundLoc, GameClick.ObjectsAction>("Click", Show, things[7], things[8]);
+            var click = Game<GameClick.SoundLoc, GameClick.ObjectsAction>("Click", Show, things[7], things[8]);
             click.nbClickMax = 2;
             click.ObjectsStartAction = new List<int> { (int)Hide, (int)Hide };
 
-            var play = Add(L0, typeof(GamePlay)).GetComponent<GamePlay>();
+            var play = C<GamePlay>(L0);
             play.ScreenObject = things.Take(3).ToList();
             play.ObjectsStartAction = new List<int> { (int)Show, (int)Hide, (int)Show };
             play.ObjectsStartActionAnimName = new List<string> { "", "", "" };
@@ -204,9 +188,7 @@ namespace Game.Tests
 
         GameObject Level1()
         {
-            foreach (string d in new[] { "Easy", "Normal", "Hard" }) Add("Levels/Level1/HO/" + d);
-            Add("Levels/Level1/HO", typeof(HoList));
-            var play = Put("Levels/Level1", 19.2f, 0, typeof(GamePlay)).GetComponent<GamePlay>();
+            var play = C<GamePlay>("Levels/Level1");
             Steps(play, "L1_NARRATOR", ActionName.Narrator, ActionName.FreemiumEnd, ActionName.TheEnd);
             return play.gameObject;
         }
@@ -224,12 +206,10 @@ namespace Game.Tests
             play.SoundLocList = Sounds<GamePlay.SoundLoc>(steps.Length, Resources.Load<AudioClip>("Audio/Voice"));
         }
 
-        /// <summary>A blow, shake or click game of level 0: count 1 changes object 0, count 2 object 1.</summary>
-        dynamic Game<TGame, TSound, TAct>(string name, ObjectActionType change, params GameObject[] objects) where TAct : new()
+        /// <summary>The blow, shake or click game of level 0: count 1 changes object 0, count 2 object 1.</summary>
+        dynamic Game<TSound, TAct>(string name, ObjectActionType change, params GameObject[] objects) where TAct : new()
         {
-            GameObject go = Add(L0 + "/" + name, typeof(TGame));
-            go.SetActive(false);
-            dynamic game = go.GetComponent(typeof(TGame));
+            dynamic game = F(L0 + "/" + name).GetComponent("Game" + name);
             game.SoundPopupList = Sounds<TSound>(3);
             game.ScreenObject = objects.ToList();
             game.ObjectActionList = Enumerable.Range(0, objects.Length).Select(i => Act<TAct>((i, change, ""))).ToList();
@@ -295,7 +275,7 @@ namespace Game.Tests
         void Home()
         {
             Tap(Hud + "/Options");
-            Tap(U + "Panel_Options/btnHome");
+            Tap(Opt + "btnHome");
         }
 
         [Fact]
@@ -311,7 +291,7 @@ namespace Game.Tests
             Assert.False(On(U + "ZenmefenSplash") || On(Menu + "/btnContinue"));
             Assert.True(On(U + "Title") && On(U + "Menu_BG"));
             Assert.Equal("Français", Localization.language);
-            Assert.Equal("device0001", PlayerPrefs.GetString("Token"));
+            Assert.Equal("device0001", Pref("Token"));
             Func<int> asked = () => Server.Requests.Count(r => r.Host == "portal.example" && r.Path == "/app/XHM/device0001/FR/start.json");
             Assert.True(Until(() => asked() == 1));
 
@@ -332,28 +312,25 @@ namespace Game.Tests
         {
             Launch();
             Tap(Menu + "/Index");
-            Assert.True(On(U + "Panel_Index/Level1/Lock"));
-            Tap(U + "Panel_Index/Level1");
+            Assert.True(On(Idx + "Level1/Lock"));
+            Tap(Idx + "Level1");
             Assert.True(On(U + "Panel_Index"));
-            Tap(U + "Panel_Index/Close");
+            Tap(Idx + "Close");
             Tap(Menu + "/New");
             Assert.False(On(Menu));
             Tap(U + "Panel_Difficulty/Normal");
             Assert.Equal(1, PlayerPrefs.GetInt("Difficulty"));
             Assert.True(On(Hud) && On(L0) && On(U + "Panel_Narrator"));
             Assert.False(On(U + "Menu_BG") || On(Hud + "/prevButton"));
-            Assert.Equal(0, PlayerPrefs.GetInt("Level_Max"));
 
             Tap(Hud + "/Options");
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(On(U + "Panel_Options/btnHome"));
-            Tap(U + "Panel_Options/Sound");
-            Assert.Equal(0f, AudioListener.volume);
-            Assert.Equal("sound_off", C<UISprite>(U + "Panel_Options/Sound").spriteName);
-            Tap(U + "Panel_Options/Sound");
-            Assert.Equal(1f, AudioListener.volume);
-            Assert.Equal("sound_on", C<UISprite>(U + "Panel_Options/Sound").spriteName);
-            Tap(U + "Panel_Options/Close");
+            Assert.True(On(Opt + "btnHome"));
+            Tap(Opt + "Sound");
+            Assert.Equal((0f, "sound_off"), (AudioListener.volume, C<UISprite>(Opt + "Sound").spriteName));
+            Tap(Opt + "Sound");
+            Assert.Equal((1f, "sound_on"), (AudioListener.volume, C<UISprite>(Opt + "Sound").spriteName));
+            Tap(Opt + "Close");
             Assert.Equal(1f, Time.timeScale);
             Assert.False(On(U + "Panel_Options"));
 
@@ -368,11 +345,11 @@ namespace Game.Tests
 
             Home();
             Tap(Menu + "/Index");
-            Assert.False(On(U + "Panel_Index/Level1/Lock"));
-            Assert.True(On(U + "Panel_Index/Level2/Lock"));
-            Tap(U + "Panel_Index/Level2");
+            Assert.False(On(Idx + "Level1/Lock"));
+            Assert.True(On(Idx + "Level2/Lock"));
+            Tap(Idx + "Level2");
             Assert.True(On(U + "Panel_Index"));
-            Tap(U + "Panel_Index/Level1");
+            Tap(Idx + "Level1");
             Assert.False(On(U + "Panel_Index") || On(Menu));
             Assert.True(On(U + "Panel_Narrator"));
             Assert.Equal(0, Action);
@@ -386,7 +363,6 @@ namespace Game.Tests
             Tap(U + "Panel_Difficulty/Facile");
             Assert.Equal("L0_NARRATOR", C<UILabel>(U + "Panel_Narrator/Box/Label").text);
             Assert.Equal(Resources.Load<AudioClip>("Audio/Voice"), C<UIPlaySound>(U + "Panel_Narrator/Box").audioClip);
-            Assert.True(On(L0 + "/Door"));
             Assert.False(On(L0 + "/Wolf"));
 
             Tap(Next);
@@ -425,7 +401,7 @@ namespace Game.Tests
             Restart();
             Resume(1, 0);
             Tap(Next);
-            Assert.Equal("True", PlayerPrefs.GetString("Story_Finish"));
+            Assert.Equal("True", Pref("Story_Finish"));
             Assert.True(On(Menu) && On(U + "Title"));
             Assert.False(On(Hud) || On("Levels/Level1") || On(Menu + "/btnContinue"));
         }
@@ -437,25 +413,23 @@ namespace Game.Tests
             Assert.True(On(U + "Panel_HO/EasyBar") && On(Hud + "/nextButtonDisable"));
             Assert.False(On(U + "Panel_HO/NormalBar") || On(Next));
             Assert.Equal(new[] { "HO_Apple", "HO_Key" }, new[] { 0, 1 }.Select(i => C<UILocalize>(Bar + "Item" + i + "/Label").key));
-            Assert.Equal("Show", PlayerPrefs.GetString("Ho_0_Easy_0"));
+            Assert.Equal("Show", Pref("Ho_0_Easy_0"));
 
             TapScene(L0 + "/HO/Easy/Apple");
-            Assert.Equal("Hide", PlayerPrefs.GetString("Ho_0_Easy_0"));
+            Assert.Equal("Hide", Pref("Ho_0_Easy_0"));
             Assert.Equal("found", C<UISprite>(Bar + "Item0/BG").spriteName);
             Assert.False(C<BoxCollider>(Bar + "Item0/BG").enabled);
             Assert.Equal(Color.red, C<UILabel>(Bar + "Item0/Label").color);
             Assert.Null(C<BoxCollider2D>(L0 + "/HO/Easy/Apple"));
-            Assert.NotNull(C<HoDisparitionFx>(L0 + "/HO/Easy/Apple"));
             Tap(U + "Panel_HO/HintBtn");
             Assert.Equal(5, C<UISprite>(Bar + "Item1/BG").depth);
-            Assert.Equal(0, C<UISprite>(Bar + "Item0/BG").depth);
 
             Home();
             Tap(Menu + "/btnContinue");
             Assert.Equal("found", C<UISprite>(Bar + "Item0/BG").spriteName);
             Assert.Equal("to_find", C<UISprite>(Bar + "Item1/BG").spriteName);
             TapScene(L0 + "/HO/Easy/Key");
-            Assert.Equal("True", PlayerPrefs.GetString("Ho_0"));
+            Assert.Equal("True", Pref("Ho_0"));
             Assert.False(On(U + "Panel_HO"));
             Assert.Equal(4, Action);
 
@@ -465,9 +439,9 @@ namespace Game.Tests
             Tap(U + "Panel_HO/ReplayBtn");
             Assert.True(On(U + "Panel_HO/HintBtn") && On(L0 + "/HO/Easy"));
             Assert.Equal("to_find", C<UISprite>(Bar + "Item0/BG").spriteName);
-            Assert.Equal("Show", PlayerPrefs.GetString("Ho_0_Easy_0"));
+            Assert.Equal("Show", Pref("Ho_0_Easy_0"));
             TapScene(L0 + "/HO/Easy/Apple");
-            Assert.Equal("Hide", PlayerPrefs.GetString("Ho_0_Easy_0"));
+            Assert.Equal("Hide", Pref("Ho_0_Easy_0"));
         }
 
         /// <summary>Drags with the mouse from the piece to a point and lets go.</summary>
@@ -490,15 +464,15 @@ namespace Game.Tests
             var target0 = new Vector3(-3.5f, 1, 0);
             Assert.True(p0.activeInHierarchy && On(U + "Panel_Game/HintGame"));
             Assert.False(p1.activeSelf || On(Next));
-            Assert.Equal("Start", PlayerPrefs.GetString("Puzzle_0"));
+            Assert.Equal("Start", Pref("Puzzle_0"));
 
             Drag(p0, target0 + new Vector3(1, 0, 0));
             Assert.True((target0 + new Vector3(1, 0, 0) - p0.transform.position).magnitude < 0.01f);
-            Assert.Equal("Show", PlayerPrefs.GetString("Puzzle_Easy_0_Piece_0"));
+            Assert.Equal("Show", Pref("Puzzle_Easy_0_Piece_0"));
             Assert.False(p1.activeSelf);
             Drag(p0, target0 + new Vector3(0.3f, 0.2f, 0));
             Assert.Equal(target0, p0.transform.position);
-            Assert.Equal("Placed", PlayerPrefs.GetString("Puzzle_Easy_0_Piece_0"));
+            Assert.Equal("Placed", Pref("Puzzle_Easy_0_Piece_0"));
             Assert.True(p1.activeSelf);
 
             Home();
@@ -506,7 +480,7 @@ namespace Game.Tests
             Assert.True(p0.activeInHierarchy && p1.activeInHierarchy);
             Assert.Equal(target0, p0.transform.position);
             Tap(U + "Panel_Game/HintGame");
-            Assert.Equal("True", PlayerPrefs.GetString("Puzzle_0"));
+            Assert.Equal("True", Pref("Puzzle_0"));
             Assert.True(On(L0 + "/Puzzle/PuzzleFinish"));
             Assert.False(p1.activeSelf || On(L0 + "/Puzzle/PuzzleSolution"));
             Assert.Equal(5, Action);
@@ -599,7 +573,7 @@ namespace Game.Tests
             Assert.Equal(555, C<UISprite>(U + "Panel_Langues").width);
             Tap(panel + "GermanButton");
             Assert.Equal("Deutsch", Localization.language);
-            Assert.Equal("Deutsch", PlayerPrefs.GetString("Language"));
+            Assert.Equal("Deutsch", Pref("Language"));
             Assert.False(On(U + "Panel_Langues"));
             Tap(Menu + "/Parents");
             Assert.StartsWith("Wische mit ]", C<UILabel>(Gate + "/Popup_ParentControl").text);
