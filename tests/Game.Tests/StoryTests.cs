@@ -74,7 +74,6 @@ namespace Game.Tests
         /// <summary>The story scene's roots, inactive and wired as the scene file holds them.</summary>
         void Build(bool lite = false, bool oneLanguage = false)
         {
-            Microphone.End(null);
             root = new GameObject("Story");
             root.SetActive(false);
             Make("", @"Main Camera:Camera,XiaohongmaoBuildSettings,ZoomScreen,HudInit; Microphone:AudioSource,MicrophoneInput; !ParticleEffect

@@ -81,15 +81,20 @@ namespace UnityEngine
         public void Pause() { if (isPlaying) pausedTime = time; startedAt = -1; }
         public void UnPause() { startedAt = Time.time - pausedTime / pitch; }
         void OnEnable() { if (playOnAwake && clip != null && !isPlaying) Play(); }
-        /// <summary>The samples being played now (zeros once the clip has ended).</summary>
+        /// <summary>The samples just played, the last one at the play head (zeros before the start and once the clip has ended).</summary>
         public void GetOutputData(float[] samples, int channel)
         {
             Array.Clear(samples, 0, samples.Length);
-            if (!isPlaying) return;
+            if (!isPlaying || clip.samples == 0) return;
             var data = new float[clip.samples * clip.channels];
             clip.GetData(data, 0);
-            int at = Math.Min(clip.samples, (int)(time * clip.frequency)) * clip.channels;
-            for (int i = 0; i < samples.Length && at + i * clip.channels < data.Length; i++) samples[i] = data[at + i * clip.channels];
+            long head = (long)(time * clip.frequency);
+            for (int i = 0; i < samples.Length; i++)
+            {
+                long at = head - samples.Length + i;
+                if (loop) at = (at % clip.samples + clip.samples) % clip.samples;
+                if (at >= 0 && at < clip.samples) samples[i] = data[at * clip.channels];
+            }
         }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
@@ -100,27 +105,48 @@ namespace UnityEngine
         public static bool pause { get; set; }
     }
 
-    /// <summary>A device: the recording is whatever a test puts in Recording before Start.</summary>
+    /// <summary>
+    /// A device: it records into the clip Start returns as unscaled game time passes, one sample per 1/frequency s,
+    /// taking them from Recording (what a test gives it to hear; silence after its end). The first sample is in as
+    /// soon as Start returns. A looping recording wraps around the clip; another one stops when the clip is full.
+    /// </summary>
     public static class Microphone
     {
         public static string[] devices { get; set; } = { "Stand-in microphone" };
         public static float[] Recording { get; set; } = new float[0];
         static AudioClip current;
+        static bool looping;
         static float startedAt;
+        static long written;
+
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             current = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
-            current.SetData(Recording.Take(lengthSec * frequency).ToArray(), 0);
-            startedAt = Time.time;
+            looping = loop;
+            startedAt = Time.unscaledTime;
+            written = 0;
+            Capture();
             return current;
         }
-        public static bool IsRecording(string deviceName) { return current != null; }
-        // The device hands over its first sample as it starts, so a caller waiting for it within the frame goes on.
+        public static bool IsRecording(string deviceName) { Capture(); return current != null && (looping || written < current.samples); }
         public static int GetPosition(string deviceName)
         {
-            return current == null ? 0 : Math.Min(current.samples, 1 + (int)((Time.time - startedAt) * current.frequency));
+            if (!IsRecording(deviceName)) return 0;
+            return (int)(written % current.samples);
         }
-        public static void End(string deviceName) { current = null; }
+        public static void End(string deviceName) { Capture(); current = null; }
+
+        // Writes the samples heard since the last call into the clip.
+        static void Capture()
+        {
+            if (current == null) return;
+            long heard = 1 + (long)((Time.unscaledTime - startedAt) * current.frequency);
+            if (!looping) heard = Math.Min(heard, current.samples);
+            for (; written < heard; written++)
+                current.SetData(new[] { written < Recording.Length ? Recording[written] : 0f }, (int)(written % current.samples));
+        }
+
+        internal static void Reset() { current = null; Recording = new float[0]; devices = new[] { "Stand-in microphone" }; }
     }
 
     public sealed class AnimationClip : Object
