@@ -25,7 +25,7 @@ public class UIzuopinLocalItem : UIHuazuoBase
 
     public void HuazuoItemOnClick()
     {
-        UIhuazuoDetailModel.Instance.OpenHuazuoDetail(huazuo.texture, m_data);
+        UIhuazuoDetailModel.Instance.OpenHuazuoDetail(huazuo.texture, data);
     }
 
     public void BtnDeleteOnClick()
