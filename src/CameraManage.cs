@@ -11,6 +11,7 @@ public class CameraManage : CSingleton<CameraManage>
     public List<GameObject> m_allUI = new List<GameObject>();
     public void Init()
     {
+        m_allUI.Clear();
         GameObject obj = RPGPoolManager.Instance.CreateAsset("TwoCamera");
         m_camera = obj.GetComponent<Camera>();
         for (int i = 0; i < m_nCount; i++)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's camera device (WebCamTexture, WebCamDevice) and the UnityEngine.Video namespace: one back camera by default; a playing camera texture shows blank frames.
+// Stand-in for Unity's camera device (WebCamTexture, WebCamDevice) and the UnityEngine.Video namespace: a device without a camera unless a test adds one; a playing camera texture shows blank frames.
 namespace UnityEngine
 {
     public struct WebCamDevice
@@ -9,8 +9,8 @@ namespace UnityEngine
 
     public class WebCamTexture : Texture
     {
-        // The device's cameras; a test may change the list.
-        public static WebCamDevice[] devices { get; set; } = { new WebCamDevice { name = "Camera 0" } };
+        // The device's cameras (none); a test may change the list.
+        public static WebCamDevice[] devices { get; set; } = new WebCamDevice[0];
 
         readonly int w, h;
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass/AndroidJavaObject): a device that records each call.
-// Where the phone answers through a message to an object (the billing call YouYouPay), it answers as an unpaid
-// device would; only a test's own call to AndroidDevice.Answer may change that.
+// Where the phone answers through a message to an object (the billing call YouYouPay, the drawing camera check
+// isFreeDrawCamera), it answers as an unpaid device without a camera would; only a test's own call to AndroidDevice.Answer may change that.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +30,7 @@ namespace UnityEngine
             Calls.Clear();
             answers.Clear();
             Answer("YouYouPay", "PayingControl", "ResponePayInfo", "failed");
+            Answer("isFreeDrawCamera", "DdDrawing", "getMessage", "false");
         }
 
         internal static void Record(string className, string method, object[] args)

@@ -16,6 +16,8 @@ namespace UnityEngine
         public static readonly List<string> Log = new List<string>();
         public static bool EchoLog;
         internal static bool makingAsset;
+        /// <summary>While a scene's roots are being made, no Awake runs: all of them exist before the first, as in Unity.</summary>
+        internal static bool loadingScene;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();

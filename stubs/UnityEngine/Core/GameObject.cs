@@ -65,6 +65,7 @@ namespace UnityEngine
 
         internal void Activate()
         {
+            if (EngineHost.loadingScene) return;
             foreach (Component c in components.ToArray())
                 if (c is Behaviour b && !c.destroyed && activeInHierarchy) EngineHost.Wake(b);
         }
@@ -83,13 +84,23 @@ namespace UnityEngine
             foreach (GameObject g in all) if (g.activeInHierarchy) g.Activate();
         }
 
+        // After a scene's roots are all made: wakes what is active and not yet awake, as a scene load does.
+        internal void WakeTree()
+        {
+            var all = new List<GameObject>();
+            Collect(this, all);
+            foreach (GameObject g in all)
+                foreach (Component c in g.components.ToArray())
+                    if (c is Behaviour b && !b.awoken && !c.destroyed && g.activeInHierarchy) EngineHost.Wake(b);
+        }
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
-            if (c is Behaviour b && activeInHierarchy) EngineHost.Wake(b);
+            if (c is Behaviour b && activeInHierarchy && !EngineHost.loadingScene) EngineHost.Wake(b);
             return c;
         }
 

@@ -53,7 +53,8 @@ namespace UnityEngine
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
         public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
-        public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
+        // The web cam is granted only on a device that has a camera (WebCamTexture.devices).
+        public static bool HasUserAuthorization(UserAuthorization mode) { return mode != UserAuthorization.WebCam || WebCamTexture.devices.Length > 0; }
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.SetDone(true, 1); return op; }
     }
 

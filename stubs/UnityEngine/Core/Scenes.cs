@@ -82,7 +82,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        /// <summary>Destroys every object not kept by DontDestroyOnLoad, then makes the scene's roots.</summary>
+        /// <summary>Destroys every object not kept by DontDestroyOnLoad, then makes the scene's roots and wakes them.</summary>
         static void Activate(string name)
         {
             foreach (GameObject root in GameObject.roots.ToArray())
@@ -91,7 +91,11 @@ namespace UnityEngine.SceneManagement
             Loaded.Add(name);
             Time.LevelLoaded();
             Debug.Log("Scene loaded: " + name);
-            builders[name]?.Invoke();
+            var before = new HashSet<GameObject>(GameObject.roots);
+            EngineHost.loadingScene = true;
+            try { builders[name]?.Invoke(); }
+            finally { EngineHost.loadingScene = false; }
+            foreach (GameObject root in GameObject.roots.Where(r => !before.Contains(r)).ToArray()) root.WakeTree();
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
