@@ -223,6 +223,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); co.Finish(); return; }
+                if (co.done) return; // stopped from inside its own step
                 if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.Finish(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }

@@ -113,11 +113,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        // The object itself is searched whether active or not, as in Unity.
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var all = new List<GameObject>();
             Collect(this, all);
-            return all.Where(g => includeInactive || g.activeInHierarchy || g.isAsset)
+            return all.Where(g => g == this || includeInactive || g.activeInHierarchy || g.isAsset)
                       .SelectMany(g => g.GetComponents<T>()).ToArray();
         }
         public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }

@@ -12,7 +12,9 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion localRot = Quaternion.identity;
+        // A zero quaternion (new Quaternion()) is taken as no rotation, as Unity does.
+        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Dot(value, value) == 0f ? Quaternion.identity : value; } }
         public Vector3 localScale { get; set; } = Vector3.one;
         public bool hasChanged { get; set; }
 
