@@ -35,7 +35,9 @@ namespace UnityEngine
             endOfFrame = null;
             Time.Reset();
             Input.Reset();
+            MouseEvents.Reset();
             AndroidDevice.Reset();
+            Microphone.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
             Resources.ClearCache();
@@ -71,6 +73,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             ForEachBehaviour("FixedUpdate");
+            MouseEvents.Send();
             ForEachBehaviour("Update");
             RunInvokes();
             RunCoroutines(false);
@@ -223,7 +226,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); co.Finish(); return; }
-                if (co.done) return; // stopped from inside its own step
+                if (co.done) return;   // it stopped itself (StopCoroutine/StopAllCoroutines inside its own step)
                 if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.Finish(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
