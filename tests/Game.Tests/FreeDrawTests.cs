@@ -170,7 +170,6 @@ namespace Game.Tests
             ui.stickerPanel = Obj(r, "StickerPanel");
             foreach (string part in new[] { "Panel/layoutGroup", "LR", "Interface" }) Obj(r, "StickerPanel/" + part);
             ui.biankuangPanel = Obj(r, "BiankuangPanel/Panel/layoutGroup").transform.parent.parent.gameObject;
-            ui.ediUI = Obj(r, "EdiUI");
             ui.fabujiemian = hidden("Fabujiemian");
             ui.bianjijiemian = hidden("Bianjijiemian");
             foreach (string part in new[] { "tiezhi/Select", "biankuang/Select" }) Obj(r, "Bianjijiemian/" + part);
@@ -301,7 +300,7 @@ namespace Game.Tests
         }
 
         /// <summary>The publish button: the framed picture is captured, then the upload panel opens.</summary>
-        static UIPublish Finish()
+        static UIPublish PublishButton()
         {
             Ui.AllFreeDrawFinish(true);
             Assert.True(Until(() => Ui.fabu.activeSelf && HuazuoManage.Instance.m_strTrank.Contains("Frame")));
@@ -312,14 +311,13 @@ namespace Game.Tests
         [Fact]
         public void SetupShowsTheScreensRootWithPencilAndClearPadsAndReturnReachesTheHub()
         {
-            GameObject hub = Hub();
-            Enter(hub);
+            Enter(Hub());
             Assert.Equal(new[] { true, false, false, false }, DrawingScenes.Roots.Select(n => GameObject.Find(n) != null));
             Assert.Same(GameObject.Find("UI").GetComponent<DrawGameUI>(), Ui);
             ScrollRect pens = Ui.sidebar.transform.Find("penList/Scroll View").GetComponent<ScrollRect>();
             Assert.Equal("pencil", pens.content.name);
             BtnListAction pencils = pens.content.GetComponent<BtnListAction>();
-            Assert.True(pencils.btnList[1] == pencils.nowBtn, Log());
+            Assert.Same(pencils.btnList[1], pencils.nowBtn);
             Assert.NotNull(pencils.nowBtn.GetComponent<Animation>()["PenOn"]);
             Assert.Equal(Color.black, Dd.currColor);
             Assert.True(Clear(Pad(0)) && Clear(Pad(1)));
@@ -482,7 +480,7 @@ namespace Game.Tests
             Assert.True(Ui.frames[1].activeSelf && !Ui.frames[0].activeSelf);
             Ui.EdiReturn();
 
-            UIPublish publish = Finish();
+            UIPublish publish = PublishButton();
             Assert.EndsWith("\nFrame,1", HuazuoManage.Instance.m_strTrank);
             Click(publish.gameObject, "buttons/BtnUp");
             Assert.True(Until(() => publish.success.activeSelf), Log());
@@ -516,7 +514,7 @@ namespace Game.Tests
         public void PublishOfflineShowsNoWifiAndSignedOutShowsNeedLoadWithoutSending()
         {
             EnterPublish();
-            UIPublish publish = Finish();
+            UIPublish publish = PublishButton();
             Application.internetReachability = NetworkReachability.NotReachable;
             Click(publish.gameObject, "buttons/BtnUp");
             Assert.True(publish.noWifi.activeSelf);
@@ -532,15 +530,11 @@ namespace Game.Tests
         public void AFailedUploadShowsDefeateAndRetryOfAWishDrawingSendsWishPost()
         {
             SignIn();
-            string owner = Server.AddAccount("13900000000", "123456").UserId.ToString();
-            using (var http = new System.Net.Http.HttpClient())
-            {
-                var form = new System.Net.Http.FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("audio", "0.1,0.2") });
-                http.PostAsync(Server.BaseUrl + GameServer.Server.ApiPrefix + "/api/wish/create?api_token=" + Server.TokenFor(owner), form).Result.EnsureSuccessStatusCode();
-            }
+            Server.AddAccount("13900000000", "123456");
+            GameServer.Wish wish = Server.AddWish("13900000000", "0.1,0.2", "13800000000");
             EnterPublish();
-            HuazuoManage.Instance.ifWish = new CWishData { wishID = Server.Wishes.Single().Id.ToString() };
-            UIPublish publish = Finish();
+            HuazuoManage.Instance.ifWish = new CWishData { wishID = wish.Id.ToString() };
+            UIPublish publish = PublishButton();
             WebHosts.ServerUrl = "http://127.0.0.1:1";
             Click(publish.gameObject, "buttons/BtnUp");
             Assert.True(Until(() => publish.success.transform.Find("Defeate").gameObject.activeSelf), Log());
@@ -582,7 +576,7 @@ namespace Game.Tests
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "4_Huazuofabu" && Ui != null && Ui.fabuing), Log());
             Step(2);
             Ui.SelectFrame(1);
-            Finish();
+            PublishButton();
             Ui.BtnPublishiReturnOnClick();
             Assert.True(Until(() => Window("UIMainScene") != null), Log());
             Step();
