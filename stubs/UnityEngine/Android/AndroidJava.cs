@@ -1,7 +1,8 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass/AndroidJavaObject): a device that records each call.
-// Where the phone answers through a message to an object (the billing call YouYouPay), it answers as an unpaid
-// device would; only a test's own call to AndroidDevice.Answer may change that. A call that returns a value (an
-// installed-app query) gets the type's default (false, null) unless a test's own call to AndroidDevice.Returns says else.
+// Where the phone answers through a message to an object (the billing call YouYouPay, the drawing camera check
+// isFreeDrawCamera), it answers as an unpaid device without a camera would; only a test's own call to
+// AndroidDevice.Answer may change that. A call that returns a value (an installed-app query) gets the type's
+// default (false, null) unless a test's own call to AndroidDevice.Returns says else.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,7 @@ namespace UnityEngine
             answers.Clear();
             returns.Clear();
             Answer("YouYouPay", "PayingControl", "ResponePayInfo", "failed");
+            Answer("isFreeDrawCamera", "DdDrawing", "getMessage", "false");
         }
 
         internal static void Record(string className, string method, object[] args)
