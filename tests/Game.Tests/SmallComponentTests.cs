@@ -60,9 +60,11 @@ namespace Game.Tests
 
         static void Press(GameObject panel, string path) { panel.transform.Find(path).GetComponent<Button>().onClick.Invoke(); }
 
-        static void Tap(float x, float guiY)
+        static void Tap(float x, float guiY) { Touch(new Vector3(x, Screen.height - guiY, 0)); }
+
+        static void Touch(Vector3 screen)
         {
-            Input.mousePosition = new Vector3(x, Screen.height - guiY, 0);
+            Input.mousePosition = screen;
             Input.Press(KeyCode.Mouse0);
             Step();
             Input.Release(KeyCode.Mouse0);
@@ -158,6 +160,30 @@ namespace Game.Tests
             ExecuteEvents.Execute(btn, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
             Step();
             Assert.NotSame(track, sg.AnimationState.GetCurrent(0));
+        }
+
+        [Fact]
+        public void CloseParentClosesTheGatePanelWhenItsButtonIsTapped()
+        {
+            GameObject root = Make("UI Root", null);
+            Camera cam = Make("Camera", root, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+            cam.transform.localPosition = new Vector3(0, 0, -10);
+            cam.orthographic = true;
+            cam.orthographicSize = 540;
+            cam.gameObject.SetActive(true);
+            GameObject gate = Make("Panel_ParentControl", root);
+            GameObject close = Make("Close", gate, typeof(BoxCollider), typeof(CloseParent));
+            close.transform.localPosition = new Vector3(300, 200, 0);
+            close.GetComponent<CloseParent>().Panel_ParentControl = gate;
+            close.SetActive(true);
+            gate.SetActive(true);
+            root.SetActive(true);
+            Step();
+
+            Touch(cam.WorldToScreenPoint(Vector3.zero));
+            Assert.True(gate.activeSelf);
+            Touch(cam.WorldToScreenPoint(close.transform.position));
+            Assert.False(gate.activeSelf);
         }
 
         [Fact]
