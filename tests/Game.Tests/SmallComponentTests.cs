@@ -58,18 +58,7 @@ namespace Game.Tests
             return panel;
         }
 
-        static void Press(GameObject panel, string path) { panel.transform.Find(path).GetComponent<Button>().onClick.Invoke(); }
-
-        static void Tap(float x, float guiY) { Touch(new Vector3(x, Screen.height - guiY, 0)); }
-
-        static void Touch(Vector3 screen)
-        {
-            Input.mousePosition = screen;
-            Input.Press(KeyCode.Mouse0);
-            Step();
-            Input.Release(KeyCode.Mouse0);
-            Step();
-        }
+        static void Tap(float x, float guiY) { StoryTests.Touch(new Vector3(x, Screen.height - guiY, 0)); }
 
         [Fact]
         public void MusicAndClickSoundsFollowVolueopenAcrossScenesAndEachButtonGetsOneClickSound()
@@ -84,13 +73,13 @@ namespace Game.Tests
             GameObject panel = ButtonPanel();
             Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { "BtnA", "BtnB", "Row/BtnC", "Row/Label" }.Select(p => panel.transform.Find(p).GetComponents<AudioEffectItem>().Length));
             AudioSource click = effect.GetComponent<AudioSource>();
-            Press(panel, "Row/BtnC");
+            Click(panel, "Row/BtnC");
             Assert.True(click.isPlaying);
             Assert.Same(effect.defaultAudio[0], click.clip);
-            Press(panel, "BtnB");
+            Click(panel, "BtnB");
             Assert.Same(effect.defaultAudio[0], click.clip);
             Assert.True(Until(() => !click.isPlaying));
-            Press(panel, "BtnB");
+            Click(panel, "BtnB");
             Assert.True(click.isPlaying);
             Assert.Equal("Music", click.clip.name);
 
@@ -98,11 +87,11 @@ namespace Game.Tests
             PlayerPrefs.SetInt("volueopen", 2);
             Restart();
             panel = ButtonPanel();
-            Press(panel, "BtnA");
+            Click(panel, "BtnA");
             SoundRoots(out music, out effect);
             Step();
             Assert.False(music.isPlaying || effect.canPlay);
-            Press(panel, "BtnA");
+            Click(panel, "BtnA");
             Assert.False(effect.GetComponent<AudioSource>().isPlaying);
         }
 
@@ -180,9 +169,9 @@ namespace Game.Tests
             root.SetActive(true);
             Step();
 
-            Touch(cam.WorldToScreenPoint(Vector3.zero));
+            StoryTests.Touch(cam.WorldToScreenPoint(Vector3.zero));
             Assert.True(gate.activeSelf);
-            Touch(cam.WorldToScreenPoint(close.transform.position));
+            StoryTests.Touch(cam.WorldToScreenPoint(close.transform.position));
             Assert.False(gate.activeSelf);
         }
 

@@ -27,7 +27,7 @@ namespace Game.Tests
         void Tap(string path) { Touch(uiCam.WorldToScreenPoint(F(path).transform.position)); }
         /// <summary>A tap on something of the story's world, seen by Camera.main.</summary>
         void TapScene(string path) { Touch(Camera.main.WorldToScreenPoint(F(path).transform.position)); }
-        static void Touch(Vector3 screen)
+        internal static void Touch(Vector3 screen)
         {
             Input.mousePosition = screen;
             Input.Press(KeyCode.Mouse0);
