@@ -94,8 +94,8 @@ namespace Game.Tests
             Assert.Equal("ID:Ann", Txt(Rows(favourites, "Scroll", 1)[0], "TxtZuozheID").text);
             Click(favourites, "ziyouhua");
             Assert.True(Until(() => Server.Requests.Any(r => r.Path.EndsWith("/getFavorites") && r.Get("class") == "2")), Log());
+            Assert.True(Until(() => favourites.transform.Find("ziyouhua/on").gameObject.activeSelf), Log());
             Rows(favourites, "Scroll", 1);
-            Assert.True(favourites.transform.Find("ziyouhua/on").gameObject.activeSelf);
         }
 
         [Fact]
