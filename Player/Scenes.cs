@@ -23,7 +23,7 @@ namespace GamePlayer
             foreach (string name in others) SceneManager.Declare(name);
         }
 
-        /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices and the play-time limit.</summary>
+        /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices, the play-time limit, the music and the click sounds.</summary>
         public static void BuildLogo()
         {
             var keep = new GameObject("DontDestroyObj");
@@ -55,11 +55,28 @@ namespace GamePlayer
             voices.SetActive(true);
 
             new GameObject("TimeCal", typeof(TimeCal));
+
+            // The music and the click sounds keep themselves across scenes (AudioStart, AudioEffect), so they start here,
+            // once: in 1_main they would be made again on every return.
+            var music = new GameObject("Audio");
+            music.SetActive(false);
+            var musicSource = music.AddComponent<AudioSource>();
+            musicSource.clip = Resources.Load<AudioClip>("Audio/Music");
+            musicSource.loop = true;
+            musicSource.playOnAwake = false;
+            music.AddComponent<AudioStart>();
+            music.SetActive(true);
+
+            var clicks = new GameObject("AudioEffect");
+            clicks.SetActive(false);
+            clicks.AddComponent<AudioSource>().playOnAwake = false;
+            clicks.AddComponent<AudioEffect>().defaultAudio = new[] { Resources.Load<AudioClip>("UI/Sounds/SingleClick") };
+            clicks.SetActive(true);
         }
 
         /// <summary>
         /// 1_main: the GameManager with its exit hint, the PayingControl the phone answers, the back key and the
-        /// download of the simple-drawing scene bundle; and the music.
+        /// download of the simple-drawing scene bundle.
         /// </summary>
         public static void BuildMain()
         {
@@ -72,11 +89,6 @@ namespace GamePlayer
             manager.AddComponent<MultistageReturnControl>();
             manager.AddComponent<DownLoad>();
             manager.SetActive(true);
-
-            var music = new GameObject("Audio");
-            music.SetActive(false);
-            music.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/Music");
-            music.SetActive(true);
         }
     }
 }

@@ -142,7 +142,7 @@ namespace Game.Tests
         {
             SignedIn();
             StartGame();
-            AudioEffect effect = new GameObject("AudioEffect", typeof(AudioSource), typeof(AudioEffect)).GetComponent<AudioEffect>();
+            AudioEffect effect = GameObject.Find("AudioEffect").GetComponent<AudioEffect>();
             AudioSource music = GameObject.Find("Audio").GetComponent<AudioSource>();
             GameObject w = OpenLogin();
             Press(w, P + "BtnVolueClose");

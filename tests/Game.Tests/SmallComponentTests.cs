@@ -23,20 +23,11 @@ namespace Game.Tests
 
         static AudioClip Clip(string name) { return Resources.Load<AudioClip>("Audio/" + name); }
 
-        /// <summary>The kept sound objects: the music under AudioStart and the click sounds' AudioEffect.</summary>
+        /// <summary>The kept sound objects the logo scene makes: the music under AudioStart and the click sounds' AudioEffect.</summary>
         static void SoundRoots(out AudioSource music, out AudioEffect effect)
         {
-            GameObject audio = Make("Audio", null, typeof(AudioSource), typeof(AudioStart));
-            music = audio.GetComponent<AudioSource>();
-            music.clip = Clip("Music");
-            music.loop = true;
-            music.playOnAwake = false;
-            audio.SetActive(true);
-            GameObject fx = Make("AudioEffect", null, typeof(AudioSource), typeof(AudioEffect));
-            fx.GetComponent<AudioSource>().playOnAwake = false;
-            effect = fx.GetComponent<AudioEffect>();
-            effect.defaultAudio = new[] { Clip("Voice") };
-            fx.SetActive(true);
+            music = GameObject.Find("Audio").GetComponent<AudioSource>();
+            effect = GameObject.Find("AudioEffect").GetComponent<AudioEffect>();
         }
 
         /// <summary>A panel under AudioFindButton: BtnA, Row/BtnC (buttons), Row/Label, and BtnB with its own AudioEffectItem and sound.</summary>
@@ -63,6 +54,7 @@ namespace Game.Tests
         [Fact]
         public void MusicAndClickSoundsFollowVolueopenAcrossScenesAndEachButtonGetsOneClickSound()
         {
+            StartGame();
             SoundRoots(out AudioSource music, out AudioEffect effect);
             Assert.True(music.isPlaying && effect.canPlay);
             SceneManager.LoadScene("FreeDraw");
@@ -88,10 +80,10 @@ namespace Game.Tests
             Restart();
             panel = ButtonPanel();
             Click(panel, "BtnA");
+            StartGame();
             SoundRoots(out music, out effect);
-            Step();
             Assert.False(music.isPlaying || effect.canPlay);
-            Click(panel, "BtnA");
+            Click(ButtonPanel(), "BtnA");
             Assert.False(effect.GetComponent<AudioSource>().isPlaying);
         }
 
