@@ -56,6 +56,7 @@ public class UIHuazuoDetail : UIBase
         {
             GameObject.Find(camera).transform.SetParent(DontDestroyObj.instance.transform);
         }
+        DrawGameUI.findUIKey = true;
         RPGPoolManager.Instance.ChangeScene(SceneName.Ziyouhua, true);
     }
 }

@@ -203,7 +203,7 @@ namespace Game.Tests
     }
 
     /// <summary>Free drawing: setup, strokes, tools, stamps, stickers, finish, publish, local save, replay and return.</summary>
-    public class FreeDrawTests : World, IDisposable
+    public class FreeDrawTests : GalleryWorld, IDisposable
     {
         readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
@@ -261,12 +261,6 @@ namespace Game.Tests
         {
             Input.SetTouches(touches);
             Step();
-        }
-
-        void SignIn()
-        {
-            Server.AddAccount("13800000000", "123456");
-            PlayerPrefs.SetString("Token", Server.TokenFor("13800000000"));
         }
 
         /// <summary>Starts the game, opens the drawing hub and taps its free-drawing button.</summary>
@@ -576,16 +570,22 @@ namespace Game.Tests
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "4_Huazuofabu" && Ui != null && Ui.fabuing), Log());
             Step(2);
             Ui.SelectFrame(1);
-            PublishButton();
+            UIPublish publish = PublishButton();
+            Click(publish.gameObject, "buttons/BtnUp");
+            Assert.True(Until(() => publish.success.activeSelf), Log());
             Ui.BtnPublishiReturnOnClick();
             Assert.True(Until(() => Window("UIMainScene") != null), Log());
             Step();
 
-            // What the painting detail window's Appreciate does, the painting's record being in m_strTrank.
-            CSingleton<UIManager>.Instance.PopWindow("UIgonggao");
-            DrawGameUI.freeDrawKind = DrawGameUI.FreeDrawKind.Appreciate;
-            foreach (string camera in new[] { "Camera0", "Camera1" }) GameObject.Find(camera).transform.SetParent(DontDestroyObj.instance.transform);
-            RPGPoolManager.Instance.ChangeScene(SceneName.Ziyouhua, true);
+            // The published painting, from the gallery's free-drawing tab into its detail window, appreciated.
+            GameObject gallery = Go(Window("UIMainScene"), "BtnZhanlanguan", "UIhuazuozhanshiqu");
+            Click(gallery, "BtnZiyouhua");
+            Transform row = Rows(gallery, "Scroll", 1)[0];
+            Assert.True(Until(() => row.Find("Huazuo").gameObject.activeSelf), Log());
+            Step(16);
+            Click(row.gameObject, "");
+            Assert.True(Until(() => UIhuazuoItem.canPlay), Log());
+            Click(Window("UIhuazuoDetail"), "BtnAppreciate");
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "FreeDraw" && Ui != null), Log());
             Assert.Equal(new[] { false, false, true, false }, DrawingScenes.Roots.Select(n => GameObject.Find(n) != null));
             Assert.Null(GameObject.Find("Camera1"));
@@ -596,8 +596,8 @@ namespace Game.Tests
             Assert.Equal("Frame1(Clone)", GameObject.Find("UIAppreciate/Frame").transform.GetChild(0).name);
 
             Ui.BtnAppreciateReturnOnClick();
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == "1_main" && Window("UIgonggao") != null), Log());
-            Assert.Equal("Camera1", Window("UIgonggao").transform.parent.name);
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "1_main" && Window("UIhuazuoDetail") != null), Log());
+            Assert.Equal("Camera1", Window("UIhuazuoDetail").transform.parent.name);
             Assert.Equal(DrawGameUI.FreeDrawKind.Normal, DrawGameUI.freeDrawKind);
         }
     }
