@@ -58,7 +58,7 @@ namespace Game.Tests
         static readonly Color[] Palette = { Color.black, Color.white, Color.green, Color.red, Color.blue };
 
         /// <summary>
-        /// PixelDraw's roots as the scene file holds them: the gallery camera and the drawing camera MiniGameRunner turns to,
+        /// PixelDraw's roots as the scene file holds them: the gallery camera and the drawing camera MiniGameRunner turns to, the music `Audio`,
         /// the plane anchors of both layouts, the reference plane and the drawing plane (layer 8, a mesh collider, the overlay
         /// "Plane (1)"), DdDrawingPixel with its input, the layouts `UI` and `UIPad` (tabs, colour list, line textures,
         /// Complete, Restart), the gallery's GUI and HuabiUI, and MiniGameRunner with three pictures (the third a shape).
@@ -66,6 +66,7 @@ namespace Game.Tests
         static void BuildPixelDraw()
         {
             Cam("Main Camera", 5f, -10f);
+            Root("Audio", typeof(AudioSource));
             GameObject camera2 = Cam("Camera2", 5f, -10f).gameObject;
             camera2.SetActive(false);
             Transform anchors = Root("PlanePos").transform;
@@ -201,6 +202,7 @@ namespace Game.Tests
             Assert.Equal(UIhuozuozhanshiqu.ETagType.xiangsuhua, HuazuoManage.Instance.m_type);
             Assert.Same(canvas, HuazuoManage.Instance.m_texture);
             Assert.Null(HuazuoManage.Instance.m_strTrank);
+            NoExceptions();
         }
 
         [Fact]
@@ -243,10 +245,11 @@ namespace Game.Tests
                 Screen.width = 1920;
                 Screen.height = 1080;
             }
+            NoExceptions();
         }
 
         /// <summary>
-        /// MEADOW#NOSOURCE's roots as the scene file holds them: the main, AR and drawing cameras, the drawing canvas
+        /// MEADOW#NOSOURCE's roots as the scene file holds them: the main, AR and drawing cameras, the music `Audio`, the drawing canvas
         /// (FreeDrawEdit), `MainSceneObject` with 30 drawings (the fifth dances, with GetAnimations), the AR model and the
         /// carrot, `GUI` (Melrovik_ChooseAR, its music, the gallery's panels, the projection and camera buttons), HuabiUI
         /// under `UIRoot`, SimpleDrawSS, three pay boxes under JianbihuaSupport, the gate and pay panel under `Canvas`
@@ -256,6 +259,7 @@ namespace Game.Tests
         {
             GameObject main = Cam("Main Camera", 270f, -1300f).gameObject;
             GameObject arCamera = Cam("ARCamera", 270f, -1300f).gameObject;
+            Root("Audio", typeof(AudioSource));
             arCamera.SetActive(false);
             GameObject huabu = Root("Huabu", typeof(BoxCollider));
             huabu.tag = "FreeDrawEdit";
@@ -353,6 +357,12 @@ namespace Game.Tests
             return drawing;
         }
 
+        static void NoExceptions()
+        {
+            string thrown = string.Join("\n", EngineHost.Log.Where(l => l.Contains("] Exception: ")));
+            Assert.True(thrown.Length == 0, thrown);
+        }
+
         static bool Shown(Transform root, string path) { return root.Find(path).gameObject.activeSelf; }
 
         [Fact]
@@ -405,6 +415,7 @@ namespace Game.Tests
             // The canvas, 400 × 300 units seen at 2 pixels a unit.
             Assert.InRange(shot.width, 799, 800);
             Assert.InRange(shot.height, 599, 600);
+            NoExceptions();
         }
 
         [Fact]
@@ -433,6 +444,7 @@ namespace Game.Tests
             Click(huabi.gameObject, "Return");
             Assert.True(Until(() => GameObject.Find("UIyouyouhuayuan(Clone)") != null), Log());
             Assert.Equal("1_main", SceneManager.GetActiveScene().name);
+            NoExceptions();
         }
 
         /// <summary>Shows the lock of the third box and taps it.</summary>
@@ -493,6 +505,7 @@ namespace Game.Tests
             Assert.False(pay.activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("PayingPoint_box_jianbihuaPackage"));
             Assert.Equal(packages, Server.Requests.Count(r => r.Path.EndsWith("/api/package")));
+            NoExceptions();
         }
 
         [Fact]
