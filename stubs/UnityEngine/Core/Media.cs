@@ -81,15 +81,20 @@ namespace UnityEngine
         public void Pause() { if (isPlaying) pausedTime = time; startedAt = -1; }
         public void UnPause() { startedAt = Time.time - pausedTime / pitch; }
         void OnEnable() { if (playOnAwake && clip != null && !isPlaying) Play(); }
-        /// <summary>The samples being played now (zeros once the clip has ended).</summary>
+        /// <summary>The samples just played, the last one at the play head (zeros before the start and once the clip has ended).</summary>
         public void GetOutputData(float[] samples, int channel)
         {
             Array.Clear(samples, 0, samples.Length);
-            if (!isPlaying) return;
+            if (!isPlaying || clip.samples == 0) return;
             var data = new float[clip.samples * clip.channels];
             clip.GetData(data, 0);
-            int at = Math.Min(clip.samples, (int)(time * clip.frequency)) * clip.channels;
-            for (int i = 0; i < samples.Length && at + i * clip.channels < data.Length; i++) samples[i] = data[at + i * clip.channels];
+            long head = (long)(time * clip.frequency);
+            for (int i = 0; i < samples.Length; i++)
+            {
+                long at = head - samples.Length + i;
+                if (loop) at = (at % clip.samples + clip.samples) % clip.samples;
+                if (at >= 0 && at < clip.samples) samples[i] = data[at * clip.channels];
+            }
         }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
