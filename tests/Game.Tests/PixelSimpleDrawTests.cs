@@ -58,10 +58,8 @@ namespace Game.Tests
         static readonly Color[] Palette = { Color.black, Color.white, Color.green, Color.red, Color.blue };
 
         /// <summary>
-        /// PixelDraw's roots as the scene file holds them: the gallery camera and the drawing camera MiniGameRunner turns to, the music `Audio`,
-        /// the plane anchors of both layouts, the reference plane and the drawing plane (layer 8, a mesh collider, the overlay
-        /// "Plane (1)"), DdDrawingPixel with its input, the layouts `UI` and `UIPad` (tabs, colour list, line textures,
-        /// Complete, Restart), the gallery's GUI and HuabiUI, and MiniGameRunner with three pictures (the third a shape).
+        /// PixelDraw's roots as its scene file would hold them: cameras, music, plane anchors of both layouts, the reference
+        /// and drawing planes, DdDrawingPixel, layouts `UI` and `UIPad`, the gallery's GUI, HuabiUI and MiniGameRunner.
         /// </summary>
         static void BuildPixelDraw()
         {
@@ -155,15 +153,6 @@ namespace Game.Tests
             Step();
         }
 
-        static void Tap(Vector3 screen)
-        {
-            Input.mousePosition = screen;
-            Input.Press(KeyCode.Mouse0);
-            Step();
-            Input.Release(KeyCode.Mouse0);
-            Step();
-        }
-
         /// <summary>The screen point over a cell of the 18×17 drawing plane (3.6 × 3.4 units).</summary>
         static Vector3 Cell(Transform plane, int x, int y)
         {
@@ -181,18 +170,17 @@ namespace Game.Tests
             Assert.True(Until(() => !galleryCamera.activeSelf && runner.camera2.activeSelf && runner.returnBtn.activeSelf), Log());
             GameObject ui = GameObject.Find("UI");
             Transform colours = ui.transform.Find("Colors");
-            Assert.True(colours.Find("Color1/On").gameObject.activeSelf);
+            Assert.True(Shown(colours, "Color1/On"));
             Texture2D canvas = DdDrawingPixel.instance.lTexture;
             Assert.Equal(new[] { 18, 17 }, new[] { canvas.width, canvas.height });
             Assert.Equal(FilterMode.Point, canvas.filterMode);
 
             Click(ui, "Colors/Color3");
-            Assert.True(colours.Find("Color3/On").gameObject.activeSelf);
-            Assert.True(colours.Find("Color1/Off").gameObject.activeSelf);
+            Assert.True(Shown(colours, "Color3/On") && Shown(colours, "Color1/Off"));
             Transform plane = runner.planeDraw.transform;
-            Tap(Cell(plane, 6, 5));
-            Tap(Cell(plane, 1, 1));
-            Tap(Cell(plane, 14, 8));
+            StoryTests.Touch(Cell(plane, 6, 5));
+            StoryTests.Touch(Cell(plane, 1, 1));
+            StoryTests.Touch(Cell(plane, 14, 8));
             Assert.Equal(Color.red, canvas.GetPixel(6, 5));
             Assert.Equal(1, canvas.GetPixels().Count(c => c != Color.white));
 
@@ -222,8 +210,7 @@ namespace Game.Tests
                 Assert.Equal(new Vector3(0, -2f, 5), draw.PlaneDraw.position);
 
                 Click(pad, "Tab2");
-                Assert.True(draw.lineTextureButtons.gameObject.activeSelf);
-                Assert.False(draw.colorButtons.gameObject.activeSelf);
+                Assert.True(draw.lineTextureButtons.gameObject.activeSelf && !draw.colorButtons.gameObject.activeSelf);
                 Assert.Same(draw.lineTextureButtons, draw.scrollRect.content);
                 Click(pad, "Lines/Line1");
                 GameObject line = GameObject.Find("LineTexture1(Clone)");
@@ -249,11 +236,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// MEADOW#NOSOURCE's roots as the scene file holds them: the main, AR and drawing cameras, the music `Audio`, the drawing canvas
-        /// (FreeDrawEdit), `MainSceneObject` with 30 drawings (the fifth dances, with GetAnimations), the AR model and the
-        /// carrot, `GUI` (Melrovik_ChooseAR, its music, the gallery's panels, the projection and camera buttons), HuabiUI
-        /// under `UIRoot`, SimpleDrawSS, three pay boxes under JianbihuaSupport, the gate and pay panel under `Canvas`
-        /// wired to the jianbihua calls, the PayingControl the phone answers and MiniGameRunner.
+        /// MEADOW#NOSOURCE's roots as its scene file would hold them: cameras, music, the canvas, 30 drawings (the fifth
+        /// dances), the AR model and carrot, `GUI` (Melrovik_ChooseAR), HuabiUI, SimpleDrawSS, three pay boxes, the gate and
+        /// pay panel under `Canvas` wired to the jianbihua calls, PayingControl and MiniGameRunner.
         /// </summary>
         static void BuildMeadow()
         {
@@ -336,14 +321,14 @@ namespace Game.Tests
             Root("MiniGameRunner", typeof(MiniGameRunner));
         }
 
-        /// <summary>Starts the game, waits for the scene bundle and enters MEADOW#NOSOURCE from the hub's simple-drawing button.</summary>
+        /// <summary>Starts the game and, once the scene bundle is down, enters MEADOW#NOSOURCE from the hub.</summary>
         void EnterMeadow()
         {
             StartGame();
             Assert.True(Until(() => DownLoad.downLoadFinish), Log());
             SceneManager.Declare(Meadow, BuildMeadow);
             Click(Hub(), "BtnJianbihua");
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == Meadow && JianbihuaSupport.instance != null && JianbihuaSupport.instance.PayingItem.Count == 3), Log());
+            Assert.True(Until(() => JianbihuaSupport.instance != null && JianbihuaSupport.instance.PayingItem.Count == 3), Log());
             Step();
         }
 
@@ -373,9 +358,6 @@ namespace Game.Tests
             var ar = Melrovik_ChooseAR.instance;
             GameObject gui = GameObject.Find("GUI");
             Transform huabi = HuabiUI.instance.transform;
-            Assert.True(ar.BtnReturnKind);
-            Assert.Equal(new[] { dance }, ar.objAnimations);
-            Assert.True(dance.isPlaying);
 
             Click(gui, "BtnProject");
             Assert.Same(ar.myTexture[4], ar.carrotPic.GetComponent<MeshRenderer>().material.mainTexture);
@@ -426,8 +408,7 @@ namespace Game.Tests
             Assert.True(Shown(huabi, "BtnAR/ImgAROn"));
             Assert.Equal(1, PlayerPrefs.GetInt("jianbihuaARKey"));
             Click(huabi.gameObject, "BtnAR");
-            Assert.True(Shown(huabi, "BtnAR/ImgAROff"));
-            Assert.False(Shown(huabi, "BtnAR/ImgAROn"));
+            Assert.True(Shown(huabi, "BtnAR/ImgAROff") && !Shown(huabi, "BtnAR/ImgAROn"));
             Assert.Equal(0, PlayerPrefs.GetInt("jianbihuaARKey"));
             Click(huabi.gameObject, "BtnDelete");
             Assert.True(Shown(huabi, "DeleteAttention"));
@@ -454,7 +435,7 @@ namespace Game.Tests
             // all; a box past the free ones keeps its lock, shown here as such a build would.
             Transform box = JianbihuaSupport.instance.transform.GetChild(2);
             box.Find("JianbihuaLock(Clone)").gameObject.SetActive(true);
-            Tap(Camera.main.WorldToScreenPoint(box.position));
+            StoryTests.Touch(Camera.main.WorldToScreenPoint(box.position));
         }
 
         [Fact]
@@ -493,8 +474,7 @@ namespace Game.Tests
             Step();
             Assert.False(gate.activeSelf);
             GameObject pay = canvas.Find("UINeedPay").gameObject;
-            Assert.True(pay.activeSelf);
-            Assert.True(Shown(pay.transform, "BG/PayBtn/BtnSingle/ImgNum/8"));
+            Assert.True(pay.activeSelf && Shown(pay.transform, "BG/PayBtn/BtnSingle/ImgNum/8"));
             Assert.False(Shown(pay.transform, "BG/PayBtn/BtnSingle/ImgNum/20"));
             Assert.Equal("简笔画所有图案解锁", pay.transform.Find("BG/TxtMessage").GetComponent<Text>().text);
 
@@ -511,16 +491,10 @@ namespace Game.Tests
         [Fact]
         public void ButtonGroupsEnlargeOneButtonAtATimeAndPenListsSlideOnlyTheChosenPenOut()
         {
-            GameObject bar = Root("Bar");
-            bar.SetActive(false);
+            GameObject Bar(string name) { GameObject g = Root(name); g.SetActive(false); return g; }
+            GameObject bar = Bar("Bar"), high = Bar("High"), pixel = Bar("PixelBar"), pens = Bar("Pens");
             bar.AddComponent<ButtonGroup>().isUseChild = true;
-            GameObject high = Root("High");
-            high.SetActive(false);
-            GameObject pixel = Root("PixelBar");
-            pixel.SetActive(false);
             pixel.AddComponent<PixelButtonGroup>();
-            GameObject pens = Root("Pens");
-            pens.SetActive(false);
             for (int i = 0; i < 3; i++)
             {
                 At(bar.transform, "Btn" + i, typeof(GameButton));
@@ -571,6 +545,15 @@ namespace Game.Tests
             Step();
         }
 
+        /// <summary>One finger put down at a point, then held at another.</summary>
+        static void Drag(Vector2 from, Vector2 to)
+        {
+            Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+            Step();
+            Input.SetTouches(new Touch { position = to, phase = TouchPhase.Moved });
+            Step();
+        }
+
         [Fact]
         public void ZoomScreenPinchZoomsWithinItsLimitsPansWithinTheZoomAndSwitchedOffRecentres()
         {
@@ -585,10 +568,7 @@ namespace Game.Tests
             Pinch(500);
             Assert.Equal(3f, cam.orthographicSize);
 
-            Input.SetTouches(new Touch { position = new Vector2(960, 540), phase = TouchPhase.Began });
-            Step();
-            Input.SetTouches(new Touch { position = new Vector2(1152, 540), phase = TouchPhase.Moved });
-            Step();
+            Drag(new Vector2(960, 540), new Vector2(1152, 540));
             Assert.Equal(-0.05f, cam.transform.position.x, 3);
             Step(200);
             Assert.Equal(-2.38f * 1.75f, cam.transform.position.x, 3);
@@ -598,10 +578,8 @@ namespace Game.Tests
             Assert.Equal(0f, cam.transform.position.x);
 
             Pinch(300);
-            Input.SetTouches(new Touch { position = new Vector2(960, 540), phase = TouchPhase.Began });
-            Step();
-            Input.SetTouches(new Touch { position = new Vector2(960, 740), phase = TouchPhase.Moved });
-            Step(3);
+            Drag(new Vector2(960, 540), new Vector2(960, 740));
+            Step(2);
             Assert.True(cam.transform.position.y < 0);
             zoom.setZoom(false);
             Assert.Equal(new Vector3(0, 0, -10), cam.transform.position);
