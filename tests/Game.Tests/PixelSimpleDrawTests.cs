@@ -58,13 +58,12 @@ namespace Game.Tests
         static readonly Color[] Palette = { Color.black, Color.white, Color.green, Color.red, Color.blue };
 
         /// <summary>
-        /// PixelDraw's roots as its scene file would hold them: cameras, music, plane anchors of both layouts, the reference
+        /// PixelDraw's roots as its scene file would hold them: cameras, plane anchors of both layouts, the reference
         /// and drawing planes, DdDrawingPixel, layouts `UI` and `UIPad`, the gallery's GUI, HuabiUI and MiniGameRunner.
         /// </summary>
         static void BuildPixelDraw()
         {
             Cam("Main Camera", 5f, -10f);
-            Root("Audio", typeof(AudioSource));
             GameObject camera2 = Cam("Camera2", 5f, -10f).gameObject;
             camera2.SetActive(false);
             Transform anchors = Root("PlanePos").transform;
@@ -236,7 +235,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// MEADOW#NOSOURCE's roots as its scene file would hold them: cameras, music, the canvas, 30 drawings (the fifth
+        /// MEADOW#NOSOURCE's roots as its scene file would hold them: cameras, the canvas, 30 drawings (the fifth
         /// dances), the AR model and carrot, `GUI` (Melrovik_ChooseAR), HuabiUI, SimpleDrawSS, three pay boxes, the gate and
         /// pay panel under `Canvas` wired to the jianbihua calls, PayingControl and MiniGameRunner.
         /// </summary>
@@ -244,7 +243,6 @@ namespace Game.Tests
         {
             GameObject main = Cam("Main Camera", 270f, -1300f).gameObject;
             GameObject arCamera = Cam("ARCamera", 270f, -1300f).gameObject;
-            Root("Audio", typeof(AudioSource));
             arCamera.SetActive(false);
             GameObject huabu = Root("Huabu", typeof(BoxCollider));
             huabu.tag = "FreeDrawEdit";
