@@ -270,8 +270,9 @@ namespace UnityEngine
             if (Object.IsNull(obj)) return;
             if (obj is GameObject go)
             {
-                foreach (Transform c in go.transform.children.ToArray()) DestroyNow(c.gameObject);
+                // Disabled while its children are still in place, as in Unity.
                 if (go.activeInHierarchy) go.Deactivate();
+                foreach (Transform c in go.transform.children.ToArray()) DestroyNow(c.gameObject);
                 foreach (Component c in go.components.ToArray()) DestroyComponent(c, false);
                 go.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
