@@ -16,6 +16,8 @@ namespace UnityEngine
         public static readonly List<string> Log = new List<string>();
         public static bool EchoLog;
         internal static bool makingAsset;
+        /// <summary>While a scene's roots are being made, no Awake runs: all of them exist before the first, as in Unity.</summary>
+        internal static bool loadingScene;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
@@ -35,6 +37,7 @@ namespace UnityEngine
             Input.Reset();
             MouseEvents.Reset();
             AndroidDevice.Reset();
+            Microphone.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
             Resources.ClearCache();
@@ -223,6 +226,7 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); co.Finish(); return; }
+                if (co.done) return;   // it stopped itself (StopCoroutine/StopAllCoroutines inside its own step)
                 if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.Finish(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
