@@ -208,17 +208,8 @@ namespace Game.Tests
             Step();
         }
 
-        /// <summary>A mouse click at a point of the screen.</summary>
-        static void Click(Vector3 screen)
-        {
-            Input.mousePosition = screen;
-            Input.Press(KeyCode.Mouse0);
-            Step();
-            Input.Release(KeyCode.Mouse0);
-            Step();
-        }
-
-        static void Click(string path) { Click(Camera.main.WorldToScreenPoint(GameObject.Find(path).transform.position)); }
+        /// <summary>A mouse click on the object at the path, seen by the main camera.</summary>
+        static void Click(string path) { StoryTests.Touch(Camera.main.WorldToScreenPoint(GameObject.Find(path).transform.position)); }
 
         static void NoExceptions() { Assert.False(EngineHost.Log.Any(l => l.Contains("] Exception: ")), Log()); }
 
@@ -270,7 +261,7 @@ namespace Game.Tests
             Assert.True(Until(() => Gallery.transform.localPosition.x == x, 60));
             Assert.Equal("box2$12", Centred().name);
 
-            Click(new Vector3(960 + 540, 540));
+            StoryTests.Touch(new Vector3(960 + 540, 540));
             Assert.True(Until(() => Gallery.transform.localPosition.x == x - 540f, 60));
             NoExceptions();
         }
