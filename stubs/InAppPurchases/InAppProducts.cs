@@ -20,6 +20,12 @@ namespace Engine.InAppPurchases
             return productId != null && unlocked.Contains(productId);
         }
 
+        // A new device with nothing bought (the engine's reset).
+        internal static void Reset()
+        {
+            _instance = null;
+        }
+
         // The device's purchase record; only a test calls this.
         public void SetUnlock(string productId, bool unlock)
         {

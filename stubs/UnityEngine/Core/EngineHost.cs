@@ -38,6 +38,7 @@ namespace UnityEngine
             MouseEvents.Reset();
             AndroidDevice.Reset();
             Microphone.Reset();
+            Engine.InAppPurchases.InAppProducts.Reset();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Load();
             Resources.ClearCache();
