@@ -32,16 +32,18 @@ public class AppState : GlobalSingletonBehaviour<AppState>
     }
 
     /// <summary>
-    /// The parental gate. CreateUIView shows it (the ParentalGateView bit) and asks the adult for
-    /// three distinct digits 1-9 (digits). Answer with those digits, in any order, passes it and
-    /// calls onPass; a wrong answer asks new digits and the gate stays. Cancel closes it and calls
-    /// onCancel. The callbacks get the gate.
+    /// The parental gate. CreateUIView shows it (the ParentalGateView bit and its view,
+    /// UI/parentalGateUIView_L) and asks the adult for three distinct digits 1-9 (digits). Answer
+    /// with those digits, in any order, passes it and calls onPass; a wrong answer asks new digits
+    /// and the gate stays. Cancel closes it and calls onCancel; either way the view goes. The
+    /// callbacks get the gate.
     /// </summary>
     public class ParentalGate
     {
         readonly AppState _state;
         Action<ParentalGate> _onPass;
         Action<ParentalGate> _onCancel;
+        GameObject _view;
 
         internal ParentalGate(AppState state)
         {
@@ -56,6 +58,10 @@ public class AppState : GlobalSingletonBehaviour<AppState>
             _onCancel = onCancel;
             digits = NewDigits();
             _state.UIViewMode |= MageAppUIViewMode.ParentalGateView;
+            if (_view == null)
+            {
+                _view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/parentalGateUIView_L"));
+            }
         }
 
         public bool Answer(params int[] picked)
@@ -87,6 +93,8 @@ public class AppState : GlobalSingletonBehaviour<AppState>
         internal void Close(Action<ParentalGate> callback)
         {
             _state.UIViewMode &= ~MageAppUIViewMode.ParentalGateView;
+            UnityEngine.Object.Destroy(_view);
+            _view = null;
             _onPass = null;
             _onCancel = null;
             if (callback != null)

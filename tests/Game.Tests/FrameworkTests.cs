@@ -52,7 +52,21 @@ namespace Game.Tests
             Step();
         }
 
-        static AppState.ParentalGate Gate { get { return AppState.instance.parentalGateSvc; } }
+        /// <summary>The parental gate's view and the digits it asks.</summary>
+        static GameObject GateView(out int[] asked)
+        {
+            GameObject view = GameObject.Find("parentalGateUIView_L(Clone)");
+            asked = view.transform.Find("Digits").GetComponent<UnityEngine.UI.Text>().text.Split(' ').Select(int.Parse).ToArray();
+            return view;
+        }
+
+        static void PassGate()
+        {
+            GameObject view = GateView(out int[] asked);
+            foreach (int d in asked) Click(view, "Digit" + d);
+        }
+
+        static void CancelGate() { Click(GameObject.Find("parentalGateUIView_L(Clone)"), "Close"); }
 
         /// <summary>The view events of the framework, in order.</summary>
         static List<string> ViewEvents()
@@ -113,19 +127,24 @@ namespace Game.Tests
             SupportButton support = SupportScene(true);
             List<string> events = ViewEvents();
             Tap(support.gameObject);
-            Assert.True(AppState.instance.IsShowParentalGate);
             Assert.Equal(MageAppUIViewMode.AboutView | MageAppUIViewMode.ParentalGateView, AppState.instance.UIViewMode);
-            Gate.Cancel();
+            CancelGate();
             Step();
+            Assert.Null(GameObject.Find("parentalGateUIView_L(Clone)"));
             Assert.Null(GameObject.Find("UIContainer/AboutMelrovik(Clone)"));
             Assert.Equal(MageAppUIViewMode.None, AppState.instance.UIViewMode);
 
             Tap(support.gameObject);
-            int[] asked = Gate.digits;
-            Assert.False(Gate.Answer(asked[0], asked[0], asked[0]));
+            GameObject gate = GateView(out int[] asked);
+            Assert.Equal(3, asked.Distinct().Count(d => d >= 1 && d <= 9));
+            Click(gate, "Digit" + asked[0]);
+            Click(gate, "Digit" + Enumerable.Range(1, 9).First(d => !asked.Contains(d)));
             Step();
+            Assert.True(AppState.instance.IsShowParentalGate);
             Assert.Null(GameObject.Find("UIContainer/AboutMelrovik(Clone)"));
-            Assert.True(Gate.Answer(Gate.digits));
+            PassGate();
+            Step();
+            Assert.Null(GameObject.Find("parentalGateUIView_L(Clone)"));
             GameObject view = GameObject.Find("UIContainer/AboutMelrovik(Clone)");
             Assert.NotNull(view);
             Assert.Equal(new Vector3(0, 0, 3), view.transform.position);
@@ -190,15 +209,14 @@ namespace Game.Tests
             Tap(SupportScene(false).gameObject);
             Transform view = GameObject.Find("UIContainer/AboutMelrovik(Clone)").transform;
             Tap(view.Find("btn_home").gameObject);
-            Gate.Cancel();
+            CancelGate();
             Tap(view.Find("btn_review").gameObject);
-            Assert.False(Gate.Answer(Gate.digits[0], Gate.digits[0], Gate.digits[0]));
-            Gate.Cancel();
+            CancelGate();
             Assert.Empty(Application.OpenedUrls);
             Tap(view.Find("btn_home").gameObject);
-            Gate.Answer(Gate.digits);
+            PassGate();
             Tap(view.Find("btn_review").gameObject);
-            Gate.Answer(Gate.digits);
+            PassGate();
             Assert.Equal(new[] { "http://kids.melrovik.net", "http://www.apps-portal.example/" }, Application.OpenedUrls);
 
             Application.OpenedUrls.Clear();
@@ -229,10 +247,10 @@ namespace Game.Tests
             Assert.True(store.activeSelf);
             Assert.False(local.activeSelf);
             Tap(link.gameObject);
-            Gate.Cancel();
+            CancelGate();
             Assert.Empty(Application.OpenedUrls);
             Tap(link.gameObject);
-            Gate.Answer(Gate.digits);
+            PassGate();
             Assert.Equal(new[] { "market://details?id=com.bridetia.kidsstories" }, Application.OpenedUrls);
 
             AndroidDevice.Returns("appIsInstalled", args => (string)args[0] == "com.bridetia.kidsstorieslite");
