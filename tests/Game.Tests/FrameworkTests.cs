@@ -281,13 +281,13 @@ namespace Game.Tests
             Assert.False(game);
             Assert.Null(GameObject.Find("Main Camera"));
 
-            Messenger.Broadcast(AppState.EventTypes.fvtAction, FVTAction.OpenApp);
-            Assert.Equal(new object[] { FullApp, true }, AndroidDevice.Calls.Last().args);
+            Tap(GameObject.Find("SwitchAppUIView(Clone)/btn_open"));
+            Assert.Equal(new object[] { FullApp, true }, AndroidDevice.Calls.Last(c => c.method == "openApp").args);
             var restarts = new List<string>();
             Messenger.AddListener(AppState.EventTypes.sysRestartApp, () => restarts.Add("restart"));
-            AndroidDevice.Returns("appIsInstalled", args => false);
-            Messenger.Broadcast(AppState.EventTypes.fvtAction, FVTAction.OpenApp);
+            Tap(GameObject.Find("SwitchAppUIView(Clone)/btn_close"));
             Assert.Single(restarts);
+            Assert.Null(GameObject.Find("SwitchAppUIView(Clone)"));
             Step(60);
             Assert.DoesNotContain(Scenes.Logo, SceneManager.Loaded);
             Assert.True(Until(() => SceneManager.Loaded.Contains(Scenes.Logo), 40));
