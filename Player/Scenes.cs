@@ -14,13 +14,14 @@ namespace GamePlayer
         /// Scenes of the build, in order: the drawing games, then the products of the picture-book hall (kami1, kami2) and
         /// of UIYizhitiandi (Xiaohongmao); MEADOW#NOSOURCE comes from a downloaded bundle.
         /// </summary>
-        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu", "kami1", "kami2", "Xiaohongmao" };
+        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu", "kami1", "kami2" };
 
         public static void Declare()
         {
             SceneManager.Declare(Logo, BuildLogo);
             SceneManager.Declare(SceneName.Main, BuildMain);
             foreach (string name in others) SceneManager.Declare(name);
+            SceneManager.Declare("Xiaohongmao", StoryScene.Build);
         }
 
         /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices, the play-time limit, the music and the click sounds.</summary>
