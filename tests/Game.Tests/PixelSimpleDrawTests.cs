@@ -46,94 +46,6 @@ namespace Game.Tests
             return c;
         }
 
-        static Texture2D Tex(int w, int h, Func<int, int, Color> colour)
-        {
-            var t = new Texture2D(w, h);
-            for (int x = 0; x < w; x++)
-                for (int y = 0; y < h; y++) t.SetPixel(x, y, colour(x, y));
-            t.Apply();
-            return t;
-        }
-
-        static readonly Color[] Palette = { Color.black, Color.white, Color.green, Color.red, Color.blue };
-
-        /// <summary>
-        /// PixelDraw's roots as its scene file would hold them: cameras, plane anchors of both layouts, the reference
-        /// and drawing planes, DdDrawingPixel, layouts `UI` and `UIPad`, the gallery's GUI, HuabiUI and MiniGameRunner.
-        /// </summary>
-        static void BuildPixelDraw()
-        {
-            Cam("Main Camera", 5f, -10f);
-            GameObject camera2 = Cam("Camera2", 5f, -10f).gameObject;
-            camera2.SetActive(false);
-            Transform anchors = Root("PlanePos").transform;
-            At(anchors, "Normel/ReferencePos").transform.position = new Vector3(-3f, 0, 5);
-            At(anchors, "Normel/DrawPos").transform.position = new Vector3(2.5f, 0, 5);
-            At(anchors, "Pad/ReferencePos").transform.position = new Vector3(0, 2.5f, 5);
-            At(anchors, "Pad/DrawPos").transform.position = new Vector3(0, -2f, 5);
-            GameObject show = Root("PlaneShow", typeof(MeshRenderer));
-            GameObject plane = Root("PlaneDraw", typeof(MeshRenderer), typeof(MeshCollider));
-            plane.layer = 8;
-            plane.GetComponent<MeshCollider>().sharedMesh = TextureTools.CreatePlaneMesh(180, 170);
-            At(plane.transform, "Plane (1)", typeof(MeshRenderer));
-
-            GameObject drawing = Root("Drawing", typeof(DdDrawingPixel), typeof(PlayerInputControllerPixel), typeof(Slider));
-            var pixel = drawing.GetComponent<DdDrawingPixel>();
-            pixel.lTexture = Tex(36, 34, (x, y) => Color.white);
-            pixel.meshRender = plane.GetComponent<MeshRenderer>();
-            pixel.allBrush = new[] { Tex(16, 16, (x, y) => Color.white) };
-            pixel.slider = drawing.GetComponent<Slider>();
-            pixel.slider.value = 1f;
-            var input = drawing.GetComponent<PlayerInputControllerPixel>();
-
-            foreach (string layout in new[] { "UI", "UIPad" })
-            {
-                GameObject ui = Root(layout, typeof(DrawGameUIPixel), typeof(ScrollRect));
-                ui.layer = 5;
-                var draw = ui.GetComponent<DrawGameUIPixel>();
-                draw.PlaneReference = show.transform;
-                draw.PlaneDraw = plane.transform;
-                draw.scrollRect = ui.GetComponent<ScrollRect>();
-                draw.burshButtons = (RectTransform)At(ui.transform, "Brushes").transform;
-                draw.colorButtons = (RectTransform)At(ui.transform, "Colors", typeof(BtnListAction)).transform;
-                draw.colorButtons.GetComponent<BtnListAction>().btnAction = BtnAction.OnAndOffSprite;
-                draw.lineTextureButtons = (RectTransform)At(ui.transform, "Lines").transform;
-                for (int i = 0; i < Palette.Length; i++)
-                {
-                    At(ui.transform, "Colors/Color" + i + "/Colour", typeof(Image)).GetComponent<Image>().color = Palette[i];
-                    At(ui.transform, "Colors/Color" + i + "/On").SetActive(false);
-                    At(ui.transform, "Colors/Color" + i + "/Off");
-                    At(ui.transform, "Colors/Color" + i, typeof(Image));
-                    Wire(ui, "Colors/Color" + i, pixel, "SetColor", i);
-                }
-                for (int i = 0; i < 3; i++)
-                {
-                    Wire(ui, "Tab" + i, draw, "SelectScrollRect", i);
-                    Wire(ui, "Lines/Line" + i, input, "CreatNewLineTexture", i);
-                }
-                Wire(ui, "BtnComplete", draw, "CompleteDraw");
-                Wire(ui, "BtnRestart", draw, "BackCurrentScene");
-            }
-
-            At(Root("GUI").transform, "ContourAnalyzisSettings").SetActive(false);
-            GameObject huabi = Root("HuabiUI", typeof(HuabiUI));
-            At(huabi.transform, "BtnAR/ImgAROn");
-            At(huabi.transform, "BtnAR/ImgAROff");
-            var runner = Root("MiniGameRunner", typeof(MiniGameRunner)).GetComponent<MiniGameRunner>();
-            runner.camera2 = camera2;
-            runner.planeShow = show;
-            runner.planeDraw = plane;
-            runner.returnBtn = Root("BtnReturnGallery");
-            runner.returnBtn.SetActive(false);
-            Transform gallery = Root("Gallery").transform;
-            runner.menuPic = Enumerable.Range(0, 3).Select(i => At(gallery, "Pic" + i)).ToArray();
-            runner.completePic = Enumerable.Range(0, 3).Select(i => At(gallery, "Pic" + i + "/Complete")).ToArray();
-            foreach (GameObject done in runner.completePic) done.SetActive(false);
-            runner.myTextureShow = runner.myTextureDraw = Enumerable.Range(0, 3).Select(i => new Texture2D(18, 17)).ToArray();
-            runner.myTextureA = new[] { new Texture2D(18, 17), new Texture2D(18, 17),
-                Tex(18, 17, (x, y) => new Color(1, 1, 1, x >= 4 && x < 14 && y >= 4 && y < 13 ? 1f : 0f)) };
-        }
-
         /// <summary>Opens the drawing hub from the main window.</summary>
         static GameObject Hub()
         {
@@ -145,11 +57,26 @@ namespace Game.Tests
 
         void EnterPixelDraw()
         {
-            SceneManager.Declare("PixelDraw", BuildPixelDraw);
             StartGame();
             Click(Hub(), "BtnXiangsuhua");
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "PixelDraw"), Log());
             Step();
+        }
+
+        /// <summary>Waits out the gallery's hold on taps after it opens, taps the centred picture with a finger and waits for its drawing.</summary>
+        static MiniGameRunner TapPicture()
+        {
+            Step(125);
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+            {
+                Input.SetTouches(new Touch { phase = phase, position = new Vector2(Screen.width / 2, Screen.height / 2) });
+                Step();
+            }
+            Input.SetTouches();
+            var runner = GameObject.Find("GameController").GetComponent<MiniGameRunner>();
+            GameObject galleryCamera = GameObject.Find("Main Camera");
+            Assert.True(Until(() => !galleryCamera.activeSelf && runner.camera2.activeSelf && runner.returnBtn.activeSelf), Log());
+            return runner;
         }
 
         /// <summary>The screen point over a cell of the 18×17 drawing plane (3.6 × 3.4 units).</summary>
@@ -162,11 +89,9 @@ namespace Game.Tests
         public void PixelDrawColoursCellsInsideTheShapeInTheChosenColourAndPublishesAsXiangsuhua()
         {
             EnterPixelDraw();
-            var runner = Object.FindObjectOfType<MiniGameRunner>();
-            GameObject galleryCamera = GameObject.Find("Main Camera");
-            // The gallery hands the chosen picture to Run, which sets Texture_A and the picture's number.
-            runner.Run(runner.menuPic[2], null, 0.1f, 0.1f);
-            Assert.True(Until(() => !galleryCamera.activeSelf && runner.camera2.activeSelf && runner.returnBtn.activeSelf), Log());
+            MiniGameRunner runner = TapPicture();
+            Assert.Equal(1, MiniGameRunner.drawNumber);
+            Assert.Same(runner.myTextureA[1], DdDrawingPixel.instance.Texture_A);
             GameObject ui = GameObject.Find("UI");
             Transform colours = ui.transform.Find("Colors");
             Assert.True(Shown(colours, "Color1/On"));
@@ -184,7 +109,7 @@ namespace Game.Tests
             Assert.Equal(1, canvas.GetPixels().Count(c => c != Color.white));
 
             Click(ui, "BtnComplete");
-            Assert.Equal("true", PlayerPrefs.GetString("2"));
+            Assert.Equal("true", PlayerPrefs.GetString("1"));
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "4_Huazuofabu"), Log());
             Assert.Equal(UIhuozuozhanshiqu.ETagType.xiangsuhua, HuazuoManage.Instance.m_type);
             Assert.Same(canvas, HuazuoManage.Instance.m_texture);
@@ -193,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PixelDrawOnAPadUsesThePadLayoutAddsLineTexturesAndRestartsOnlyWhenTheGuideVoiceIsSilent()
+        public void PixelDrawOnAPadUsesThePadLayoutAddsLineTexturesRestartsOnlyWhenTheGuideVoiceIsSilentAndReturnsToTheHub()
         {
             Screen.width = 2048;
             Screen.height = 1536;
@@ -225,6 +150,9 @@ namespace Game.Tests
                 Click(pad, "BtnRestart");
                 Assert.True(Until(() => SceneManager.Loaded.Count(n => n == "PixelDraw") == 2), Log());
                 Assert.Null(GameObject.Find("LineTexture1(Clone)"));
+
+                Click(TapPicture().returnBtn, "");
+                Assert.True(Until(() => Window("UIyouyouhuayuan") != null && SceneManager.GetActiveScene().name == "1_main"), Log());
             }
             finally
             {
