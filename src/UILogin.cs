@@ -184,9 +184,9 @@ public class UILogin : UIBase
         //设置输入的信息显示
         Debug.Log(PlayerPrefs.GetString("babyname"));
         babynameHolder.text = PlayerPrefs.GetString("babyname");
-        btnYear.GetComponentInChildren<Text>().text = PlayerPrefs.GetString("babyYear"); 
-        btnMouth.GetComponentInChildren<Text>().text = PlayerPrefs.GetString("babyMouth");
-        btnDay.GetComponentInChildren<Text>().text = PlayerPrefs.GetString("babyDay");
+        btnYear.GetComponentInChildren<Text>(true).text = PlayerPrefs.GetString("babyYear"); 
+        btnMouth.GetComponentInChildren<Text>(true).text = PlayerPrefs.GetString("babyMouth");
+        btnDay.GetComponentInChildren<Text>(true).text = PlayerPrefs.GetString("babyDay");
         // "babysex" 1 shows boy. Any other value, including a missing key (0), shows girl.
         // "babyParent" below works the same way, with 1 for dad.
         if (PlayerPrefs.GetInt("babysex") == 1)

@@ -19,6 +19,7 @@ namespace Game.Tests
             Account account = Server.AddAccount("13800000001", "secret1");
             StartGame();
             GameObject w = OpenLogin();
+            Assert.True(Shown(w, "Scroll/bg/bgLogin") && !Shown(w, "Scroll/bg/bgBabyinfo"));
             Fill(w, L, "13800000001", "secret1");
             Press(w, L + "BtnLogin");
             Assert.True(Until(() => Sent("/api/package") != null), Log());
