@@ -11,11 +11,13 @@ namespace Game.Tests
     public class NavigationTests : World
     {
         [Fact]
-        public void CenterCityFadesFromMainToDrawingHubUnderCamera0()
+        public void CenterCityClicksAndFadesFromMainToDrawingHubUnderCamera0()
         {
             StartGame();
             GameObject main = Window("UIMainScene");
+            AudioEffect effect = GameObject.Find("AudioEffect").GetComponent<AudioEffect>();
             Click(main, "BtnCenterCity");
+            Assert.True(effect.audioSource.isPlaying && effect.audioSource.clip == effect.defaultAudio[0]);
             Assert.NotNull(Window("UIInterim"));
             GameObject hub = Arrive(main, "UIyouyouhuayuan");
             Assert.Equal("Camera0", hub.transform.parent.name);
