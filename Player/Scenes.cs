@@ -14,12 +14,14 @@ namespace GamePlayer
         /// Scenes of the build, in order: the drawing games, then the products of the picture-book hall (kami1, kami2) and
         /// of UIYizhitiandi (Xiaohongmao); MEADOW#NOSOURCE comes from a downloaded bundle.
         /// </summary>
-        static readonly string[] others = { "FreeDraw", "PixelDraw", "SimpleDraw", "4_Huazuofabu", "kami1", "kami2", "Xiaohongmao" };
+        static readonly string[] others = { "PixelDraw", "SimpleDraw", "kami1", "kami2", "Xiaohongmao" };
 
         public static void Declare()
         {
             SceneManager.Declare(Logo, BuildLogo);
             SceneManager.Declare(SceneName.Main, BuildMain);
+            SceneManager.Declare(SceneName.Ziyouhua, DrawingScenes.FreeDraw);
+            SceneManager.Declare("4_Huazuofabu", DrawingScenes.Publish);
             foreach (string name in others) SceneManager.Declare(name);
         }
 

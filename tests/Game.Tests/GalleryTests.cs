@@ -107,8 +107,8 @@ namespace Game.Tests
             Assert.Equal(p.Orbit, HuazuoManage.Instance.m_strTrank);
             Assert.Equal(DrawGameUI.FreeDrawKind.Appreciate, DrawGameUI.freeDrawKind);
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "FreeDraw"), Log());
-            Assert.NotNull(GameObject.Find("DontDestroyObj/Camera0"));
-            Assert.NotNull(GameObject.Find("DontDestroyObj/Camera1"));
+            Assert.NotNull(GameObject.Find("DontDestroyObj").transform.Find("Camera0"));
+            Assert.NotNull(GameObject.Find("DontDestroyObj").transform.Find("Camera1"));
         }
 
         [Fact]

@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         /// <summary>The main window's user button; the profile opens with its works panel.</summary>
-        static GameObject OpenProfile()
+        internal static GameObject OpenProfile()
         {
             Step(16);
             Click(Window("UIMainScene"), "BtnUser");
@@ -142,11 +142,11 @@ namespace Game.Tests
             return Window("UIgerenxinxi");
         }
 
-        static GameObject Panel(GameObject profile, string name)
+        internal static GameObject Panel(GameObject profile, string name)
         {
             return profile.transform.Find("Background/Panel/" + name + "(Clone)").gameObject;
         }
 
-        static Texture Picture(Transform row) { return row.Find("Huazuo").GetComponent<RawImage>().texture; }
+        internal static Texture Picture(Transform row) { return row.Find("Huazuo").GetComponent<RawImage>().texture; }
     }
 }

@@ -97,7 +97,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PoolPlaysAnotherChildsWishAndDoItReservesItAndOpensFreeDrawForIt()
+        public void PoolPlaysAnotherChildsWishAndDoItReservesItAndTheDrawingPublishedInFreeDrawAnswersIt()
         {
             float[] voice = Enumerable.Range(0, 4000).Select(i => (i % 50) / 100f - 0.25f).ToArray();
             Accounts().KidNickname = "Lily";
@@ -124,7 +124,20 @@ namespace Game.Tests
             Assert.True(Until(() => SceneManager.GetActiveScene().name == "FreeDraw"), Log());
             Assert.Equal(theirs.Id.ToString(), HuazuoManage.Instance.ifWish.wishID);
             Assert.Equal(Me, theirs.Helper.Mobile);
-            Assert.True(DrawGameUI.findUIKey);
+
+            // The drawing made for it, finished and published, answers the wish.
+            Assert.True(Until(() => DrawGameUI.instance != null && !GameObject.Find("YindaoAudio").GetComponent<AudioSource>().isPlaying));
+            Click(DrawGameUI.instance.gameObject, "Sidebar/BtnFinish");
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "4_Huazuofabu" && DrawGameUI.instance != null), Log());
+            Step(2);
+            Click(DrawGameUI.instance.gameObject, "Fabujiemian/BtnPublish");
+            GameObject publish = DrawGameUI.instance.fabu;
+            Assert.True(Until(() => publish.activeSelf), Log());
+            Step();
+            Click(publish, "buttons/BtnUp");
+            Assert.True(Until(() => theirs.PaintUrl != ""), Log());
+            Assert.EndsWith("Frame,0", theirs.Orbit);
+            Assert.Empty(Server.Paintings);
         }
 
         [Fact]
