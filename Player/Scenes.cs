@@ -11,19 +11,20 @@ namespace GamePlayer
     {
         public const string Logo = "0_logo";
         /// <summary>
-        /// Scenes of the build, in order: the drawing games, then the products of the picture-book hall (kami1, kami2) and
-        /// of UIYizhitiandi (Xiaohongmao); MEADOW#NOSOURCE comes from a downloaded bundle.
+        /// The scenes of the build, in order, each with its roots: the logo, the main app, the drawing games (SimpleDraw is a
+        /// name only: nothing sets Statue.IsSpeedSimpleDraw), the publish scene, the products of the picture-book hall
+        /// (kami1, kami2) and of UIYizhitiandi (Xiaohongmao). MEADOW#NOSOURCE comes from a downloaded bundle.
         /// </summary>
-        static readonly string[] others = { "FreeDraw", "SimpleDraw", "4_Huazuofabu" };
-
         public static void Declare()
         {
             SceneManager.Declare(Logo, BuildLogo);
             SceneManager.Declare(SceneName.Main, BuildMain);
+            SceneManager.Declare(SceneName.Ziyouhua, DrawingScenes.FreeDraw);
             SceneManager.Declare(SceneName.Xiangsuhua, PixelDrawScene.Build);
+            SceneManager.Declare("SimpleDraw");
+            SceneManager.Declare("4_Huazuofabu", DrawingScenes.Publish);
             SceneManager.Declare("kami1", BookReaderScene.Kami1);
             SceneManager.Declare("kami2", BookReaderScene.Kami2);
-            foreach (string name in others) SceneManager.Declare(name);
             SceneManager.Declare("Xiaohongmao", StoryScene.Build);
         }
 
