@@ -38,6 +38,9 @@ namespace UnityEngine.SceneManagement
             if (buildRoots != null || !builders.ContainsKey(name)) builders[name] = buildRoots;
         }
 
+        /// <summary>What makes the roots of a scene that only an AssetBundle declares: the name joins the list when a bundle names it.</summary>
+        public static void DeclareBundled(string name, Action buildRoots) { builders[name] = buildRoots; }
+
         public static int sceneCountInBuildSettings { get { return buildScenes.Count; } }
         public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return active; }
