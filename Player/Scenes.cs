@@ -21,6 +21,7 @@ namespace GamePlayer
             SceneManager.Declare(Logo, BuildLogo);
             SceneManager.Declare(SceneName.Main, BuildMain);
             foreach (string name in others) SceneManager.Declare(name);
+            SceneManager.DeclareBundled(SceneName.Jianbihua, MeadowScene.Build);
         }
 
         /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices, the play-time limit, the music and the click sounds.</summary>
