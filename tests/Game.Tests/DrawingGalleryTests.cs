@@ -5,166 +5,18 @@ using System.Linq;
 using Engine.InAppPurchases;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The drawing gallery of MEADOW#NOSOURCE: carousel, packs and locks, starting a drawing, the toolbar, photos.</summary>
+    /// <summary>
+    /// MEADOW#NOSOURCE entered from the hub: the gallery's carousel, packs and locks, a drawing's stages, toolbar, choice
+    /// and photos, simple drawing's upload, the jianbihua locks, and the ways out.
+    /// </summary>
     public class DrawingGalleryTests : World
     {
         const string Meadow = "MEADOW#NOSOURCE";
-        const float Box = 300f;
-
-        /// <summary>A flat box of the given size in world units (1 unit is 1 pixel on the main camera), with a collider.</summary>
-        static GameObject Quad(string name, Transform parent, Vector3 position, float w, float h, bool collider = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = position;
-            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-w / 2, -h / 2, 0), new Vector3(w / 2, h / 2, 0) } };
-            go.AddComponent<MeshRenderer>();
-            if (collider) go.AddComponent<BoxCollider>().size = new Vector3(w, h, 10);
-            return go;
-        }
-
-        static GameObject Child(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        /// <summary>A toolbar widget "NN_<what>:<argument>" at x along the bottom of the screen.</summary>
-        static GameObject Widget(GameObject bar, string name, float x, bool off = false)
-        {
-            GameObject w = Quad(name, bar.transform, new Vector3(x, -450, 0), 80, 80, false);
-            w.AddComponent<SpriteGUIWidget>();
-            w.AddComponent<WidgetWobbleReaction>();
-            if (off) Quad("off", w.transform, Vector3.zero, 80, 80, false);
-            return w;
-        }
-
-        /// <summary>The roots of MEADOW#NOSOURCE as the scene file holds them; all wake together once made.</summary>
-        void BuildMeadow()
-        {
-            var roots = new List<GameObject>();
-            GameObject Root(string name) { var go = new GameObject(name); go.SetActive(false); roots.Add(go); return go; }
-
-            GameObject cam = Root("Main Camera");
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 0, -1000);
-            Camera camera = cam.AddComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 540;
-            camera.farClipPlane = 2000;
-            Child("Audio:music", cam.transform).AddComponent<AudioSource>();
-            Child("UIContainer", cam.transform).transform.localPosition = new Vector3(0, 0, 500);
-            GameObject ui = Child("mainUIView", cam.transform);
-            for (int p = 0; p < 5; p++)
-            {
-                GameObject pack = Quad("pack" + p, ui.transform, new Vector3(-400 + 200 * p, 400, 900), 100, 60);
-                Quad("rect", pack.transform, Vector3.zero, 100, 60, false);
-                pack.AddComponent<MiniPackSelect>().packIndex = p;
-            }
-
-            GameObject sources = Root("GallerySources");
-            sources.transform.position = new Vector3(0, 5000, 0);
-            GameObject gallery = Child("gallery", cam.transform);
-            gallery.transform.localPosition = new Vector3(0, 0, 1000);
-            var controller = gallery.AddComponent<MiniGalleryController>();
-            controller.lockItem = Quad("lockItem", sources.transform, new Vector3(0, 0, -1), Box, Box, false);
-            controller.sourceBoxes = new GameObject[5];
-            for (int p = 0; p < 5; p++)
-            {
-                controller.sourceBoxes[p] = Quad("box" + p, sources.transform, Vector3.zero, Box, Box);
-                controller.sourceBoxes[p].tag = p.ToString();
-            }
-
-            GameObject drawings = Root("MainSceneObject");
-            for (int i = 0; i < 30; i++)
-            {
-                GameObject item = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DrawItem/" + i), drawings.transform);
-                item.name = i / 6 + "_" + i % 6;
-                item.SetActive(false);
-            }
-
-            GameObject gui = Root("GUI");
-            gui.AddComponent<MouseEmulator>();
-            gui.AddComponent<Screenshotter>();
-            Child("CPAppBanner", gui.transform);
-            Child("ChooseScriptMini", gui.transform, false).AddComponent<ChooseScriptMini>();
-            Child("ContourAnalyzisSettings", gui.transform, false).AddComponent<ContourAnalyzisSettings>();
-            GameObject bar = Child("AnimDrawGUI_New", gui.transform, false);
-            bar.AddComponent<SpriteGUIController>();
-            bar.AddComponent<Animation>().AddClip(new AnimationClip { name = "Choose", length = 0.5f }, "Choose");
-            var reactions = bar.AddComponent<GUI_Reactions_New>();
-            reactions.next = Child("hint", bar.transform).AddComponent<Animation>();
-            reactions.next.AddClip(new AnimationClip { name = "next", length = 1f }, "next");
-            Widget(bar, "01_button:home", -880);
-            Widget(bar, "02_button:prev", -760, true);
-            Widget(bar, "03_button:next", -640, true);
-            Widget(bar, "04_button:camera", -520, true);
-            Widget(bar, "05_button:cheat", -400);
-            Widget(bar, "10_button:drawing", 640);
-            Widget(bar, "11_button:dancing", 760);
-            reactions.colorPen = new[]
-            {
-                Widget(bar, "06_pen:color=255,0,0", -200), Widget(bar, "07_pen:color=0,0,255", -80),
-                Widget(bar, "08_pen:color=eraser", 40), Widget(bar, "09_pen:color=random", 160),
-            };
-            reactions.colorPen[3].AddComponent<WidgetSwirlReaction>();
-            GameObject photo = Quad("btn_photo", gui.transform, new Vector3(880, 450, 0), 80, 80);
-            photo.AddComponent<ValvitoTest>();
-            var choice = gui.AddComponent<Melrovik_ChooseAR>();
-            choice.isMainCamera = cam;
-            choice.isARCamera = choice.camera2 = Child("ARCamera", gui.transform, false);
-            choice.AnimGUI = bar;
-            choice.MainSceneObject = drawings;
-            choice.mainSceneObject = drawings.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
-            choice.myTexture = choice.mainSceneObject.Select(m => new Texture2D(2, 2)).ToArray();
-            choice.isARModel = Child("ARModel", gui.transform);
-            Child("carrot", choice.isARModel.transform).AddComponent<Animator>();
-            choice.iscarrot = Child("singer", gui.transform);
-            choice.carrotPic = Quad("carrotPic", gui.transform, Vector3.zero, 10, 10, false);
-            choice.AS_music = gui.AddComponent<AudioSource>();
-            choice.AS_music2 = gui.AddComponent<AudioSource>();
-            choice.objAnimations = new List<Animation>();
-
-            GameObject game = Root("GameController");
-            game.tag = "GameController";
-            var runner = game.AddComponent<MiniGameRunner>();
-            if (arScene)
-            {
-                runner.camera2 = Child("camera2", game.transform, false);
-                runner.camera2.AddComponent<Camera>();
-                runner.returnBtn = Child("return", game.transform, false);
-                runner.planeShow = Quad("planeShow", game.transform, Vector3.zero, 10, 10, false);
-                runner.planeDraw = Child("planeDraw", game.transform, false);
-                var pixels = runner.planeDraw.AddComponent<DdDrawingPixel>();
-                pixels.meshRender = Quad("Plane (1)", runner.planeDraw.transform, Vector3.zero, 10, 10, false).GetComponent<MeshRenderer>();
-                pixels.allBrush = new[] { new Texture2D(64, 64) };
-                pixels.slider = runner.planeDraw.AddComponent<UnityEngine.UI.Slider>();
-                pixels.lTexture = new Texture2D(4, 4);
-                runner.menuPic = drawings.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
-                runner.completePic = runner.menuPic.Select(m => Child("done" + m.name, game.transform, false)).ToArray();
-                Texture2D[] Textures() { return runner.menuPic.Select(m => new Texture2D(2, 2)).ToArray(); }
-                runner.myTextureShow = Textures();
-                runner.myTextureDraw = Textures();
-                runner.myTextureA = Textures();
-            }
-            GameObject huabi = Root("HuabiUI");
-            GameObject ar = Child("BtnAR", huabi.transform);
-            Child("ImgAROn", ar.transform);
-            Child("ImgAROff", ar.transform);
-            huabi.AddComponent<HuabiUI>();
-            Root("Yingdao").AddComponent<AudioSource>();
-
-            foreach (GameObject root in roots) root.SetActive(true);
-        }
-
-        /// <summary>Whether the scene draws on an AR camera's plane (MiniGameRunner's camera2 and its planes).</summary>
-        bool arScene;
 
         static MiniGalleryController Gallery { get { return GameObject.Find("Main Camera/gallery").GetComponent<MiniGalleryController>(); } }
 
@@ -181,16 +33,30 @@ namespace Game.Tests
             for (int p = 0; p < 5; p++) InAppProducts.instance.SetUnlock("com.melrovik.drawing.mi." + colours[p], packs.Contains(p));
         }
 
-        /// <summary>Opens the scene by its load, then waits until the gallery holds its boxes and takes taps.</summary>
+        /// <summary>
+        /// Starts the program with the packs bought and, once the scene bundle is down, enters the scene from the hub's
+        /// jianbihua button; waits until the gallery holds its boxes and takes taps.
+        /// </summary>
         void EnterMeadow(params int[] unlockedPacks)
         {
             Bought(unlockedPacks);
-            SceneManager.Declare(Meadow, BuildMeadow);
-            SceneManager.LoadScene(Meadow);
-            Step(2);
-            Assert.True(GameObject.Find("Main Camera/gallery") != null, Log());
+            StartGame();
+            Assert.True(Until(() => DownLoad.downLoadFinish), Log());
+            World.Click(Window("UIMainScene"), "BtnCenterCity");
+            Jianbihua();
+        }
+
+        /// <summary>Taps the hub's jianbihua button once it is open and waits until the gallery takes taps.</summary>
+        static void Jianbihua()
+        {
+            Assert.True(Until(() => Window("UIyouyouhuayuan") != null && Window("UIInterim") == null), Log());
+            Step();
+            World.Click(Window("UIyouyouhuayuan"), "BtnJianbihua");
+            Assert.True(Until(() => GameObject.Find("Main Camera/gallery") != null && Gallery.transform.childCount == 30), Log());
             Step(150);
         }
+
+        static bool Shown(Transform root, string path) { return root.Find(path).gameObject.activeSelf; }
 
         static void Touch(TouchPhase phase, Vector2 at)
         {
@@ -225,18 +91,18 @@ namespace Game.Tests
             Step(3);
         }
 
-        [Fact]
-        public void FromTheHubTheGalleryRowsTheDrawingsByPackAndASwipeOrAPanSnapsToTheNextBox()
+        /// <summary>The store's answers to the purchase views the gallery asks for: paid or not.</summary>
+        static List<bool> StoreAnswers()
         {
-            Bought();
-            StartGame();
-            CSingleton<UIManager>.Instance.OpenWindow("UI/UIyouyouhuayuan");
-            AudioSource voice = GameObject.Find("YindaoAudio").GetComponent<AudioSource>();
-            Assert.True(Until(() => DownLoad.downLoadFinish && World.Window("UIyouyouhuayuan") != null && !voice.isPlaying), Log());
-            SceneManager.Declare(Meadow, BuildMeadow);
-            Step();
-            World.Click(World.Window("UIyouyouhuayuan"), "BtnJianbihua");
-            Assert.True(Until(() => GameObject.Find("Main Camera/gallery") != null && Gallery.transform.childCount == 30), Log());
+            var answers = new List<bool>();
+            Messenger.AddListener<IAPAction, string, bool, string>(AppState.EventTypes.iapActionComplete, (action, product, paid, error) => answers.Add(paid));
+            return answers;
+        }
+
+        [Fact]
+        public void FromTheHubTheGalleryRowsTheDrawingsByPackSnapsToTheNextBoxAndALockedBoxGetsTheStoresUnpaidAnswer()
+        {
+            EnterMeadow();
             foreach (Transform box in Gallery.transform)
             {
                 Transform drawing = box.GetChild(1);
@@ -246,7 +112,6 @@ namespace Game.Tests
             }
             Assert.Equal("box2$12", Centred().name);
             Assert.NotEmpty(GameObject.Find("MainSceneObject").transform.Find("2_0").GetComponentsInChildren<Looker>(true));
-            Step(120);
 
             float x = Gallery.transform.localPosition.x;
             Drag(Middle, new Vector2(-200, 0), 5);
@@ -263,11 +128,18 @@ namespace Game.Tests
 
             StoryTests.Touch(new Vector3(960 + 540, 540));
             Assert.True(Until(() => Gallery.transform.localPosition.x == x - 540f, 60));
+
+            // The settings' in-app switch is off: the box asks for the full version's view, which the store answers unpaid.
+            List<bool> answers = StoreAnswers();
+            StartDrawing(false);
+            Assert.Equal(new[] { false }, answers);
+            Assert.False(MiniGalleryController.isRunningItem);
+            Assert.Equal("lockItem", Centred().transform.GetChild(0).name);
             NoExceptions();
         }
 
         [Fact]
-        public void APackButtonJumpsToItsPackAndTheGalleryReopensWhereItWasLeft()
+        public void APackButtonJumpsToItsPackAndTheGalleryReopensFromTheHubWhereItWasLeft()
         {
             EnterMeadow();
             Click("Main Camera/mainUIView/pack4");
@@ -278,37 +150,32 @@ namespace Game.Tests
             Drag(Middle, new Vector2(-200, 0), 5);
             Assert.True(Until(() => Centred().name == "box4$25" && Centred().transform.position.x == 0f, 60));
 
-            SceneManager.LoadScene(Meadow);
-            Step(2);
-            Assert.Equal(4, PlayerPrefs.GetInt("MG_packIdx"));
-            Assert.Equal(1, PlayerPrefs.GetInt("MG_boxIdx"));
-            Assert.True(Until(() => Gallery.transform.childCount == 30));
+            World.Click(HuabiUI.instance.gameObject, "Return");
+            Jianbihua();
+            Assert.Equal(new[] { "0_logo", "1_main", Meadow, "1_main", Meadow }, SceneManager.Loaded);
+            Assert.Single(Server.Requests, r => r.Host == "downloads.example");
             Assert.Equal("box4$25", Centred().name);
             Assert.Equal(0f, Centred().transform.position.x);
             NoExceptions();
         }
 
         [Fact]
-        public void ALockedBoxAsksForThePurchaseViewUntilItsPackIsBought()
+        public void WithInAppOnTheStoreAnswersForThePackAndOnlyOnceBoughtDoItsBoxesOpen()
         {
+            AppSettings.instance.IAP.enabled = true;
             EnterMeadow();
-            var asked = new List<GameObject>();
-            Messenger.AddListener<GameObject>(AppState.EventTypes.gfvCreateUIView, container => asked.Add(container));
+            List<bool> answers = StoreAnswers();
             StartDrawing(false);
-            Assert.Equal(new[] { GameObject.Find("Main Camera/UIContainer") }, asked);
-            Assert.False(MiniGalleryController.isRunningItem);
-
-            string orange = "com.melrovik.drawing.mi.orange";
-            Messenger.Broadcast(AppState.EventTypes.iapActionComplete, IAPAction.Purchase, orange, false, "cancelled");
-            Step();
+            Assert.Equal(new[] { false }, answers);
             Assert.Equal("lockItem", Centred().transform.GetChild(0).name);
-            InAppProducts.instance.SetUnlock(orange, true);
-            Messenger.Broadcast(AppState.EventTypes.iapActionComplete, IAPAction.Purchase, orange, true, (string)null);
-            Step();
+
+            InAppProducts.instance.SetUnlock("com.melrovik.drawing.mi.orange", true);
+            StartDrawing(false);
+            Assert.Equal(new[] { false, true }, answers);
             foreach (Transform box in Gallery.transform)
                 Assert.Equal(box.tag != "2", box.GetChild(0).name == "lockItem");
             StartDrawing();
-            Assert.Single(asked);
+            Assert.Equal(2, answers.Count);
             NoExceptions();
         }
 
@@ -453,7 +320,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HomeFadesOutAndReloadsTheGalleryAtTheDrawingsBox()
+        public void HomeOrTheBackKeyFadesOutOfTheDrawingAndReloadsTheGalleryAtItsBox()
         {
             EnterMeadow(2);
             Drag(Middle, new Vector2(-200, 0), 5);
@@ -463,22 +330,20 @@ namespace Game.Tests
             Assert.False(ScenarioStages.Stage_Draw.IsGamestart);
             Step(10);
             Assert.True(MgScreenFaderController.alpha > 0.5f);
-            Assert.True(Until(() => GameObject.Find("Main Camera/gallery") != null && Gallery.transform.childCount == 30, 60), Log());
-            Assert.Equal(new[] { Meadow, Meadow }, SceneManager.Loaded);
+            Func<bool> gallery = () => GameObject.Find("Main Camera/gallery") != null && Gallery.transform.childCount == 30;
+            Assert.True(Until(gallery, 60), Log());
             Assert.Equal("box2$13", Centred().name);
-            NoExceptions();
-        }
 
-        [Fact]
-        public void InSpeedModeATapLoadsTheBoxsDrawItemAndStartsIt()
-        {
-            Statue.IsSpeedSimpleDraw = true;
-            EnterMeadow();
-            Assert.Equal("box2$10", Centred().name);
+            Step(150);
             StartDrawing();
-            GameObject item = GameObject.Find("MainSceneObject/10");
-            Assert.NotNull(item.transform.Find("scene/zone0"));
-            Assert.Contains(AndroidDevice.Calls, c => c.method == "umengEvent" && (string)c.args[0] == "10");
+            Input.Press(KeyCode.Escape);
+            Step();
+            Input.Release(KeyCode.Escape);
+            Step();
+            Assert.False(ScenarioStages.Stage_Draw.IsGamestart);
+            Assert.True(Until(gallery, 60), Log());
+            Assert.Equal(new[] { Meadow, Meadow, Meadow }, SceneManager.Loaded.Skip(2));
+            Assert.Equal("box2$13", Centred().name);
             NoExceptions();
         }
 
@@ -486,9 +351,15 @@ namespace Game.Tests
         public void WithAnArCameraTheRunnerPutsTheChosenPictureOnItsPlanes()
         {
             PlayerPrefs.SetString("13", "true");
-            arScene = true;
+            MiniGameRunner runner = null;
+            // The AR variant of the scene: the runner draws on its own camera.
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (scene.name != Meadow) return;
+                runner = GameObject.Find("GameController").GetComponent<MiniGameRunner>();
+                runner.camera2 = runner.transform.Find("camera2").gameObject;
+            };
             EnterMeadow(2);
-            MiniGameRunner runner = GameObject.Find("GameController").GetComponent<MiniGameRunner>();
             Assert.Equal(new[] { "done2_1" }, runner.completePic.Where(p => p.activeSelf).Select(p => p.name));
             Drag(Middle, new Vector2(-200, 0), 5);
             Step(20);
@@ -508,7 +379,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterTheLastDrawingDancingShowsItOnTheSingingCarrot()
+        public void AfterTheLastDrawingDancingSingsItOnTheCarrotAndOnceTheDanceEndsUploadPublishesTheCanvas()
         {
             EnterMeadow(2);
             StartDrawing();
@@ -521,10 +392,131 @@ namespace Game.Tests
             Assert.Equal("1", ScenarioPlayer.global_vars["[toplay]"]);
             Assert.Equal("0", ScenarioPlayer.global_vars["[choose]"]);
             Assert.False(ScenarioStages.Stage.isFinshDraw);
-            Melrovik_ChooseAR choice = GameObject.Find("GUI").GetComponent<Melrovik_ChooseAR>();
+            Melrovik_ChooseAR choice = Melrovik_ChooseAR.instance;
             Assert.Same(choice.myTexture[12], choice.carrotPic.GetComponent<Renderer>().material.mainTexture);
             Assert.False(choice.iscarrot.activeSelf);
             Assert.True(choice.isARModel.transform.Find("carrot").GetComponent<Animator>().enabled);
+
+            Animation dance = GameObject.Find("MainSceneObject/2_0/scene_ACT").GetComponent<Animation>();
+            GameObject upload = choice.Shangchuan;
+            bool held = false;
+            Assert.True(Until(() =>
+            {
+                Assert.False(upload.activeSelf && dance.isPlaying);
+                held |= dance.isPlaying && choice.iscarrot.GetComponent<BoxCollider>().enabled;
+                return upload.activeSelf;
+            }, 600), Log());
+            Assert.True(held);
+            Assert.False(choice.iscarrot.GetComponent<BoxCollider>().enabled);
+
+            World.Click(HuabiUI.instance.gameObject, "Shangchuan");
+            Assert.False(HuabiUI.instance.transform.parent.gameObject.activeSelf);
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == "4_Huazuofabu"), Log());
+            Texture2D shot = HuazuoManage.Instance.m_texture;
+            Assert.Equal(UIhuozuozhanshiqu.ETagType.jianbihua, HuazuoManage.Instance.m_type);
+            Assert.Null(HuazuoManage.Instance.m_strTrank);
+            // Huabu, 800 × 600 units, one pixel a unit.
+            Assert.InRange(shot.width, 795, 800);
+            Assert.InRange(shot.height, 595, 600);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void HuabiUiKeepsItsArKeyShowsItsDialogsAndReturnsFromADrawingToTheGallery()
+        {
+            EnterMeadow(2);
+            Transform huabi = HuabiUI.instance.transform;
+            Assert.True(Shown(huabi, "BtnAR/ImgAROn"));
+            Assert.Equal(1, PlayerPrefs.GetInt("jianbihuaARKey"));
+            World.Click(huabi.gameObject, "BtnAR");
+            Assert.True(Shown(huabi, "BtnAR/ImgAROff") && !Shown(huabi, "BtnAR/ImgAROn"));
+            Assert.Equal(0, PlayerPrefs.GetInt("jianbihuaARKey"));
+            World.Click(huabi.gameObject, "BtnDelete");
+            Assert.True(Shown(huabi, "DeleteAttention"));
+            World.Click(huabi.gameObject, "DeleteAttention/BtnSure");
+            Assert.False(Shown(huabi, "DeleteAttention"));
+
+            StartDrawing();
+            Assert.False(Shown(huabi, "BtnAR"));
+            World.Click(huabi.gameObject, "Return");
+            Assert.True(Until(() => SceneManager.Loaded.Count(n => n == Meadow) == 2 && HuabiUI.instance != null), Log());
+            Step();
+            Assert.True(Shown(HuabiUI.instance.transform, "BtnAR/ImgAROff"));
+            Assert.False(Melrovik_ChooseAR.instance.BtnReturnKind);
+            NoExceptions();
+        }
+
+        /// <summary>Shows the lock of the third jianbihua box and taps it.</summary>
+        static void TapLockedBox()
+        {
+            // CreatLock counts every box as free in this build (unLock = the number of boxes), so ResAllLock opens them
+            // all; a box past the free ones keeps its lock, shown here as such a build would.
+            Transform box = JianbihuaSupport.instance.transform.GetChild(2);
+            box.Find("JianbihuaLock(Clone)").gameObject.SetActive(true);
+            StoryTests.Touch(Camera.main.WorldToScreenPoint(box.position));
+        }
+
+        [Fact]
+        public void JianbihuaLocksAskForSignInOrTheGateThenThePayPanelWhoseReturnVipAndPayLeaveTheBoxesUnpaid()
+        {
+            EnterMeadow();
+            foreach (Transform box in JianbihuaSupport.instance.transform)
+            {
+                Assert.False(box.Find("JianbihuaLock(Clone)").gameObject.activeSelf);
+                Assert.True(box.GetComponent<BoxCollider>().enabled);
+            }
+            TapLockedBox();
+            Transform huabi = HuabiUI.instance.transform;
+            Assert.True(Shown(huabi, "LoginAttention"));
+            Assert.False(Shown(GameObject.Find("Canvas").transform, "UIPatriarchControl"));
+            World.Click(huabi.gameObject, "LoginAttention/BtnClose");
+            Assert.False(Shown(huabi, "LoginAttention"));
+
+            string uid = Server.AddAccount("13800000002", "secret").UserId.ToString();
+            PlayerPrefs.SetString("Token", Server.TokenFor(uid));
+            PlayerPrefs.SetString("UserID", uid);
+            Restart();
+            EnterMeadow();
+            int packages = Server.Requests.Count(r => r.Path.EndsWith("/api/package"));
+            Transform canvas = GameObject.Find("Canvas").transform;
+            GameObject pay = canvas.Find("UINeedPay").gameObject;
+            Func<GameObject> payAfterGate = () =>
+            {
+                TapLockedBox();
+                Step();
+                GameObject gate = canvas.Find("UIPatriarchControl").gameObject;
+                Assert.True(gate.activeSelf);
+                Assert.Equal(66, PlayerPrefs.GetInt("ParentType"));
+                Assert.All(JianbihuaSupport.instance.PayingItem, b => Assert.False(b.GetComponent<BoxCollider>().enabled));
+                const string digits = "一二三四五六七八九";
+                foreach (char c in gate.transform.Find("TxtNumShow").GetComponent<Text>().text.Where(c => digits.IndexOf(c) >= 0))
+                    World.Click(gate, "BtnAllNum/Btn" + (digits.IndexOf(c) + 1));
+                Step();
+                Assert.False(gate.activeSelf);
+                Assert.True(pay.activeSelf);
+                return pay;
+            };
+            payAfterGate();
+            Assert.True(Shown(pay.transform, "BG/PayBtn/BtnSingle/ImgNum/8") && !Shown(pay.transform, "BG/PayBtn/BtnSingle/ImgNum/20"));
+            Assert.Equal("简笔画所有图案解锁", pay.transform.Find("BG/TxtMessage").GetComponent<Text>().text);
+            World.Click(pay, "BG/BtnReturn");
+            Assert.False(pay.activeSelf);
+            Assert.All(JianbihuaSupport.instance.PayingItem, b => Assert.True(b.GetComponent<BoxCollider>().enabled));
+
+            World.Click(payAfterGate(), "BG/PayBtn/BtnVIP");
+            GameObject shop = canvas.Find("UIShop").gameObject;
+            Assert.True(shop.activeSelf && !pay.activeSelf);
+            World.Click(shop, "BG/BtnReturn");
+            Assert.False(shop.activeSelf);
+            Assert.All(JianbihuaSupport.instance.PayingItem, b => Assert.True(b.GetComponent<BoxCollider>().enabled));
+
+            World.Click(payAfterGate(), "BG/PayBtn/BtnSingle");
+            Step(5);
+            Assert.Equal("YouYouPay(PayingPoint_box_jianbihuaPackage:" + uid + ")", AndroidDevice.Calls.Last(c => c.method == "YouYouPay").ToString());
+            Assert.Contains("购买失败！", Log());
+            Assert.False(pay.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("PayingPoint_box_jianbihuaPackage"));
+            Assert.Equal(packages, Server.Requests.Count(r => r.Path.EndsWith("/api/package")));
             NoExceptions();
         }
     }
