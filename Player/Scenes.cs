@@ -26,6 +26,7 @@ namespace GamePlayer
             SceneManager.Declare("kami1", BookReaderScene.Kami1);
             SceneManager.Declare("kami2", BookReaderScene.Kami2);
             SceneManager.Declare("Xiaohongmao", StoryScene.Build);
+            SceneManager.DeclareBundled(SceneName.Jianbihua, MeadowScene.Build);
         }
 
         /// <summary>The logo scene: the kept LogoFade with its camera and logo, the guide voices, the play-time limit, the music and the click sounds.</summary>
