@@ -27,13 +27,6 @@ namespace Game.Tests
             return parent.gameObject;
         }
 
-        /// <summary>An editor-wired button at a path: a click calls the method on the target.</summary>
-        static void Wire(GameObject root, string path, Object target, string method, object arg = null)
-        {
-            GameObject go = At(root.transform, path);
-            (go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddPersistentListener(target, method, arg);
-        }
-
         static Camera Cam(string name, float size, float z)
         {
             var c = Root(name, typeof(Camera)).GetComponent<Camera>();
