@@ -118,7 +118,7 @@ namespace GamePlayer
         }
 
         /// <summary>The object at a path under a parent, made with the objects on the way, with the components given.</summary>
-        static GameObject At(Transform parent, string path, params Type[] types)
+        public static GameObject At(Transform parent, string path, params Type[] types)
         {
             foreach (string name in path.Split('/'))
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GamePlayer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -13,19 +14,6 @@ namespace Game.Tests
     public class PixelSimpleDrawTests : World
     {
         static GameObject Root(string name, params Type[] types) { return new GameObject(name, types); }
-
-        /// <summary>The object at a path under a parent, made with the objects on the way, with the components given.</summary>
-        static GameObject At(Transform parent, string path, params Type[] types)
-        {
-            foreach (string name in path.Split('/'))
-            {
-                Transform t = parent.Find(name);
-                if (t == null) (t = new GameObject(name).transform).SetParent(parent, false);
-                parent = t;
-            }
-            foreach (Type type in types) parent.gameObject.AddComponent(type);
-            return parent.gameObject;
-        }
 
         static Camera Cam(string name, float size, float z)
         {
@@ -170,12 +158,12 @@ namespace Game.Tests
             pixel.AddComponent<PixelButtonGroup>();
             for (int i = 0; i < 3; i++)
             {
-                At(bar.transform, "Btn" + i, typeof(GameButton));
-                At(high.transform, "Btn" + i, typeof(GameButton));
-                At(pixel.transform, "Btn" + i + "/Icon", typeof(Button));
-                At(pixel.transform, "Btn" + i + "/Tip", typeof(Button));
-                At(pixel.transform, "Btn" + i, typeof(Button));
-                At(pens.transform, "Pen" + i, typeof(Button));
+                PixelDrawScene.At(bar.transform, "Btn" + i, typeof(GameButton));
+                PixelDrawScene.At(high.transform, "Btn" + i, typeof(GameButton));
+                PixelDrawScene.At(pixel.transform, "Btn" + i + "/Icon", typeof(Button));
+                PixelDrawScene.At(pixel.transform, "Btn" + i + "/Tip", typeof(Button));
+                PixelDrawScene.At(pixel.transform, "Btn" + i, typeof(Button));
+                PixelDrawScene.At(pens.transform, "Pen" + i, typeof(Button));
             }
             high.AddComponent<ButtonHight>().m_btns = high.GetComponentsInChildren<GameButton>(true);
             pens.AddComponent<BtnListAction>().btnAction = BtnAction.PenMove;
