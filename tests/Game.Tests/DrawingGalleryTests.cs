@@ -12,7 +12,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// MEADOW#NOSOURCE entered from the hub: the gallery's carousel, packs and locks, a drawing's stages, toolbar, choice
-    /// and photos, simple drawing's upload, the jianbihua locks, and the ways out.
+    /// and photos, simple drawing's upload through the publish scene, the jianbihua locks, the support button's gate and about
+    /// view, and the ways out.
     /// </summary>
     public class DrawingGalleryTests : World
     {
@@ -139,7 +140,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APackButtonJumpsToItsPackAndTheGalleryReopensFromTheHubWhereItWasLeft()
+        public void APackButtonJumpsToItsPackTheGalleryReopensFromTheHubWhereItWasLeftAndTheSupportButtonOpensTheAboutViewPastTheGate()
         {
             EnterMeadow();
             Click("Main Camera/mainUIView/pack4");
@@ -156,6 +157,20 @@ namespace Game.Tests
             Assert.Single(Server.Requests, r => r.Host == "downloads.example");
             Assert.Equal("box4$25", Centred().name);
             Assert.Equal(0f, Centred().transform.position.x);
+
+            // The support button asks the gate's view: close cancels, the three digits asked open the about view.
+            const string about = "Main Camera/UIContainer/AboutMelrovik(Clone)";
+            Click("Main Camera/mainUIView/btn_support");
+            FrameworkTests.CancelGate();
+            Step();
+            Assert.Null(GameObject.Find("parentalGateUIView_L(Clone)"));
+            Assert.Null(GameObject.Find(about));
+            Assert.Equal(MageAppUIViewMode.None, AppState.instance.UIViewMode);
+            Click("Main Camera/mainUIView/btn_support");
+            FrameworkTests.PassGate();
+            Step();
+            Assert.Null(GameObject.Find("parentalGateUIView_L(Clone)"));
+            Assert.NotNull(GameObject.Find(about));
             NoExceptions();
         }
 
@@ -379,8 +394,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterTheLastDrawingDancingSingsItOnTheCarrotAndOnceTheDanceEndsUploadPublishesTheCanvas()
+        public void AfterTheLastDrawingDancingSingsItOnTheCarrotAndOnceTheDanceEndsUploadPublishesTheCanvasAsAJianbihua()
         {
+            PlayerPrefs.SetString("Token", Server.TokenFor(Server.AddAccount("13800000000", "123456").Mobile));
             EnterMeadow(2);
             StartDrawing();
             const string bar = "GUI/AnimDrawGUI_New/";
@@ -418,6 +434,14 @@ namespace Game.Tests
             // Huabu, 800 × 600 units, one pixel a unit.
             Assert.InRange(shot.width, 795, 800);
             Assert.InRange(shot.height, 595, 600);
+
+            World.Click(DrawGameUI.instance.gameObject, "Fabujiemian/BtnPublish");
+            UIPublish publish = DrawGameUI.instance.fabu.GetComponent<UIPublish>();
+            Assert.True(Until(() => publish.gameObject.activeSelf), Log());
+            Step();
+            World.Click(publish.gameObject, "buttons/BtnUp");
+            Assert.True(Until(() => publish.success.activeSelf && Shown(publish.success.transform, "Success")), Log());
+            Assert.Equal(new[] { 1, 0 }, new[] { Server.Paintings.Single().ClassId, Server.Paintings.Single().TopicId });
             NoExceptions();
         }
 

@@ -53,20 +53,20 @@ namespace Game.Tests
         }
 
         /// <summary>The parental gate's view and the digits it asks.</summary>
-        static GameObject GateView(out int[] asked)
+        internal static GameObject GateView(out int[] asked)
         {
             GameObject view = GameObject.Find("parentalGateUIView_L(Clone)");
             asked = view.transform.Find("Digits").GetComponent<UnityEngine.UI.Text>().text.Split(' ').Select(int.Parse).ToArray();
             return view;
         }
 
-        static void PassGate()
+        internal static void PassGate()
         {
             GameObject view = GateView(out int[] asked);
             foreach (int d in asked) Click(view, "Digit" + d);
         }
 
-        static void CancelGate() { Click(GameObject.Find("parentalGateUIView_L(Clone)"), "Close"); }
+        internal static void CancelGate() { Click(GameObject.Find("parentalGateUIView_L(Clone)"), "Close"); }
 
         /// <summary>The view events of the framework, in order.</summary>
         static List<string> ViewEvents()
@@ -122,19 +122,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SupportButtonOpensTheAboutViewOnlyPastTheGateAndItsCloseButtonClearsTheMode()
+        public void SupportButtonsGateAsksNewDigitsAfterAWrongTapAndTheAboutViewsCloseButtonClearsTheMode()
         {
             SupportButton support = SupportScene(true);
             List<string> events = ViewEvents();
             Tap(support.gameObject);
             Assert.Equal(MageAppUIViewMode.AboutView | MageAppUIViewMode.ParentalGateView, AppState.instance.UIViewMode);
-            CancelGate();
-            Step();
-            Assert.Null(GameObject.Find("parentalGateUIView_L(Clone)"));
-            Assert.Null(GameObject.Find("UIContainer/AboutMelrovik(Clone)"));
-            Assert.Equal(MageAppUIViewMode.None, AppState.instance.UIViewMode);
-
-            Tap(support.gameObject);
             GameObject gate = GateView(out int[] asked);
             Assert.Equal(3, asked.Distinct().Count(d => d >= 1 && d <= 9));
             Click(gate, "Digit" + asked[0]);
@@ -153,8 +146,7 @@ namespace Game.Tests
             Tap(view.transform.Find("btn_close").gameObject);
             Assert.Null(GameObject.Find("UIContainer/AboutMelrovik(Clone)"));
             Assert.Equal(MageAppUIViewMode.None, AppState.instance.UIViewMode);
-            Assert.Equal(new[] { "beforeCreateUIView AboutView", "cancelCreateUIView AboutView", "beforeCreateUIView AboutView",
-                "showUIView AboutView True", "closeUIView AboutView", "afterCloseUIView AboutView" }, events);
+            Assert.Equal(new[] { "beforeCreateUIView AboutView", "showUIView AboutView True", "closeUIView AboutView", "afterCloseUIView AboutView" }, events);
         }
 
         [Fact]
