@@ -53,7 +53,10 @@ namespace UnityEngine.Networking
         // One request's state, filled from the thread pool; done is set last.
         internal class Request
         {
-            public volatile bool done;
+            volatile bool finished;
+            int startFrame = -1;
+            // As in the engine, a request's end is seen in a later frame than the one that started it.
+            public bool done { get { return finished && Time.frameCount > startFrame; } }
             public volatile int received;
             public long length = -1;
             public long responseCode;
@@ -65,12 +68,13 @@ namespace UnityEngine.Networking
             // Starts at once (body null: GET, else POST); with no network an http(s) request fails without traffic.
             public void Start(string url, HttpContent body)
             {
+                startFrame = Time.frameCount;
                 // A bare local path is read as a file too, as the phone reads its streaming-assets folder (a jar:file URL there).
                 bool file = url != null && (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) || Path.IsPathRooted(url));
                 if (!file && Application.internetReachability == NetworkReachability.NotReachable)
                 {
                     error = "Cannot resolve destination host";
-                    done = true;
+                    finished = true;
                     return;
                 }
                 EngineHost.TrackPending(Task.Run(() => Run(url, body, file)));
@@ -151,7 +155,7 @@ namespace UnityEngine.Networking
                 }
                 finally
                 {
-                    done = true;
+                    finished = true;
                 }
             }
         }
