@@ -95,11 +95,13 @@ namespace Game.Tests
         public void LeavingTheStoryGameOpensYizhitiandiWhoseProductDownloadsAndEnters()
         {
             StartGame();
-            new GameObject("BtnQuit", typeof(BtnQuit)).SendMessage("OnClick");
-            // Back from another scene, 1_main opens the remembered window outside the cameras (as NavigationTests.BackToHub).
-            Assert.True(Until(() => GameObject.Find("UIYizhitiandi(Clone)") != null), Log());
+            SceneManager.LoadScene("Xiaohongmao");
+            Assert.True(Until(() => GameObject.Find("UI Root/Panel_Menu") != null), Log());
+            Transform quit = GameObject.Find("UI Root/Panel_Menu/btnQuit").transform;
+            StoryTests.Touch(GameObject.Find("UI Root/Camera").GetComponent<Camera>().WorldToScreenPoint(quit.position));
+            Assert.True(Until(() => Window("UIYizhitiandi") != null), Log());
             Step();
-            GameObject hall = GameObject.Find("UIYizhitiandi(Clone)");
+            GameObject hall = Window("UIYizhitiandi");
             Assert.True(Loading(hall, "Panel/Xiaohongmao").transform.Find("ImgBaffle").gameObject.activeSelf);
             Download(hall, "Panel/Xiaohongmao", "Xiaohongmao");
             Assert.Equal(Served("yizhi/Xiaohongmao"), File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "Xiaohongmao")));
