@@ -213,15 +213,6 @@ namespace Game.Tests
             Step();
         }
 
-        /// <summary>A key pressed for a frame.</summary>
-        static void Key(KeyCode key)
-        {
-            Input.Press(key);
-            Step();
-            Input.Release(key);
-            Step();
-        }
-
         /// <summary>One finger dragged sideways until the page turns (negative: to the left, the next page).</summary>
         static void Swipe(float mouseX)
         {

@@ -44,14 +44,6 @@ namespace Game.Tests
             Step();
         }
 
-        static void Key(KeyCode key)
-        {
-            Input.Press(key);
-            Step();
-            Input.Release(key);
-            Step();
-        }
-
         /// <summary>The parental gate's view and the digits it asks.</summary>
         internal static GameObject GateView(out int[] asked)
         {

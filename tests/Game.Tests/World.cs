@@ -60,6 +60,15 @@ namespace Game.Tests
         public static bool Until(Func<bool> condition, int frames = 600) { return EngineHost.RunUntil(condition, frames); }
         public static string Log() { return string.Join("\n", EngineHost.Log); }
 
+        /// <summary>A key pressed for a frame, then released.</summary>
+        public static void Key(KeyCode key)
+        {
+            Input.Press(key);
+            Step();
+            Input.Release(key);
+            Step();
+        }
+
         /// <summary>A window opened by UIManager: "<name>(Clone)" under Camera0 or Camera1.</summary>
         public static GameObject Window(string name)
         {
