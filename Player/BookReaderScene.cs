@@ -19,7 +19,7 @@ namespace GamePlayer
 
         /// <summary>
         /// The cover (StartUI, expert and info panels), one Level, UI page and narration a page, the page-curl Book,
-        /// the play bar (PlayUI), the cursor of the TV build and the camera the pages are staged for, 30 units apart.
+        /// the play bar (PlayUI, its Return back to the hall), the cursor of the TV build and the camera the pages are staged for, 30 units apart.
         /// </summary>
         static void Build(int pages)
         {
@@ -116,6 +116,7 @@ namespace GamePlayer
             GameObject playUI = manage.playUI = Child(canvas, "PlayUI", false);
             PlayUIControl ui = manage.playUIControl = playUI.AddComponent<PlayUIControl>();
             ui.slider = Child(playUI, "Slider").AddComponent<Slider>();
+            Btn(playUI, "Return", manage, "PlayStarButton", true);
             ui.shoudongButton = Btn(playUI, "Shoudong", ui, "Shoudong", true);
             ui.shoudongButton.gameObject.SetActive(false);
             ui.shoudongingButton = Btn(playUI, "Shoudonging", ui, "Shoudong", false);

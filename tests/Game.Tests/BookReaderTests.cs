@@ -121,6 +121,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePlayBarsReturnLeavesAPageForTheHall()
+        {
+            Read("Book", "kami1");
+            Tap("Cover/PlayBoutton");
+            Assert.True(Until(() => Page(1) && !GameManage.instance.booking));
+            Tap("PlayUI/Return");
+            Assert.True(Until(() => Window("UIHuibenguan") != null), Log());
+            Assert.Equal("1_main", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void EscapeTurnsBackClosesThePanelOrLeavesForTheHall()
         {
             Read("Book", "kami1");
