@@ -54,6 +54,7 @@ namespace GamePlayer
             pixel.allBrush = new[] { Tex(16, 16, (x, y) => Color.white) };
             pixel.slider = drawing.GetComponent<Slider>();
             pixel.slider.value = 1f;
+            pixel.currColor = palette[1]; // the colour of Color1, the button the layouts light first
             var input = drawing.GetComponent<PlayerInputControllerPixel>();
 
             DrawGameUIPixel normal = null;

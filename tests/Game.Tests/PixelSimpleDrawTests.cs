@@ -78,9 +78,11 @@ namespace Game.Tests
             Assert.Equal(new[] { 18, 17 }, new[] { canvas.width, canvas.height });
             Assert.Equal(FilterMode.Point, canvas.filterMode);
 
+            Transform plane = runner.planeDraw.transform;
+            StoryTests.Touch(Cell(plane, 6, 5));
+            Assert.Equal(Color.white, canvas.GetPixel(6, 5));
             Click(ui, "Colors/Color3");
             Assert.True(Shown(colours, "Color3/On") && Shown(colours, "Color1/Off"));
-            Transform plane = runner.planeDraw.transform;
             StoryTests.Touch(Cell(plane, 6, 5));
             StoryTests.Touch(Cell(plane, 1, 1));
             StoryTests.Touch(Cell(plane, 14, 8));
