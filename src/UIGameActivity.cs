@@ -129,7 +129,9 @@ public class UIGameActivity : UIBase
 
         Debug.Log(NowActivity.name + ":" + NowActivity.JumpScene);
         // NowActivity is set by UIActivityItem.SetData. The only entry built by GonggaoModel jumps
-        // to "FreeDraw".
+        // to "FreeDraw", whose screen is chosen by screen kind, as the hub's free drawing does.
+        DrawGameUI.findUIKey = true;
+        DrawGameUI.freeDrawKind = GameManager.screenKind == ScreenKind.Pading ? DrawGameUI.FreeDrawKind.Pading : DrawGameUI.FreeDrawKind.Normal;
         RPGPoolManager.Instance.ChangeScene(NowActivity.JumpScene, true);
     }
 }

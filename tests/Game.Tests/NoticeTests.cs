@@ -97,10 +97,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ActivityShowsTheModelsActivityAndBannerAndJoinLoadsFreeDraw()
+        public void ActivityShowsTheModelsActivityAndBannerAndJoinAfterAFreeDrawingLeftByReturnShowsOnlyThePhoneScreen()
         {
             SignIn();
-            GameObject w = OpenNotices();
+            StartGame();
+            Click(Window("UIMainScene"), "BtnCenterCity");
+            Assert.True(Until(() => Window("UIyouyouhuayuan") != null && Window("UIInterim") == null), Log());
+            Click(Window("UIyouyouhuayuan"), "BtnZiyouhua");
+            Assert.True(Until(() => DrawGameUI.instance != null), Log());
+            Assert.True(Until(() => !GameObject.Find("YindaoAudio").GetComponent<AudioSource>().isPlaying));
+            Click(DrawGameUI.instance.gameObject, "BtnReturn");
+            Click(DrawGameUI.instance.gameObject, "ReturnAttention/BtnSure");
+            Assert.True(Until(() => Window("UIyouyouhuayuan") != null && Window("UIInterim") == null), Log());
+            Step();
+            Click(Window("UIyouyouhuayuan"), "BtnBack");
+            GameObject w = OpenNotices(false);
             Transform item = Rows(Tab(w, "GameActivity", 1))[0];
             Assert.StartsWith("本次活动为期", Txt(item, "TxtIntroduce").text);
             Assert.Same(w.GetComponentInChildren<UIGameActivity>(true).huodongHead, item.Find("ImgHead").GetComponent<RawImage>().texture);
@@ -115,7 +126,9 @@ namespace Game.Tests
             Assert.True(w.transform.Find("GameActivity/Introduce").gameObject.activeSelf);
             Click(w, "GameActivity/Introduce/BtnJoin");
             Assert.NotNull(Window("UILoading"));
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == "FreeDraw"), Log());
+            Assert.True(Until(() => DrawGameUI.instance != null), Log());
+            Step();
+            Assert.Equal(new[] { true, false, false, false }, GamePlayer.DrawingScenes.Roots.Select(n => GameObject.Find(n) != null));
         }
 
         [Fact]
@@ -154,9 +167,11 @@ namespace Game.Tests
         }
 
         /// <summary>The main window's notice button, as a signed-in user taps it.</summary>
-        GameObject OpenNotices()
+        GameObject OpenNotices(bool start = true)
         {
-            StartGame();
+            if (start) StartGame();
+            Assert.True(Until(() => Window("UIMainScene") != null && Window("UIInterim") == null), Log());
+            Step();
             Click(Window("UIMainScene"), "BtnGonggao");
             GameObject w = Window("UIgonggao");
             Assert.NotNull(w);
