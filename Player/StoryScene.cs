@@ -169,6 +169,7 @@ namespace GamePlayer
             Steps(play, "L0_NARRATOR L0_DIAL", ActionName.Narrator, ActionName.Dial, ActionName.ObjectAction, ActionName.HO,
                 ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Game, ActionName.Next_Level);
             play.actionPopup[1] = F(U + "Panel_Dial/Dial1");
+            play.actionPopup[6] = shake.gameObject;
             play.actionPopup[7] = click.gameObject;
             play.actionGameType = new List<int> { 0, 0, 0, 0, (int)GameType.Puzzle, (int)GameType.Blow, (int)GameType.Shake, (int)GameType.Click, 0 };
             play.actionGameObject[2] = 1;
@@ -179,7 +180,7 @@ namespace GamePlayer
         GameObject Level1()
         {
             var play = C<GamePlay>("Levels/Level1");
-            Steps(play, "L1_NARRATOR", ActionName.Narrator, ActionName.FreemiumEnd, ActionName.TheEnd);
+            Steps(play, "L1_NARRATOR L1_POPUP", ActionName.Narrator, ActionName.Popup, ActionName.NextAction, ActionName.FreemiumEnd, ActionName.TheEnd);
             return play.gameObject;
         }
 

@@ -152,7 +152,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StepsGoForwardAndBackAndAnObjectActionMovesOnWhenItsAnimationEnds()
+        public void TheStoryAtFacileGoesForwardAndBackThroughEveryStepToTheEnd()
         {
             Launch();
             Tap(Menu + "/New");
@@ -179,10 +179,39 @@ namespace Game.Tests
             Assert.True(C<Animation>(L0 + "/Bird").IsPlaying("Fly"));
             Assert.True(Until(() => Action == 3, 60));
             Assert.True(On(U + "Panel_HO"));
+
+            TapScene(L0 + "/HO/Easy/Apple");
+            TapScene(L0 + "/HO/Easy/Key");
+            Assert.Equal(4, Action);
+            Drag(F(L0 + "/Puzzle/Easy/P0"), new Vector3(-3.5f, 1, 0));
+            Drag(F(L0 + "/Puzzle/Easy/P1"), new Vector3(-6.5f, -1, 0));
+            Assert.Equal(5, Action);
+            Assert.DoesNotContain("Exception", Log());
+            Assert.True(On(L0 + "/Blow") && On(L0 + "/Flame1"));
+            TapScene(L0 + "/Blow/Candle");
+            TapScene(L0 + "/Blow/Candle");
+            Assert.Equal(6, Action);
+            TapScene(L0 + "/Shake/Tree");
+            TapScene(L0 + "/Shake/Tree");
+            Assert.True(On(L0 + "/Fruit2"));
+            Assert.Equal(7, Action);
+            TapScene(L0 + "/Click/Egg1");
+            TapScene(L0 + "/Click/Egg2");
+            Assert.True(Until(() => On("Levels/Level1") && On(Next), 60));
+
+            Tap(Next);
+            Assert.True(On(U + "Panel_Popup"));
+            Assert.Equal("L1_POPUP", C<UILocalize>(U + "Panel_Popup/BG/Label").key);
+            Tap(U + "Panel_Popup/BG/Close");
+            Assert.Equal("True", Pref("Story_Finish"));
+            Assert.Equal(4, Action);
+            Assert.True(On(Menu) && On(U + "Title"));
+            Assert.False(On(Hud) || On("Levels/Level1") || On(Menu + "/btnContinue"));
+            Assert.DoesNotContain("Exception", Log());
         }
 
         [Fact]
-        public void LastStepsChangeLevelAndTheEndReturnsToTheMenuTheLiteBuildStopsEarlier()
+        public void LastStepsChangeLevelAndTheLiteBuildStopsBeforeTheEnd()
         {
             Resume(0, 8, lite: true);
             Assert.True(Until(() => On("Levels/Level1") && !On(L0) && On(Next), 60));
@@ -191,15 +220,9 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Level"));
             Assert.Equal(1, PlayerPrefs.GetInt("Level_Max"));
             Tap(Next);
+            Tap(U + "Panel_Popup/BG_Noir");
             Assert.True(On(Menu) && On(U + "Menu_BG"));
             Assert.False(On(Hud) || PlayerPrefs.HasKey("Story_Finish"));
-
-            Restart();
-            Resume(1, 0);
-            Tap(Next);
-            Assert.Equal("True", Pref("Story_Finish"));
-            Assert.True(On(Menu) && On(U + "Title"));
-            Assert.False(On(Hud) || On("Levels/Level1") || On(Menu + "/btnContinue"));
         }
 
         [Fact]
