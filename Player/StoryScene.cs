@@ -86,15 +86,15 @@ namespace GamePlayer
                 Panel_Narrator/Box:UIPlaySound; Panel_Narrator/Box/Label:UILabel,UILocalize; *Panel_Popup/BG_Noir:UIButton,BtnClosePopup
                 Panel_Popup/BG:UIPlaySound; *Panel_Popup/BG/Close:UIButton,BtnClosePopup; Panel_Popup/BG/Label:UILabel,UILocalize
                 Panel_Dial/Dial1:UIPlaySound; Panel_Dial/Dial1/Label:UILabel,UILocalize; Panel_HO:HoPanel,UIPlayTween
-                *Panel_HO/EasyBar/Item0/BG:UISprite,UIPlayTween,UIPlaySound,HoBtnDepth; Panel_HO/EasyBar/Item0/BG/Icon:UI2DSprite
-                Panel_HO/EasyBar/Item0/Label:UILabel,UILocalize; *Panel_HO/EasyBar/Item1/BG:UISprite,UIPlayTween,UIPlaySound,HoBtnDepth
-                Panel_HO/EasyBar/Item1/BG/Icon:UI2DSprite; Panel_HO/EasyBar/Item1/Label:UILabel,UILocalize; Panel_HO/NormalBar
+" + Bar("EasyBar", 2) + Bar("NormalBar", 3) + @"
                 Panel_HO/HardBar; Panel_HO/HoBarBG; Panel_HO/ProgressBar:Animator,SpriteRenderer; *Panel_HO/HintBtn:BtnHintHo
                 *Panel_HO/ReplayBtn:BtnReplayHo; Panel_Game:GamePanel; Panel_Game/Progress:Animator,SpriteRenderer
                 *Panel_Game/HintGame:BtnHintGame; *Panel_Game/ReplayGame:BtnReplayGame");
             Make(L0 + "/", @"Door; Wolf; Bird:Animation; Flame1; Flame2; !Fruit1; !Fruit2; Chick1; Chick2; HO/Easy/Apple@-7,2:SpriteRenderer
-                HO/Easy/Key@-7,-2:SpriteRenderer; HO/Normal; HO/Hard; HO:HoList; Puzzle/Easy/P0@1.5,1:BoxCollider2D
-                Puzzle/Easy/P1@-1.5,-1:BoxCollider2D; Puzzle/Normal; Puzzle/Hard; Puzzle/PuzzleFinish
+                HO/Easy/Key@-7,-2:SpriteRenderer; HO/Normal/Basket@-8,3:SpriteRenderer
+                HO/Normal/Cake@-6,-3:SpriteRenderer; HO/Normal/Flower@-2,1:SpriteRenderer; HO/Hard; HO:HoList
+                Puzzle/Easy/P0@1.5,1:BoxCollider2D; Puzzle/Easy/P1@-1.5,-1:BoxCollider2D; Puzzle/Normal/P0@1.5,1.5:BoxCollider2D
+                Puzzle/Normal/P1@-1.5,-1.5:BoxCollider2D; Puzzle/Normal/P2@1.5,-1.5:BoxCollider2D; Puzzle/Hard; Puzzle/PuzzleFinish
                 Puzzle/PuzzleSolution:SpriteRenderer; !Puzzle@-5,0:GamePuzzle; Blow/Candle@-4,-3.5:BoxCollider2D; !Blow:GameBlow
                 Shake/Tree@-4,3.5:BoxCollider2D; !Shake:GameShake; Click/Egg1@-9,-4:BoxCollider2D; Click/Egg2@-9,4:BoxCollider2D
                 !Click:GameClick");
@@ -148,10 +148,11 @@ namespace GamePlayer
             fly.playAutomatically = false;
             fly.AddClip(new AnimationClip { name = "Fly", length = 0.5f }, "Fly");
             Sprite sprite = Sprite.Create(new Texture2D(50, 50), new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
-            C<SpriteRenderer>(L0 + "/HO/Easy/Apple").sprite = C<SpriteRenderer>(L0 + "/HO/Easy/Key").sprite = sprite;
+            foreach (SpriteRenderer r in F(L0 + "/HO").GetComponentsInChildren<SpriteRenderer>(true)) r.sprite = sprite;
             var list = C<HoList>(L0 + "/HO");
             list.SoundPopupList = Sounds<HoList.SoundLoc>(3);
             list.SoundEasyList = Sounds<HoList.SoundLoc>(2);
+            list.SoundNormalList = Sounds<HoList.SoundLoc>(3);
             C<GamePuzzle>(L0 + "/Puzzle").SoundPopupList = Sounds<GamePuzzle.SoundLoc>(3);
             Game<GameBlow.SoundLoc, GameBlow.ObjectsAction>("Blow", Hide, things[3], things[4]).nbBlowMax = 2;
             var shake = Game<GameShake.SoundLoc, GameShake.ObjectsAction>("Shake", Show, things[5], things[6]);
@@ -182,6 +183,13 @@ namespace GamePlayer
             var play = C<GamePlay>("Levels/Level1");
             Steps(play, "L1_NARRATOR L1_POPUP", ActionName.Narrator, ActionName.Popup, ActionName.NextAction, ActionName.FreemiumEnd, ActionName.TheEnd);
             return play.gameObject;
+        }
+
+        /// <summary>The hidden-object bar of a difficulty: its items' buttons, icons and labels.</summary>
+        static string Bar(string bar, int items)
+        {
+            return string.Concat(Enumerable.Range(0, items).Select(i => $"*Panel_HO/{bar}/Item{i}/BG:UISprite,UIPlayTween,UIPlaySound,HoBtnDepth; " +
+                $"Panel_HO/{bar}/Item{i}/BG/Icon:UI2DSprite; Panel_HO/{bar}/Item{i}/Label:UILabel,UILocalize; "));
         }
 
         /// <summary>A level's parallel step lists as the editor fills them: the narrator keys given, no popup, game or object change unless set after.</summary>

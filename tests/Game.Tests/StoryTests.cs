@@ -305,6 +305,36 @@ namespace Game.Tests
             Assert.Equal(5, Action);
         }
 
+        [Fact]
+        public void TheStoryAtNormalHasItsOwnHiddenObjectsAndPuzzlePieces()
+        {
+            Launch();
+            Tap(Menu + "/New");
+            Tap(U + "Panel_Difficulty/Normal");
+            Tap(Next);
+            Tap(Next);
+            Assert.True(Until(() => Action == 3, 60));
+            string bar = U + "Panel_HO/NormalBar/";
+            Assert.True(On(bar + "Item2") && On(L0 + "/HO/Normal"));
+            Assert.False(On(U + "Panel_HO/EasyBar") || On(L0 + "/HO/Easy"));
+            Assert.Equal(new[] { "HO_Basket", "HO_Cake", "HO_Flower" }, new[] { 0, 1, 2 }.Select(i => C<UILocalize>(bar + "Item" + i + "/Label").key));
+            TapScene(L0 + "/HO/Normal/Basket");
+            TapScene(L0 + "/HO/Normal/Cake");
+            Assert.Equal("found", C<UISprite>(bar + "Item1/BG").spriteName);
+            Assert.Equal(3, Action);
+            TapScene(L0 + "/HO/Normal/Flower");
+            Assert.Equal(4, Action);
+
+            Drag(F(L0 + "/Puzzle/Normal/P0"), new Vector3(-3.5f, 1.5f, 0));
+            Drag(F(L0 + "/Puzzle/Normal/P1"), new Vector3(-6.5f, -1.5f, 0));
+            Assert.Equal("Placed", Pref("Puzzle_Normal_0_Piece_1"));
+            Assert.False(On(L0 + "/Puzzle/Easy/P0"));
+            Drag(F(L0 + "/Puzzle/Normal/P2"), new Vector3(-3.5f, -1.5f, 0));
+            Assert.Equal(5, Action);
+            Assert.True(On(L0 + "/Blow") && On(L0 + "/Puzzle/PuzzleFinish"));
+            Assert.DoesNotContain("Exception", Log());
+        }
+
         static float[] Recording(float loudSeconds)
         {
             return Enumerable.Range(0, 441000).Select(i => i < loudSeconds * 44100 ? 0.8f : 0f).ToArray();
