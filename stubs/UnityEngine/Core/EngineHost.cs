@@ -95,6 +95,9 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationPause to every live behaviour, as the phone does when the app goes to the background.</summary>
         public static void Pause(bool paused) { foreach (Behaviour b in LiveBehaviours()) Call(b, "OnApplicationPause", paused); }
 
+        /// <summary>Sends OnLevelWasLoaded with the scene's index to every live behaviour once a scene's roots are awake, before their Start.</summary>
+        internal static void LevelLoaded(int index) { foreach (Behaviour b in LiveBehaviours()) Call(b, "OnLevelWasLoaded", index); }
+
         static List<Behaviour> LiveBehaviours()
         {
             var list = new List<Behaviour>();

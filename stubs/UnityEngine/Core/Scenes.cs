@@ -85,7 +85,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        /// <summary>Destroys every object not kept by DontDestroyOnLoad, then makes the scene's roots and wakes them.</summary>
+        /// <summary>Destroys every object not kept by DontDestroyOnLoad, then makes the scene's roots, wakes them and tells every live behaviour.</summary>
         static void Activate(string name)
         {
             foreach (GameObject root in GameObject.roots.ToArray())
@@ -99,6 +99,7 @@ namespace UnityEngine.SceneManagement
             try { builders[name]?.Invoke(); }
             finally { EngineHost.loadingScene = false; }
             foreach (GameObject root in GameObject.roots.Where(r => !before.Contains(r)).ToArray()) root.WakeTree();
+            EngineHost.LevelLoaded(active.buildIndex);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
