@@ -51,6 +51,11 @@ public class MiniGameRunner : MonoBehaviour {
 
 	}
 	
+	// A new level: the drawing stages go back to their first drawing, the game not started.
+	void OnLevelWasLoaded (int level) {
+		ScenarioStages.Stage_Draw.OnLevelWasLoaded ();
+	}
+
 	// Call from MiniItemController
 	public void Run (
 		GameObject activeObject, GameObject activeScenario,

@@ -394,7 +394,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterTheLastDrawingDancingSingsItOnTheCarrotAndOnceTheDanceEndsUploadPublishesTheCanvasAsAJianbihua()
+        public void AfterTheLastDrawingDancingSingsItOnTheCarrotAndOnceTheDanceEndsUploadPublishesTheCanvasAsAJianbihuaAndTheNextDrawingStartsAtItsFirst()
         {
             PlayerPrefs.SetString("Token", Server.TokenFor(Server.AddAccount("13800000000", "123456").Mobile));
             EnterMeadow(2);
@@ -442,6 +442,19 @@ namespace Game.Tests
             World.Click(publish.gameObject, "buttons/BtnUp");
             Assert.True(Until(() => publish.success.activeSelf && Shown(publish.success.transform, "Success")), Log());
             Assert.Equal(new[] { 1, 0 }, new[] { Server.Paintings.Single().ClassId, Server.Paintings.Single().TopicId });
+
+            // Back in the meadow, the next drawing starts at its first stage and Next lights up once that is done.
+            World.Click(publish.gameObject, "BtnReturn");
+            Assert.True(Until(() => Window("UIMainScene") != null), Log());
+            Step();
+            World.Click(Window("UIMainScene"), "BtnCenterCity");
+            Jianbihua();
+            Drag(Middle, new Vector2(-200, 0), 5);
+            Step(20);
+            StartDrawing();
+            Assert.Equal(0, ScenarioStages.Stage_Draw.Sequence);
+            Click(bar + "05_button:cheat");
+            Assert.True(GameObject.Find(bar + "03_button:next").GetComponent<Renderer>().enabled);
             NoExceptions();
         }
 
