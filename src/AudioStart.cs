@@ -3,8 +3,16 @@ using UnityEngine.UI;
 
 public class AudioStart : MonoBehaviour
 {
+    private static AudioStart instance;
+
     void Awake()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
         DontDestroyOnLoad(gameObject);
         // Uses the same "volueopen" key and default of 1 as the click sounds.
         if (PlayerPrefs.GetInt("volueopen", 1) == 1)
