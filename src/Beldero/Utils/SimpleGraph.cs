@@ -501,7 +501,7 @@ namespace Beldero.Utils
 					}
 				}
 
-				if (node_on_edge == null)
+				if (node_on_edge == null || node_on_edge.Cluster != -1)
 				{
 					// Otherwise the seed is the least-linked edge node, and then the least-linked
 					// node still unclustered.
