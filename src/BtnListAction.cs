@@ -160,8 +160,8 @@ public class BtnListAction : MonoBehaviour
     {
         if (id < btnList.Count)
         {
-            nowBtn = btnList[id];
-            nowBtn.GetComponent<BtnItem>().OnClick();
+            Button btn = btnList[id];
+            btn.GetComponent<BtnItem>().OnClick();
         }
     }
 }
