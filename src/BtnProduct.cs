@@ -128,8 +128,15 @@ public class BtnProduct : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
         }
         
-        // The downloaded bytes are written as they come; an error response still gets saved and
-        // marked as done.
+        // A failed download resets the state so the next tap tries again; otherwise the bytes are
+        // written as they come and marked as done.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            www.Dispose();
+            SetStarState(loadType.NeedLoad);
+            yield break;
+        }
         byte[] model = www.bytes;
         Debug.Log(model.Length);
         int Len = model.Length;
