@@ -826,7 +826,8 @@ public class ClientProtocol : CSingleton<ClientProtocol>
         drawData.texUrl = paintPath;
 
         huazuo.urlAudio = audioPath;
-        drawData.allStar = int.Parse(star);
+        if (star != null)
+            drawData.allStar = int.Parse(star);
         huazuo.huazuo = new List<CWishHuazuoData>();
         huazuo.huazuo.Add(drawData);
         // A wish counts as answered when complete is "2" or when a paint path is present, even if
