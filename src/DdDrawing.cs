@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class DdDrawing : MonoBehaviour
@@ -224,8 +225,8 @@ public class DdDrawing : MonoBehaviour
         {
             // The point is stored rounded to 2 decimals as "x*y,", so replay runs through the same
             // path with slightly quantized positions.
-            DrawCourse[DrawCourse.Count - 1] = DrawCourse[DrawCourse.Count - 1] + Math.Round(drawPos.x, 2)
-                + "*" + Math.Round(drawPos.y, 2) + ",";
+            DrawCourse[DrawCourse.Count - 1] = DrawCourse[DrawCourse.Count - 1] + Math.Round(drawPos.x, 2).ToString(CultureInfo.InvariantCulture)
+                + "*" + Math.Round(drawPos.y, 2).ToString(CultureInfo.InvariantCulture) + ",";
         }
         // At most 100 steps per call. A longer jump stops part way with lastPos left there, and
         // the next call carries on from that point.
@@ -767,8 +768,8 @@ public class DdDrawing : MonoBehaviour
                     textrueCoord.y = textrueCoord.y * sketchpad.Sketchpad_T.height;
 
                     // Stamp points are recorded as "x*y*", not comma-terminated like paint points.
-                    DrawCourse[DrawCourse.Count - 1] = DrawCourse[DrawCourse.Count - 1] + Math.Round(currPos.x, 2)
-                        + "*" + Math.Round(currPos.y, 2) + "*";
+                    DrawCourse[DrawCourse.Count - 1] = DrawCourse[DrawCourse.Count - 1] + Math.Round(currPos.x, 2).ToString(CultureInfo.InvariantCulture)
+                        + "*" + Math.Round(currPos.y, 2).ToString(CultureInfo.InvariantCulture) + "*";
                     DrawStamp(textrueCoord, stampIcon[currStampID].GetObjStamp(),sketchpad);
                 }
 
@@ -949,9 +950,9 @@ public class DdDrawing : MonoBehaviour
             PlayerInputController.instance.CurrSketchapadDraw.DrawMeshCollider.enabled = true;
             eraserOpen = true;
 
-            sliderBrush.value = float.Parse(str[1]);
+            sliderBrush.value = float.Parse(str[1], CultureInfo.InvariantCulture);
             string[] colorrgb = str[2].Split('*');
-            currColor = new Color(float.Parse(colorrgb[0]), float.Parse(colorrgb[1]), float.Parse(colorrgb[2]), float.Parse(colorrgb[3]));
+            currColor = new Color(float.Parse(colorrgb[0], CultureInfo.InvariantCulture), float.Parse(colorrgb[1], CultureInfo.InvariantCulture), float.Parse(colorrgb[2], CultureInfo.InvariantCulture), float.Parse(colorrgb[3], CultureInfo.InvariantCulture));
             currBrushID = int.Parse(str[3]);
             SetBursh();
 
@@ -963,9 +964,9 @@ public class DdDrawing : MonoBehaviour
             PlayerInputController.instance.CurrSketchapadDraw.DrawMeshCollider.enabled = true;
             eraserOpen = false;
 
-            sliderBrush.value = float.Parse(str[1]);
+            sliderBrush.value = float.Parse(str[1], CultureInfo.InvariantCulture);
             string[] colorrgb = str[2].Split('*');
-            currColor = new Color(float.Parse(colorrgb[0]), float.Parse(colorrgb[1]), float.Parse(colorrgb[2]), float.Parse(colorrgb[3]));
+            currColor = new Color(float.Parse(colorrgb[0], CultureInfo.InvariantCulture), float.Parse(colorrgb[1], CultureInfo.InvariantCulture), float.Parse(colorrgb[2], CultureInfo.InvariantCulture), float.Parse(colorrgb[3], CultureInfo.InvariantCulture));
             currBrushID = int.Parse(str[3]);
             SetBursh();
 
@@ -1031,12 +1032,12 @@ public class DdDrawing : MonoBehaviour
     /// </summary>
     IEnumerator AutoDraw(string[] str, int n)
     {
-        DrawStart(new Vector2(float.Parse(str[4].Split('*')[0]), float.Parse(str[4].Split('*')[1])));
+        DrawStart(new Vector2(float.Parse(str[4].Split('*')[0], CultureInfo.InvariantCulture), float.Parse(str[4].Split('*')[1], CultureInfo.InvariantCulture)));
         for (int i = 4; i < str.Length; i++)
         {
             if (str[i].Contains("*"))
             {
-                Vector2 textrueCoord = new Vector2(float.Parse(str[i].Split('*')[0]), float.Parse(str[i].Split('*')[1]));
+                Vector2 textrueCoord = new Vector2(float.Parse(str[i].Split('*')[0], CultureInfo.InvariantCulture), float.Parse(str[i].Split('*')[1], CultureInfo.InvariantCulture));
                 DoDraw(textrueCoord, PlayerInputController.instance.CurrSketchapadDraw, true);
                 yield return Time.deltaTime;
             }
@@ -1053,9 +1054,9 @@ public class DdDrawing : MonoBehaviour
         {
             string[] cstr = str[i].Split('*');
             Transform currSticker = PlayerInputController.instance.CurrStickerTran;
-            currSticker.localPosition = new Vector3(float.Parse(cstr[0]), float.Parse(cstr[1]), float.Parse(cstr[2]));
-            currSticker.localScale = new Vector3(float.Parse(cstr[3]), float.Parse(cstr[4]), float.Parse(cstr[5]));
-            currSticker.localEulerAngles = new Vector3(float.Parse(cstr[6]), float.Parse(cstr[7]), float.Parse(cstr[8]));
+            currSticker.localPosition = new Vector3(float.Parse(cstr[0], CultureInfo.InvariantCulture), float.Parse(cstr[1], CultureInfo.InvariantCulture), float.Parse(cstr[2], CultureInfo.InvariantCulture));
+            currSticker.localScale = new Vector3(float.Parse(cstr[3], CultureInfo.InvariantCulture), float.Parse(cstr[4], CultureInfo.InvariantCulture), float.Parse(cstr[5], CultureInfo.InvariantCulture));
+            currSticker.localEulerAngles = new Vector3(float.Parse(cstr[6], CultureInfo.InvariantCulture), float.Parse(cstr[7], CultureInfo.InvariantCulture), float.Parse(cstr[8], CultureInfo.InvariantCulture));
             yield return Time.deltaTime;
         }
         StickerFinish();
@@ -1068,11 +1069,11 @@ public class DdDrawing : MonoBehaviour
     /// </summary>
     IEnumerator AutoStamp(string[] str, int n)
     {
-        DrawStart(new Vector2(float.Parse(str[2].Split('*')[0]), float.Parse(str[2].Split('*')[1])));
+        DrawStart(new Vector2(float.Parse(str[2].Split('*')[0], CultureInfo.InvariantCulture), float.Parse(str[2].Split('*')[1], CultureInfo.InvariantCulture)));
         Debug.Log(str.Length);
         for (int i = 2; i < str.Length - 1; i++)
         {
-            Vector2 movePos = new Vector2(float.Parse(str[i].Split('*')[0]), float.Parse(str[i].Split('*')[1]));
+            Vector2 movePos = new Vector2(float.Parse(str[i].Split('*')[0], CultureInfo.InvariantCulture), float.Parse(str[i].Split('*')[1], CultureInfo.InvariantCulture));
 
             #region 屏幕坐标射线射向模型
             Ray lRay = new Ray(movePos, new Vector3(0, 0, 100));
@@ -1113,11 +1114,11 @@ public class DdDrawing : MonoBehaviour
                 // Paint and Eraser share a layout: slider value, colour as r*g*b*a, brush id, then
                 // points from field 4. PlayTest reads these by position, so the order must stay
                 // the same.
-                DrawCourse.Add("Eraser" + "," + sliderBrush.value + "," + currColor.r + "*" + currColor.g + "*" + currColor.b + "*" + currColor.a + "," + currBrushID + ",");
+                DrawCourse.Add("Eraser" + "," + sliderBrush.value.ToString(CultureInfo.InvariantCulture) + "," + currColor.r.ToString(CultureInfo.InvariantCulture) + "*" + currColor.g.ToString(CultureInfo.InvariantCulture) + "*" + currColor.b.ToString(CultureInfo.InvariantCulture) + "*" + currColor.a.ToString(CultureInfo.InvariantCulture) + "," + currBrushID + ",");
             }
             else
             {
-                DrawCourse.Add("Paint" + "," + sliderBrush.value + "," + currColor.r + "*" + currColor.g + "*" + currColor.b + "*" + currColor.a + "," + currBrushID + ",");
+                DrawCourse.Add("Paint" + "," + sliderBrush.value.ToString(CultureInfo.InvariantCulture) + "," + currColor.r.ToString(CultureInfo.InvariantCulture) + "*" + currColor.g.ToString(CultureInfo.InvariantCulture) + "*" + currColor.b.ToString(CultureInfo.InvariantCulture) + "*" + currColor.a.ToString(CultureInfo.InvariantCulture) + "," + currBrushID + ",");
             }
         }
         else if (PlayerInputController.instance.playerDrawState == PlayerDrawState.Sticker)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using System.Globalization;
 /// <summary>
 /// 把主要函數集中在這裡處理
 /// 主要物理處理函數
@@ -343,7 +344,7 @@ public class PlayerInputController : MonoBehaviour
                     tran.position = pos;
                     // Appends position, scale and euler angles, each separated by "*" and ended by
                     // ",", to the current stroke record.
-                    currDrawCourey = currDrawCourey + tran.localPosition.x + "*" + tran.localPosition.y + "*" + tran.localPosition.z + "*" + tran.localScale.x + "*" + tran.localScale.y + "*" + tran.localScale.z + "*" + tran.localEulerAngles.x + "*" + tran.localEulerAngles.y + "*" + tran.localEulerAngles.z + ",";
+                    currDrawCourey = currDrawCourey + tran.localPosition.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localPosition.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localPosition.z.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.z.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + ",";
                     DdDrawing.instance.DrawCourse[DdDrawing.instance.DrawCourse.Count - 1] = currDrawCourey;
                     DBG.DEBUG_MSG("mo" + currDrawCourey);
 
@@ -388,7 +389,7 @@ public class PlayerInputController : MonoBehaviour
         // Vector2.Angle is unsigned; the cross product's z sign sets the turn direction.
         eulerAngles *= Mathf.Sign(Vector3.Cross(oldV2, newV2).z);
         tran.Rotate(new Vector3(0, 0, eulerAngles));
-        currDrawCourey = currDrawCourey + tran.localPosition.x + "*" + tran.localPosition.y + "*" + tran.localPosition.z + "*" + tran.localScale.x + "*" + tran.localScale.y + "*" + tran.localScale.z + "*" + tran.localEulerAngles.x + "*" + tran.localEulerAngles.y + "*" + tran.localEulerAngles.z + ",";
+        currDrawCourey = currDrawCourey + tran.localPosition.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localPosition.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localPosition.z.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localScale.z.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "*" + tran.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + ",";
         DdDrawing.instance.DrawCourse[DdDrawing.instance.DrawCourse.Count - 1] = currDrawCourey;
         oldTouch1 = newTouch1;
         oldTouch2 = newTouch2;

@@ -361,6 +361,8 @@ namespace Game.Tests
         [Fact]
         public void AppreciateRedrawsThePublishedRecordToTheSamePixelsAndReturnReopensTheDetailWindow()
         {
+            // A device whose locale writes decimal commas: the record's numbers keep their dots.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             SignIn();
             Draw();
             Pen(1);
