@@ -7,8 +7,13 @@ public class DontDestroyObj : MonoBehaviour
 
     void Awake()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(gameObject);
-        // Each new instance overwrites the static reference, and none is destroyed.
+        // The first instance keeps the static reference; later copies are destroyed.
         instance = this;
     }
 
