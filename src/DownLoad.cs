@@ -79,6 +79,11 @@ public class DownLoad : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         //返回包要转成file包
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            downLoadIELock = false;
+            yield break;
+        }
         byte[] model = www.bytes;
         int Len = model.Length;
         Debug.Log(Len);
@@ -96,7 +101,7 @@ public class DownLoad : MonoBehaviour
         Debug.Log(Len);
         Debug.Log("下载好了。。。吗？" + www.bytesDownloaded);
         AssetBundle ab1 = AssetBundle.LoadFromFile(Application.persistentDataPath + "/MEADOW#NOSOURCE");
-        downLoadFinish = true;
+        downLoadFinish = ab1 != null;
         downLoadIELock = false;
     }
 
