@@ -661,6 +661,7 @@ public class DrawGameUI : MonoBehaviour
         if (publishReturnBtnOnlyClick)
         {
             publishReturnBtnOnlyClick = false;
+            findUIKey = true;
             RPGPoolManager.Instance.m_strCurUI = "UI/UIMainScene"; 
             RPGPoolManager.Instance.ChangeScene("1_main", false);
         }
