@@ -85,8 +85,8 @@ public class DrawItem : MonoBehaviour {
     /// <returns></returns>
     public IEnumerator VideoDownLoad()
     {
-        // Counts active downloads on the shared UI. The decrement happens only when the coroutine
-        // reaches the end.
+        // Counts active downloads on the shared UI. The decrement happens when the coroutine
+        // ends, whether the download succeeded or failed.
         UIshipinguan.instance.downloadNum++;
         Debug.Log(m_data.videoUrl);
         loadOrPlay.gameObject.SetActive(true);
@@ -99,6 +99,13 @@ public class DrawItem : MonoBehaviour {
         {
             img.fillAmount = www.progress;
             yield return new WaitForSeconds(0.1f);            
+        }
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError(www.error);
+            JudgeDownLoad();
+            UIshipinguan.instance.downloadNum--;
+            yield break;
         }
         byte[] model = www.bytes;
         int Len = model.Length;
