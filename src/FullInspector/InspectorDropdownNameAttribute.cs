@@ -15,7 +15,8 @@ namespace FullInspector {
     [AttributeUsage(
         AttributeTargets.Class |
         AttributeTargets.Struct |
-        AttributeTargets.Interface)]
+        AttributeTargets.Interface |
+        AttributeTargets.Field)]
     public sealed class InspectorDropdownNameAttribute : Attribute {
         public string DisplayName;
 
