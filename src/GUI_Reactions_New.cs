@@ -577,7 +577,7 @@ public class GUI_Reactions_New : MonoBehaviourSingleton<GUI_Reactions_New>
     bool random_selector_is_active 
     {
     	get { 
-    		if(color_wobble_active == null) return false; 
+    		if(color_wobble_active == null || random_color_swirl == null) return false; 
     		return (color_wobble_active.gameObject == random_color_swirl.gameObject); 
     	}
     }
@@ -686,10 +686,8 @@ public class GUI_Reactions_New : MonoBehaviourSingleton<GUI_Reactions_New>
             {
                 if (colorPen[j].name != random_colors[result].name)
                 {
-                    // The scan stops at the first eraser that isn't the drawn colour, so pens
-                    // listed after it in colorPen keep their size and the sound below does not
-                    // play.
-                    if (colorPen[j].name.EndsWith("eraser")) return;
+                    // Erasers that aren't the drawn colour are skipped and keep their size.
+                    if (colorPen[j].name.EndsWith("eraser")) continue;
                     colorPen[j].transform.localScale = new Vector2(0.5f, 0.5f);
                 }
                 else
