@@ -147,6 +147,7 @@ public class GameBlow : MonoBehaviour
         startBlow = false;
         // Stopped by name, which only works because it was started with the string overload.
         StopCoroutine("ActionObjectIsPlay");
+        StopCoroutine("Blowing");
         
         for(int i = 0; i < ObjectActionList.Count; i++)
         {
@@ -263,6 +264,7 @@ public class GameBlow : MonoBehaviour
     private void endGame()
     {
         startBlow = false;
+        StopCoroutine("Blowing");
 
         // Handlers are removed first so no tap can trigger a step while the end popup is showing.
         for(int i = 0; i < nb_Child; i++)
@@ -338,12 +340,17 @@ public class GameBlow : MonoBehaviour
             nbBlow++;
             playActionObject();
         }
+        else
+        {
+            StartCoroutine("Blowing");
+        }
     }
 
     private void playActionObject()
     {
         // Blocks taps and blows until the step finishes and playActionObjectEnd re-enables input.
         startBlow = false;
+        StopCoroutine("Blowing");
 
         int RealIndex = 0;
         int i = 0;

@@ -354,7 +354,12 @@ namespace Game.Tests
             Assert.True(On(L0 + "/Flame2"));
             Assert.Equal(5, Action);
 
+            // A blow while the disabled-next hint shows does not count, and the microphone still listens after it.
+            Tap(Hud + "/nextButtonDisable");
             Microphone.Recording = Recording(10);
+            Step(150);
+            Assert.True(On(L0 + "/Flame2"));
+            Tap(U + "Panel_Popup/BG/Close");
             Assert.True(Until(() => !On(L0 + "/Flame2"), 400));
             Assert.Equal(6, Action);
             Step(30);
