@@ -128,20 +128,22 @@ public class GameButton : UnityEngine.UI.Button
 
             if (mOnClick0 != null)
             {
-                // The count is read before the loop, so a handler added during a callback is not
+                // The list is copied before the loop, so a handler added during a callback is not
                 // called this time.
-                int n = mOnClick0.Count;
+                UnityAction[] list0 = mOnClick0.ToArray();
+                int n = list0.Length;
                 for (int i = 0; i < n; i++)
                 {
-                    mOnClick0[i]();
+                    list0[i]();
                 }
             }
             if (mOnClick1 != null)
             {
-                int n = mOnClick1.Count;
+                UnityAction<GameObject>[] list1 = mOnClick1.ToArray();
+                int n = list1.Length;
                 for (int i = 0; i < n; i++)
                 {
-                    mOnClick1[i](gameObject);
+                    list1[i](gameObject);
                 }
             }
             if (m_action != null)
