@@ -399,6 +399,7 @@ public class GamePlay : MonoBehaviour {
 			waitingClick = false;
 		}
 		StopCoroutine("WaitingClick");
+		StopCoroutine("ActionObjectIsPlay");
 
 		LevelsSc.nextButtonDisable.SetActive(false);
 
