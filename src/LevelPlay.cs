@@ -54,11 +54,13 @@ public class LevelPlay : MonoBehaviour {
             if(moveX>=1)
             {
                 playing = false;
+                moveX = 0;
                 GameManage.instance.SelectLevelsOther(levelID-1,true);
             }
             else if(moveX<=-1)
             {
                 playing = false;
+                moveX = 0;
                 GameManage.instance.SelectLevelsOther(levelID+1, false);
             }
         }else
