@@ -38,7 +38,7 @@ public class MelrovikLogo : MonoBehaviour
 	}
 	void  Update ()
 	{
-		M.color = new Color (255f, 255f, 255f, Mathf.Clamp (mAlpha, 0, 1));
+		M.color = new Color (1f, 1f, 1f, Mathf.Clamp (mAlpha, 0, 1));
 		switch (mStatus) {
 		case FadeStatus.FadeIn:
 			// The rate is per second, so at 0.3 a full fade takes about 3.3 seconds.
