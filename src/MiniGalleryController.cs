@@ -745,7 +745,7 @@ public class MiniGalleryController : FullInspector.BaseBehavior
                         item.transform.localScale = Vector3.one ;
                         item.name = idx.ToString();
                         item.SetActive(false);
-                        _itemTran = mainSO.transform ;
+                        _itemTran = item.transform ;
                         StartCoroutine(IE(item));
                     }
                     CSingleton<SimpleDrawModel>.Instance.m_objCur = _itemTran.gameObject;
@@ -1217,7 +1217,7 @@ public class MiniGalleryController : FullInspector.BaseBehavior
 				GameObject go = CSingleton<SimpleDrawModel>.Instance.m_objCur ;
 				if( go != null )
 				{
-					if (!int.TryParse(go.name[2].ToString(), out this._itemIndex))
+					if (go.name.Length < 3 || !int.TryParse(go.name[2].ToString(), out this._itemIndex))
 					{
 						this._itemIndex = 0;
 					}
