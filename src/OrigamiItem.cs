@@ -86,7 +86,14 @@ public class OrigamiItem : MonoBehaviour {
             img.fillAmount = www.progress;            
             yield return new WaitForSeconds(0.1f);
         }
-        // The response is written without checking for errors and then flagged as downloaded.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError(www.error);
+            JudgeDownLoad();
+            UIshipinguan.instance.downloadNum--;
+            yield break;
+        }
+        // The response is written and then flagged as downloaded.
         byte[] model = www.bytes;
         int Len = model.Length;
         FileStream sw = new FileStream(filepath, FileMode.Create);

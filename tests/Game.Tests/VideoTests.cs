@@ -4,6 +4,7 @@ using GameServer;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -117,6 +118,16 @@ namespace Game.Tests
             Assert.Contains("Failed to open video!", Log());
             Step(30);
             Assert.Equal(0f, player.Control.GetCurrentTimeMs());
+
+            // The network fails during the sixth video's download: nothing is kept, and the next tap fetches it.
+            Transform sixth = Cells(hall, "ScOrigami")[5];
+            WebHosts.ServerUrl = "http://127.0.0.1:1";
+            Click(sixth.gameObject, "");
+            Assert.True(Until(() => UIshipinguan.instance.downloadNum == 0), Log());
+            Assert.False(sixth.Find("LoadOrPlay/ImgPlay").gameObject.activeInHierarchy || PlayerPrefs.GetInt("106") == 1);
+            WebHosts.ServerUrl = Server.BaseUrl;
+            Click(sixth.gameObject, "");
+            Assert.True(Until(() => PlayerPrefs.GetInt("106") == 1), Log());
         }
 
         [Fact]
