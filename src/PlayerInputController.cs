@@ -66,7 +66,6 @@ public class PlayerInputController : MonoBehaviour
                     DdDrawing.instance.allSketchpadColliders[a].enabled = true;
                 }
             }
-            SetPlayerInputState(PlayerInputState.Normal);
             // Reset so the next stamp press starts a fresh stamp sequence.
             DdDrawing.instance.stampFirst = true;
         }
@@ -142,6 +141,11 @@ public class PlayerInputController : MonoBehaviour
                     CurrSketchapadDraw.DrawMeshCollider.enabled = false;
                 }
             }
+        }
+
+        if (Input.GetMouseButtonUp(0))
+        {
+            SetPlayerInputState(PlayerInputState.Normal);
         }
     }
 
