@@ -45,6 +45,7 @@ public class SharpZipLibUse : MonoBehaviour
                         Directory.CreateDirectory(fileName);
                         continue;
                     }
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                     fileStream = File.Create(fileName);
                     int size = 2048;
                     byte[] buffer = new byte[size];
@@ -111,7 +112,13 @@ public class SharpZipLibUse : MonoBehaviour
         url = InputUrl;
         zipByte = InputZipByte;
         password = InputPassword;
-        Thread T1 = new Thread(goThread);
+        Thread T1 = new Thread(() =>
+        {
+            lock (lockd)
+            {
+                SaveZip(InputZipID, InputUrl, InputZipByte, InputPassword);
+            }
+        });
         T1.IsBackground = true;
         T1.Start();
     }
