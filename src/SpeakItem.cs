@@ -75,6 +75,12 @@ public class SpeakItem : MonoBehaviour {
             img.fillAmount = www.progress;
             yield return new WaitForSeconds(0.1f);
         }
+        if (!string.IsNullOrEmpty(www.error)) {
+            Debug.LogError(www.error);
+            JudgeDownLoad();
+            UIshipinguan.instance.downloadNum--;
+            yield break;
+        }
         byte[] model = www.bytes;
         int Len = model.Length;
         FileStream sw = new FileStream(filepath, FileMode.Create);
