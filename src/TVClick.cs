@@ -20,6 +20,7 @@ public class TVClick : MonoBehaviour
     /// key.
     /// </summary>
     private KeyCode DPAD_CENTER = (KeyCode)10;
+    private int lastClickFrame = -1;
 
     // Use this for initialization
     void Start()
@@ -75,12 +76,16 @@ public class TVClick : MonoBehaviour
 
     void OnTriggerStay(Collider collider)
     {
-        // GetKey, not GetKeyDown, so while Return is held this invokes the button on every physics
-        // step the trigger overlaps.
-        if (Input.GetKey(KeyCode.Return))
+        // GetKeyDown, and at most one button click per frame, so a press invokes the button once.
+        if (Input.GetKeyDown(KeyCode.Return) && lastClickFrame != Time.frameCount)
         {
             Debug.Log(collider.transform.name);
-            collider.transform.GetComponent<Button>().onClick.Invoke();
+            Button button = collider.transform.GetComponent<Button>();
+            if (button)
+            {
+                lastClickFrame = Time.frameCount;
+                button.onClick.Invoke();
+            }
         }
     }
 
@@ -96,8 +101,9 @@ public class TVClick : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.JoystickButton0) || Input.GetKeyDown(DPAD_CENTER) || Input.GetKeyDown(KeyCode.Return))
             {
                 Debug.Log(hit.transform.name);
-                if (hit.transform.GetComponent<Button>())
+                if (hit.transform.GetComponent<Button>() && lastClickFrame != Time.frameCount)
                 {
+                    lastClickFrame = Time.frameCount;
                     hit.transform.GetComponent<Button>().onClick.Invoke();
                 }
                 if (hit.transform.GetComponent<InputField>())
