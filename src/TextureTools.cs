@@ -47,6 +47,7 @@ public static class TextureTools
                 resultColors[index++] = sourceColor;
             }
         }
+        UnityEngine.Object.DestroyImmediate(result);
         return resultColors;
     }
 
