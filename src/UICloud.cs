@@ -106,33 +106,21 @@ public class UICloud : UIBase
     }
 
     /// <summary>
-    /// While a category is still on page 1, dragging to the end requests nothing more.
+    /// Dragging to the end requests the page after the last one loaded for the category.
     /// </summary>
     private void EndDrag()
     {
         if (TagType == ETagType.jianbihua)
         {
-            if (UIgerenxinxi.instance.m_gerenJPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonJ, ResGerenJEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenJPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonJ, ResGerenJEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenJPageNum + 1 });
         }
         else if (TagType == ETagType.ziyouhua)
         {
-            if (UIgerenxinxi.instance.m_gerenZPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonZ, ResGerenZEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenZPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonZ, ResGerenZEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenZPageNum + 1 });
         }
         else if (TagType == ETagType.xiangsuhua)
         {
-            if (UIgerenxinxi.instance.m_gerenXPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonX, ResGerenXEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenXPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.PersonX, ResGerenXEMEndDrag, new object[1] { UIgerenxinxi.instance.m_gerenXPageNum + 1 });
         }
     }
 
