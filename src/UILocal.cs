@@ -145,7 +145,7 @@ public class UILocal : MonoBehaviour
         {
             if (UIgerenxinxi.instance.m_gerenLocalJPageNum == 1)
             {
-                gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalJianbihua.Clear();
+                ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalJianbihua);
                 GetLocalDrawing(name);
             }
             UIgerenxinxi.instance.m_gerenLocalJPageNum = 1;
@@ -155,7 +155,7 @@ public class UILocal : MonoBehaviour
         {
             if (UIgerenxinxi.instance.m_gerenLocalZPageNum == 1)
             {
-                gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalZiyouhua.Clear();
+                ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalZiyouhua);
                 GetLocalDrawing(name);
             }
             UIgerenxinxi.instance.m_gerenLocalZPageNum = 1;
@@ -165,7 +165,7 @@ public class UILocal : MonoBehaviour
         {
             if (UIgerenxinxi.instance.m_gerenLocalXPageNum == 1)
             {
-                gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalXiangsuhua.Clear();
+                ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalXiangsuhua);
                 GetLocalDrawing(name);
             }
             UIgerenxinxi.instance.m_gerenLocalXPageNum = 1;
@@ -183,8 +183,7 @@ public class UILocal : MonoBehaviour
         if (Directory.Exists(path))
         {
             DirectoryInfo folder = new DirectoryInfo(path);
-            // Subfolders are searched too, yet the read path below joins only the file name to the
-            // root folder.
+            // Subfolders are searched too; each file is read from its full path.
             FileInfo[] pngList = folder.GetFiles("*", SearchOption.AllDirectories);
             Debug.Log(pngList.Length);
             for (int i = 0; i < pngList.Length; i++)
@@ -198,27 +197,27 @@ public class UILocal : MonoBehaviour
                 {
                     // LoadImage resizes this placeholder texture to the image it decodes.
                     Texture2D texture = new Texture2D(1, 1);
-                    byte[] textureData = File.ReadAllBytes(Application.persistentDataPath + "/" + pngList[i].Name);
+                    byte[] textureData = File.ReadAllBytes(pngList[i].FullName);
                     texture.LoadImage(textureData);
                     if (drawingType.Equals("jianbihua"))
                     {
                         CHuazuoData tmp = new CHuazuoData();
                         tmp.texture2d = texture;
-                        tmp.texUrl = Application.persistentDataPath + "/" + pngList[i].Name;
+                        tmp.texUrl = pngList[i].FullName;
                         gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalJianbihua.Add(tmp);
                     }
                     else if (drawingType.Equals("ziyouhua"))
                     {
                         CHuazuoData tmp = new CHuazuoData();
                         tmp.texture2d = texture;
-                        tmp.texUrl = Application.persistentDataPath + "/" + pngList[i].Name;
+                        tmp.texUrl = pngList[i].FullName;
                         gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalZiyouhua.Add(tmp);
                     }
                     else
                     {
                         CHuazuoData tmp = new CHuazuoData();
                         tmp.texture2d = texture;
-                        tmp.texUrl = Application.persistentDataPath + "/" + pngList[i].Name;
+                        tmp.texUrl = pngList[i].FullName;
                         gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalXiangsuhua.Add(tmp);
                     }
                     Debug.Log("Name:" + pngList[i].Name);
@@ -247,6 +246,18 @@ public class UILocal : MonoBehaviour
         transform.Find("DeleteSure").gameObject.SetActive(open);
     }
 
+    private static void ClearDrawings(List<CHuazuoData> list)
+    {
+        foreach (CHuazuoData d in list)
+        {
+            if (d.texture2d != null)
+            {
+                Destroy(d.texture2d);
+            }
+        }
+        list.Clear();
+    }
+
     /// <summary>
     /// Deletes the selected item's file, then clears all three local caches and reloads the first
     /// category from disk.
@@ -256,9 +267,9 @@ public class UILocal : MonoBehaviour
         string surl = UIzuopinLocalItem.selectItem.data.texUrl;
         File.Delete(surl);
 
-        gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalZiyouhua.Clear();
-        gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalJianbihua.Clear();
-        gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalXiangsuhua.Clear();
+        ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalZiyouhua);
+        ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalJianbihua);
+        ClearDrawings(gerenxinxiModel.Instance.m_curInfo.m_ZuopinListLocalXiangsuhua);
         UIgerenxinxi.instance.m_gerenLocalJPageNum = 1;
         UIgerenxinxi.instance.m_gerenLocalZPageNum = 1;
         UIgerenxinxi.instance.m_gerenLocalXPageNum = 1;
