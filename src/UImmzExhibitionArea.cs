@@ -32,8 +32,8 @@ public class UImmzExhibitionArea : UIBase
     void Start()
     {
         m_curlist = WishModel.Instance.exhibitionAreaList;
-        // Requests the current wish-pool page; the second argument 2 is sent as given.
-        CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.wishExhibition, ResExhibitionArea, new object[] { WishModel.Instance.wishPoolPage ,2}, null);
+        // Requests the current exhibition-area page; the second argument 2 is sent as given.
+        CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.wishExhibition, ResExhibitionArea, new object[] { WishModel.Instance.ExhibitionAreaPage ,2}, null);
         defaultItem.gameObject.SetActive(false);
         scrollRect = ScrollerManager.Ins.createScroll(scroll, defaultItem.gameObject, defaultItem.parent.gameObject, addOnePage, EndDrag);
         EcaluateStar(1);
@@ -101,6 +101,11 @@ public class UImmzExhibitionArea : UIBase
         {
             WWW audioWww = new WWW(currentWishData.urlAudio);
            yield return audioWww;
+            if (!string.IsNullOrEmpty(audioWww.error) || string.IsNullOrEmpty(audioWww.text))
+            {
+                transform.Find("Loading").gameObject.SetActive(false);
+                yield break;
+            }
             currentWishData.audioData = audioWww.text;
         }
         transform.Find("Loading").gameObject.SetActive(false);
