@@ -119,6 +119,12 @@ public class UImmzWishPool : UIBase
         {
             WWW www = new WWW(currentWishData.urlAudio);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                transform.Find("Loading").gameObject.SetActive(false);
+                audioKey = true;
+                yield break;
+            }
             currentWishData.audioData = www.text;
         }
         transform.Find("Loading").gameObject.SetActive(false);

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using GameServer;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -103,10 +105,18 @@ namespace Game.Tests
             Accounts().KidNickname = "Lily";
             Wish theirs = Server.AddWish(Other, string.Join(",", voice.Select(v => v.ToString(CultureInfo.InvariantCulture))) + ",1,8000");
             Server.AddWish(Me, "0,1,8000");
+            theirs.AudioUrl = "http://files.example/wish.txt";
+            Server.PutFile("files.example", "/wish.txt", Encoding.UTF8.GetBytes(theirs.Audio));
             GameObject pool = Go(Tree(), "CameraScences/WishPool", "UImmzWishPool");
             List<GameObject> bubbles = Rows(pool, "Scroll/Content", 1);
             Assert.Equal("Lily", bubbles[0].transform.Find("MoveSc/ImgIdBg/TxtId").GetComponent<Text>().text);
 
+            // A voice that fails to download leaves the pool usable: the next tap fetches and plays it.
+            WebHosts.ServerUrl = "http://127.0.0.1:1";
+            Click(bubbles[0], "");
+            Assert.True(Until(() => !pool.transform.Find("Loading").gameObject.activeSelf), Log());
+            WebHosts.ServerUrl = Server.BaseUrl;
+            Step(31);
             Click(bubbles[0], "");
             GameObject star = pool.transform.Find("wishStar").gameObject;
             Assert.True(Until(() => star.activeSelf), Log());
