@@ -135,34 +135,21 @@ public class UIshoucang : UIBase
     }
 
     /// <summary>
-    /// Skips the request while the counter is still 1, so paging only continues after a first-page
-    /// response.
+    /// Dragging to the end requests the page after the last one loaded for the tab.
     /// </summary>
     private void EndDrag()
     {
         if (TagType == ETagType.jianbihua)
         {
-            if (UIgerenxinxi.instance.m_gerenJPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenJ, ResGerenJEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenJPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenJ, ResGerenJEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenJPageNum + 1 });
         }
         else if (TagType == ETagType.ziyouhua)
         {
-            if (UIgerenxinxi.instance.m_gerenZPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenZ, ResGerenZEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenZPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenZ, ResGerenZEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenZPageNum + 1 });
         }
         else if (TagType == ETagType.xiangsuhua)
         {
-            if (UIgerenxinxi.instance.m_gerenXPageNum == 1)
-            {
-                return;
-            }
-            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenX, ResGerenXEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenXPageNum });
+            CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenX, ResGerenXEMEndDrag, new object[] { UIgerenxinxi.instance.m_gerenXPageNum + 1 });
         }
     }
 
