@@ -121,9 +121,10 @@ public class UItouxiang : MonoBehaviour
         else
         {
             // tex is only set once camera permission is granted; closing before that leaves it
-            // null and Stop throws.
+            // null, so Stop is skipped.
             headCustom = GetHeadCustomIcon(); ;
-            tex.Stop();
+            if (tex != null)
+                tex.Stop();
             StopAllCoroutines();
             transform.Find("Custom").gameObject.SetActive(false);
         }
