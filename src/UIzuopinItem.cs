@@ -47,6 +47,7 @@ public class UIzuopinItem : UIHuazuoBase
         // shown.
         zhanshiOff.SetActive(!zhanshiOff.activeInHierarchy);
         zhanshiOn.SetActive(!zhanshiOn.activeInHierarchy);
+        m_data.ifshow = (m_data.ifshow == 0) ? 1 : 0;
     }
 
     public void SetData(ref CHuazuoData data)
