@@ -28,9 +28,10 @@ public class ValvitoLoadPic : MonoBehaviour
         Debug.Log(myPath);
 
         // The forward-slash form is kept for other code before the separators are rewritten for
-        // the file URL.
+        // the file URL on Windows.
         iosPicUrl = myPath;
-        myPath = Regex.Replace(myPath, "/", "\\\\");
+        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
+            myPath = Regex.Replace(myPath, "/", "\\\\");
         WWW www = new WWW("file://" + myPath);
 
         yield return www;
