@@ -167,6 +167,8 @@ public class ValvitoTestShareWX : ButtonWidget
 
     protected void OnAction()
     {
+        _appState.UIViewMode &= ~modeUIView;
+
         if (!fading)
         {
             DoAction();
