@@ -53,8 +53,8 @@ namespace Game.Tests
         {
             Account me = SignIn();
             Painting mine = Server.AddPainting(me.Mobile, 1, thumb: Png(4, 4));
-            Server.AddPainting(me.Mobile, 2);
-            Server.AddPainting(me.Mobile, 2);
+            Server.PageSize = 6;
+            for (int i = 0; i < 8; i++) Server.AddPainting(me.Mobile, 2);
             Server.AddPainting(Author("13800000007", "Ann").Mobile, 1);
             StartGame();
             GameObject works = Panel(OpenProfile(), "UIzuopin");
@@ -71,10 +71,17 @@ namespace Game.Tests
             Assert.Equal(0, mine.IfShow);
             ServerRequest sent = Server.Requests.Last(r => r.Path.EndsWith("/setShowFlag"));
             Assert.Equal(new[] { "0", mine.Id.ToString() }, new[] { sent.Get("if_show"), sent.Get("id") });
+            Step(31);
+            Click(row.gameObject, "BtnZhanshi");
+            Assert.True(Until(() => row.Find("BtnZhanshi/Off").gameObject.activeSelf), Log());
+            Assert.Equal(1, mine.IfShow);
 
             Click(works, "Cloud/ziyouhua");
-            Rows(works, "Cloud/Scroll", 2);
+            Rows(works, "Cloud/Scroll", 6);
             Assert.True(works.transform.Find("Cloud/ziyouhua/on").gameObject.activeSelf);
+            DragToEnd(works, "Cloud/Scroll");
+            Rows(works, "Cloud/Scroll", 8);
+            Assert.Contains(Server.Requests, r => r.Path.EndsWith("/getPaintsByUser") && r.Get("class") == "2" && r.Get("page") == "2");
         }
 
         [Fact]
@@ -82,7 +89,8 @@ namespace Game.Tests
         {
             Account me = SignIn();
             Account ann = Author("13800000007", "Ann");
-            Server.AddPainting(ann.Mobile, 1).FavoritedBy.Add(me.UserId);
+            Server.PageSize = 6;
+            for (int i = 0; i < 7; i++) Server.AddPainting(ann.Mobile, 1).FavoritedBy.Add(me.UserId);
             Server.AddPainting(ann.Mobile, 2).FavoritedBy.Add(me.UserId);
             Server.AddPainting(ann.Mobile, 2);
             StartGame();
@@ -91,7 +99,10 @@ namespace Game.Tests
             Click(g, "Background/BtnShoucang");
             GameObject favourites = Panel(g, "UIshoucang");
             Assert.False(Panel(g, "UIzuopin").activeSelf);
-            Assert.Equal("ID:Ann", Txt(Rows(favourites, "Scroll", 1)[0], "TxtZuozheID").text);
+            Assert.Equal("ID:Ann", Txt(Rows(favourites, "Scroll", 6)[0], "TxtZuozheID").text);
+            DragToEnd(favourites, "Scroll");
+            Rows(favourites, "Scroll", 7);
+            Assert.Contains(Server.Requests, r => r.Path.EndsWith("/getFavorites") && r.Get("class") == "1" && r.Get("page") == "2");
             Click(favourites, "ziyouhua");
             Assert.True(Until(() => Server.Requests.Any(r => r.Path.EndsWith("/getFavorites") && r.Get("class") == "2")), Log());
             Assert.True(Until(() => favourites.transform.Find("ziyouhua/on").gameObject.activeSelf), Log());
