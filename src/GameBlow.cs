@@ -480,9 +480,6 @@ public class GameBlow : MonoBehaviour
                     // Every child is checked each frame, so two clicks in one frame count twice.
                     if(ClickSc.ObjectClick())
                     {
-                        // The tap takes the place of the blow being waited for; playActionObjectEnd
-                        // starts listening again.
-                        StopCoroutine("Blowing");
                         nbBlow++;
                         playActionObject();
                     }
