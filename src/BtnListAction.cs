@@ -160,8 +160,7 @@ public class BtnListAction : MonoBehaviour
     {
         if (id < btnList.Count)
         {
-            Button btn = btnList[id];
-            btn.GetComponent<BtnItem>().OnClick();
+            btnList[id].GetComponent<BtnItem>().OnClick();
         }
     }
 }
