@@ -665,7 +665,7 @@ public class DdDrawing : MonoBehaviour
         // sticker leaves the next one a different z.
         StickerFemove.transform.position = new Vector3(StickerFemove.transform.position.x, StickerFemove.transform.position.y, nowPageDepth);
         PlayerInputController.instance.CurrStickerTran = StickerFemove.transform;
-        return StickerFemove as GameObject;
+        return StickerFemove;
     }
     public void SelectSticker(int id)
     {

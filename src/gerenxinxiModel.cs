@@ -31,7 +31,7 @@ public class gerenxinxiModel
     {
         // Requests profile data with argument 1; the window opens only when the response comes
         // back.
-        CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenData, ResGerenDATA, new object[] { (int)1 });
+        CSingleton<HttpHandler>.Instance.ReqMsg(EMsgType.gerenData, ResGerenDATA, new object[] { 1 });
     }
 
     void ResGerenDATA(object[] objs, CHttpRes res)
