@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 /// <summary>
 /// Exhibition area: lists shared wishes page by page, plays their recordings and sends star
 /// ratings.
@@ -192,7 +193,7 @@ public class UImmzExhibitionArea : UIBase
         
         for (int i = 0; i < buffer.Length; i++)
         {
-            buffer[i]=float.Parse(map[i]);
+            buffer[i]=float.Parse(map[i], CultureInfo.InvariantCulture);
         }
         clip = AudioClip.Create("wish", buffer.Length, int.Parse(map[map.Length-2]), int.Parse(map[map.Length-1]), false);
         clip.SetData(buffer, 0);                //将数据放进clip中
