@@ -178,13 +178,6 @@ namespace Game.Tests
     /// <summary>A signed-in viewer, authors and their paintings on the server, and the lists as the user sees them.</summary>
     public abstract class GalleryWorld : World
     {
-        protected Account SignIn()
-        {
-            Account a = Server.AddAccount("13800000000", "123456");
-            PlayerPrefs.SetString("Token", Server.TokenFor(a.Mobile));
-            return a;
-        }
-
         protected Account Author(string mobile, string name)
         {
             Account a = Server.AddAccount(mobile, "123456");
@@ -216,25 +209,6 @@ namespace Game.Tests
             ExecuteEvents.Execute(go, e, ExecuteEvents.beginDragHandler);
             ExecuteEvents.Execute(go, e, ExecuteEvents.dragHandler);
             ExecuteEvents.Execute(go, e, ExecuteEvents.endDragHandler);
-        }
-
-        /// <summary>Opens a window as the game's own callers do and waits until it stands alone.</summary>
-        protected static GameObject Open(string path)
-        {
-            CSingleton<UIManager>.Instance.OpenWindow(path);
-            string name = path.Split('/').Last();
-            Assert.True(Until(() => Window(name) != null && Window("UIInterim") == null), Log());
-            Step();
-            return Window(name);
-        }
-
-        /// <summary>Clicks a button and waits until the old window is gone and the next one stands alone.</summary>
-        protected static GameObject Go(GameObject window, string button, string next)
-        {
-            Click(window, button);
-            Assert.True(Until(() => window == null && Window(next) != null && Window("UIInterim") == null), next + "\n" + Log());
-            Step();
-            return Window(next);
         }
 
         /// <summary>The text of the reminder that pops next; the reminder is then closed.</summary>

@@ -237,29 +237,6 @@ namespace Game.Tests
             Assert.True(Until(() => mark == null, 60));
         }
 
-        void SignIn()
-        {
-            Server.AddAccount("13800000000", "123456");
-            PlayerPrefs.SetString("Token", Server.TokenFor("13800000000"));
-        }
-
-        /// <summary>Opens a window as the game's own callers do, and waits until it stands alone.</summary>
-        static GameObject Open(string path)
-        {
-            CSingleton<UIManager>.Instance.OpenWindow(path);
-            string name = path.Split('/').Last();
-            Assert.True(Until(() => Window(name) != null && Window("UIInterim") == null), Log());
-            Step();
-            return Window(name);
-        }
-
-        /// <summary>Clicks a button and waits until the old window is gone and the next one is up.</summary>
-        static GameObject Go(GameObject window, string button, string next)
-        {
-            Click(window, button);
-            return Arrive(window, next);
-        }
-
         static GameObject Arrive(GameObject old, string next)
         {
             Assert.True(Until(() => old == null && Window(next) != null && Window("UIInterim") == null), next + "\n" + Log());

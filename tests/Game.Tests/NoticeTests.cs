@@ -159,13 +159,6 @@ namespace Game.Tests
             Assert.True(Until(() => w == null && Window("UIyishiting") != null), Log());
         }
 
-        Account SignIn()
-        {
-            Account a = Server.AddAccount("13800000000", "123456");
-            PlayerPrefs.SetString("Token", Server.TokenFor(a.Mobile));
-            return a;
-        }
-
         /// <summary>The main window's notice button, as a signed-in user taps it.</summary>
         GameObject OpenNotices(bool start = true)
         {

@@ -249,14 +249,6 @@ namespace Game.Tests
 
         static AudioSource Music() { return GameObject.Find("Audio").GetComponent<AudioSource>(); }
 
-        static GameObject Go(GameObject window, string button, string next)
-        {
-            Click(window, button);
-            Assert.True(Until(() => window == null && Window(next) != null && Window("UIInterim") == null), next + "\n" + Log());
-            Step();
-            return Window(next);
-        }
-
         /// <summary>The rows a list shows once the server's answer is in.</summary>
         static List<GameObject> Rows(GameObject window, string content, int count)
         {

@@ -56,6 +56,33 @@ namespace Game.Tests
             Scenes.Declare();
         }
 
+        /// <summary>A signed-in user: an account on the server and its token saved on the phone.</summary>
+        protected GameServer.Account SignIn()
+        {
+            GameServer.Account a = Server.AddAccount("13800000000", "123456");
+            PlayerPrefs.SetString("Token", Server.TokenFor(a.Mobile));
+            return a;
+        }
+
+        /// <summary>Opens a window as the game's own callers do and waits until it stands alone.</summary>
+        protected static GameObject Open(string path)
+        {
+            CSingleton<UIManager>.Instance.OpenWindow(path);
+            string name = path.Split('/').Last();
+            Assert.True(Until(() => Window(name) != null && Window("UIInterim") == null), Log());
+            Step();
+            return Window(name);
+        }
+
+        /// <summary>Clicks a button and waits until the old window is gone and the next one stands alone.</summary>
+        protected static GameObject Go(GameObject window, string button, string next)
+        {
+            Click(window, button);
+            Assert.True(Until(() => window == null && Window(next) != null && Window("UIInterim") == null), next + "\n" + Log());
+            Step();
+            return Window(next);
+        }
+
         public static void Step(int frames = 1) { EngineHost.Step(frames); }
         public static bool Until(Func<bool> condition, int frames = 600) { return EngineHost.RunUntil(condition, frames); }
         public static string Log() { return string.Join("\n", EngineHost.Log); }
