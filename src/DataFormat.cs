@@ -570,7 +570,7 @@ public class ClientProtocol : CSingleton<ClientProtocol>
 		string nickname = dic["nickname"].ToString();
 		string icon = dic["avatar"].ToString();
 		string paint_praise = dic["praise_cnt"].ToString();
-		string paint_add_favorites = dic["praise_cnt"].ToString();
+		string paint_add_favorites = dic["favorite_cnt"].ToString();
 		string paint_cnt = dic["paint_cnt"].ToString();
 		
 		CmingjiangData data = new CmingjiangData();

@@ -363,11 +363,12 @@ public class UIyouyoudiantang : UIBase
 
 	/// <summary>
 	/// Called after every selection change or reply. It resets all six tab sprites, then marks the
-	/// selected ones and rebuilds the visible scroll. Only the list that matches HMTagType may be
-	/// null, because the other argument is ignored.
+	/// selected ones and rebuilds the visible scroll. A reply for the list that is not shown (the
+	/// user switched lists before it came) changes nothing; the model keeps its rows for later.
 	/// </summary>
 	private void MsgCallBack(List<CHuazuoData> list1, List<CmingjiangData> list2, bool isEndDrag = false)
 	{
+		if (HMTagType == EHMTagType.huazuobang ? list1 == null : list2 == null) return;
 		//初始化选中赛制图片
 		m_btnbaiyindiantang.image.sprite = m_sprsDiantang[0];
 		m_btnhuangjindiantang.image.sprite = m_sprsDiantang[2];

@@ -153,16 +153,16 @@ namespace GameServer
                     foreach (Account a in accounts)
                     {
                         List<Painting> own = paintings.FindAll(x => x.User == a && x.IfShow == 1);
-                        int praise = 0;
-                        own.ForEach(x => praise += x.PraisedBy.Count);
+                        int praise = 0, favorite = 0;
+                        own.ForEach(x => { praise += x.PraisedBy.Count; favorite += x.FavoritedBy.Count; });
                         if (own.Count > 0 && GradeOf(praise) == g)
                         {
-                            rows.Add(new object[] { a, praise, own.Count });
+                            rows.Add(new object[] { a, praise, own.Count, favorite });
                         }
                     }
                     rows.Sort((a, b) => (int)a[1] != (int)b[1] ? ((int)b[1]).CompareTo((int)a[1]) : ((Account)a[0]).UserId.CompareTo(((Account)b[0]).UserId));
                     return Page(req, rows, r => O("user_id", ((Account)r[0]).UserId, "nickname", ((Account)r[0]).KidNickname,
-                        "avatar", ((Account)r[0]).Avatar, "praise_cnt", r[1], "paint_cnt", r[2]));
+                        "avatar", ((Account)r[0]).Avatar, "praise_cnt", r[1], "paint_cnt", r[2], "favorite_cnt", r[3]));
                 }
                 case "/api/exhibition/topic-paints":
                     return Page(req, Newest(x => x.TopicId == id && x.IfShow == 1), x => PaintEntry(x, me, true));

@@ -118,7 +118,9 @@ namespace Game.Tests
             Account ann = Author("13800000007", "Ann"), bob = Author("13800000008", "Bob"), cat = Author("13800000009", "Cat");
             Server.AddPainting(ann.Mobile, 1);
             Server.AddPainting(bob.Mobile, 2).PraisedBy.UnionWith(Enumerable.Range(100, 12));
-            Server.AddPainting(cat.Mobile, 3).PraisedBy.UnionWith(Enumerable.Range(100, 60));
+            Painting catsPainting = Server.AddPainting(cat.Mobile, 3);
+            catsPainting.PraisedBy.UnionWith(Enumerable.Range(100, 60));
+            catsPainting.FavoritedBy.UnionWith(Enumerable.Range(100, 4));
             StartGame();
             GameObject hall = Go(Open("UI/UIqihuanzhanlanguan"), "BtnYouyoudiantang", "UIyouyoudiantang");
             Assert.Equal("Ann", Txt(Rows(hall, "Huazuo/Scroll", 1)[0], "TxtName").text);
@@ -130,7 +132,7 @@ namespace Game.Tests
 
             Click(hall, "BtnMingjiangbang");
             Transform master = Rows(hall, "Mingjiang/Scroll", 1)[0];
-            Assert.Equal(new[] { "Cat", "60", "60" }, new[] { "TxtName", "TxtZan", "TxtShoucang" }.Select(t => Txt(master, t).text));
+            Assert.Equal(new[] { "Cat", "60", "4" }, new[] { "TxtName", "TxtZan", "TxtShoucang" }.Select(t => Txt(master, t).text));
             Assert.False(hall.transform.Find("Huazuo").gameObject.activeSelf);
             Click(hall, "BtnBaiyin");
             Assert.True(Until(() => Rows(hall, "Mingjiang/Scroll").Select(r => Txt(r, "TxtName").text).SequenceEqual(new[] { "Ann" })), Log());
@@ -139,6 +141,17 @@ namespace Game.Tests
             Assert.True(Until(() => Rows(hall, "Mingjiang/Scroll").Select(r => Txt(r, "TxtName").text).SequenceEqual(new[] { "Bob" })), Log());
             Assert.Equal(new[] { "1", "2", "3" }, Server.Requests.Where(r => r.Path.EndsWith("/palace")).Select(r => r.Get("grade")));
             Assert.Equal(new[] { "3", "1", "2" }, Server.Requests.Where(r => r.Path.EndsWith("/famous")).Select(r => r.Get("garde")));
+
+            // Masters chosen in the frame after the hall's Start, before its paintings reply comes.
+            Click(Go(hall, "BtnBack", "UIqihuanzhanlanguan"), "BtnYouyoudiantang");
+            Assert.True(Until(() => Window("UIyouyoudiantang") != null && !Window("UIyouyoudiantang").transform.Find("Huazuo/Scroll/Content/Item").gameObject.activeSelf), Log());
+            hall = Window("UIyouyoudiantang");
+            Click(hall, "BtnMingjiangbang");
+            Assert.True(Until(() => Server.Requests.Count(r => r.Path.EndsWith("/palace")) == 4), Log());
+            Step(4);
+            Assert.Equal(new[] { "Ann" }, Rows(hall, "Mingjiang/Scroll", 1).Select(r => Txt(r, "TxtName").text));
+            Assert.False(hall.transform.Find("Huazuo").gameObject.activeSelf);
+            Assert.DoesNotContain("Exception", Log());
         }
 
         [Fact]
