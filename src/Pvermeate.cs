@@ -21,9 +21,6 @@ public class Pvermeate : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // A click is delivered twice, first as a submit and then as a click, so a target that
-        // handles both receives both, in that order.
-        this.PassEvent(eventData, ExecuteEvents.submitHandler);
         this.PassEvent(eventData, ExecuteEvents.pointerClickHandler);
     }
 
