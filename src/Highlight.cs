@@ -88,9 +88,8 @@ public class Highlight : MonoBehaviour
         while (true)
         {
             // The first round shows selectButton as set in Start without drawing. The draw then
-            // repeats until it differs from the last one, which needs at least two distinct
-            // buttons.
-            while (selectButton == oldButton)
+            // repeats until it differs from the last one; a single button is shown again.
+            while (selectButton == oldButton && buttons.Count > 1)
             {
                 // The integer Random.Range excludes its upper bound, so every index can be drawn.
                 selectButton = buttons[Random.Range(0, buttons.Count)];
