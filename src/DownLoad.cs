@@ -71,7 +71,7 @@ public class DownLoad : MonoBehaviour
     public IEnumerator DownloadIE()
     {
         Debug.Log("下载开始");
-        WWW www = new WWW("http://downloads.example/Scenes/Android/jianbihua/mn3.c");
+        WWW www = new WWW("https://downloads.example/Scenes/Android/jianbihua/mn3.c");
         Debug.Log("0");
         while (!www.isDone)
         {
