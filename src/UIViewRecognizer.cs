@@ -27,7 +27,7 @@ public class UIViewRecognizer : MonoBehaviour
 			return;
 		}
 		// escape button clicked, touch on the __system/close button return from the scene
-		string objName = string.Empty;
+		string objName = "UIContainer";
 
 		// The parental gate is never closed by the back key.
 		if ((_appState.UIViewMode & MageAppUIViewMode.ParentalGateView) == MageAppUIViewMode.ParentalGateView)
@@ -36,8 +36,8 @@ public class UIViewRecognizer : MonoBehaviour
 		}
 
 
-		// objName is always empty here, so whether _obj is found depends on the behaviour of
-		// GameObject.Find.
+		// The views are opened under UIContainer, so the first CloseUIView below it closes the open
+		// one.
 		_obj = GameObject.Find(objName);
 
 		if (  _obj  != null ) 
